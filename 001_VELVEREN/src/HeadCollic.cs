@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class HeadCollic : MonoBehaviour
+{
+    public HeadCollic() { }
+
+    private void Start()
+    {
+    }
+
+    private void Update()
+    {
+
+    }
+}

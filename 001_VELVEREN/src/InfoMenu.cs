@@ -1,0 +1,18 @@
+using Commons;
+using OBTETIA.Util;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class InfoMenu : MonoBehaviour {
+    // Use this for initialization
+    void Start()
+    {
+
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+}

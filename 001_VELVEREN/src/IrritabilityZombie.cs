@@ -1,0 +1,9 @@
+using AW.Protobuf;
+
+using UnityEngine;
+
+public class IrritabilityZombie : EnemyBase
+{
+    public IrritabilityZombie() { }
+
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class LevelLoadingView : MenuViewBase
+{
+    public LoadingBLoodPar SliderItem;
+
+    public override void InitView()
+    {
+    }
+}

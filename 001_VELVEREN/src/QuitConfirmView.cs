@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class QuitConfirmView : MenuViewBase
+{
+    public GameObject ConfirmButton;
+    public GameObject CancleButton;
+
+    public override void InitView()
+    {
+    }
+}

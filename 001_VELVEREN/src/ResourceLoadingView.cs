@@ -1,0 +1,12 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ResourceLoadingView : MenuViewBase
+{
+    public Image SliderImage;
+    public Text SliderText;
+
+    public override void InitView()
+    {
+    }
+}

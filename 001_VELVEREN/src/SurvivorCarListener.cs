@@ -1,0 +1,7 @@
+public class SurvivorCarListener : AnimatorListener<SurvivorCar> {
+
+    private void PlayCarIdle() {
+        owner.PlayCarIdle();
+    }
+
+}

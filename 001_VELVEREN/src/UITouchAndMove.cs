@@ -1,0 +1,17 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public class UITouchAndMove : MonoBehaviour
+{
+
+    public Vector2 StartPoint;
+    public Vector2 PrevPoint;
+    public Vector2 LastTempPoint;
+
+    public float TouchTime;
+
+    public bool FirstSet = true;
+
+    public float TouchCheckTime = 0.2f;
+
+}

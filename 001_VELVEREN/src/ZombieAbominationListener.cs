@@ -1,0 +1,36 @@
+public class ZombieAbominationListener : AnimatorListener<ZombieAbomination> {
+    private void OnLand() {
+        owner.OnLand();
+    }
+
+    private void Attack()
+    {
+        owner.Attack();
+    }
+
+    private void PlayWeaponAttackSound() {
+        owner.PlayWeaponAttackSound();
+    }
+
+
+    private void DieEnd()
+    {
+        owner.DieEnd();
+    }
+    private void KickHitEnd()
+    {
+        owner.KickHitEnd();
+    }
+    private void HitEnd()
+    {
+        owner.HitEnd();
+    }
+
+    private void PlayFootstepSound() {
+        owner.PlayFootstepSound();
+    }
+
+    private void PlayKickWeaponAttackSound() {
+        owner.PlayKickWeaponAttackSound();
+    }
+}

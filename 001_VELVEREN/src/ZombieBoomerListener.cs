@@ -1,0 +1,10 @@
+public class ZombieBoomerListener : AnimatorListener<ZombieBoomer> {
+    private void HitEnd()
+    {
+        owner.HitEnd();
+    }
+
+    private void DieEnd()
+    {
+    }
+}
