@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using FSNSpace;
 using UnityEngine;
 using OBTETIA.Util;
 using Spine;

@@ -3,6 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
 using OBTETIA.Util;
+using AW.Protobuf;
 
 public class GameUIManager : MenuBase
 {
@@ -351,7 +352,7 @@ public class GameUIManager : MenuBase
             View.TapPropNG.SetActive(true);
 
             View.NoviceGuidanceMenu.SetcCurrState(NGState);
-            View.NoviceGuidanceMenu.SetSlow();
+            View.NoviceGuidanceMenu.SetSlow(true, true, 0.3f, 2f);
             View.NoviceGuidanceMenu.SetPos(tapPropNGStartStep);
             View.NoviceGuidanceMenu.PlayAnima(NoviceGuidance.HandTapName);
         }

@@ -1,4 +1,3 @@
-using Commons;
 using OBTETIA.Util;
 using UnityEngine;
 using UnityEngine.UI;

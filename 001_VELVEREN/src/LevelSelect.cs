@@ -1,5 +1,4 @@
 using UnityEngine;
-using Commons;
 using OBTETIA.Util;
 using OBTETIA;
 

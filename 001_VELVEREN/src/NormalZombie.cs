@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Shapes;
 using Spine;
 
 public class NormalZombie : EnemyBase

@@ -3,10 +3,6 @@ using System.Linq;
 using UnityEngine;
 using OBTETIA.Util;
 using UnityEngine.UI;
-using DG.Tweening;
-using T4MService;
-using LibCelica;
-using UnityEngine.SceneManagement;
 using UnityEngine.EventSystems;
 
 public class PlayerPosSet : MonoBehaviour {

@@ -1,4 +1,5 @@
 using UnityEngine;
+using OBTETIA.Util;
 
 public class SurvivorCar : MonoBehaviour
 {

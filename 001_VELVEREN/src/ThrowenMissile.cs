@@ -304,8 +304,8 @@ public class ThrowenMissile : ThrowenObj
         points[3] = point3;
         points[4] = point4;
         points[5] = point5;
-        points[6] = point4;
-        points[7] = point5;
+        points[6] = point6;
+        points[7] = point7;
         points[8] = endPoint;
 
         pointCount = Mathf.RoundToInt(Vector3.Distance(startPoint, endPoint) * 12f * GlobalManager.Instance.f_FPS / 60f);

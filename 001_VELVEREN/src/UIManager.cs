@@ -1,4 +1,3 @@
-using Commons;
 using OBTETIA;
 using OBTETIA.Util;
 using UnityEngine;

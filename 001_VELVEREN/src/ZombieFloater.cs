@@ -1,5 +1,4 @@
 using AW.Protobuf;
-using MyGenericFSN;
 using System.Collections.Generic;
 using UnityEngine;
 

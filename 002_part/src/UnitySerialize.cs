@@ -32,7 +32,7 @@ public UnitySerialize() {}
 								int val = instance.ID;
 								if (val != default(int))
 								{
-											ProtoWriter.WriteFieldHeader(1, WireType.Varint, writer);
+											ProtoWriter.WriteFieldHeader(1, WireType.Variant, writer);
 											ProtoWriter.WriteInt32(val, writer);
 								}
 							}
@@ -119,7 +119,7 @@ public UnitySerialize() {}
 								global::AW.Protobuf.OP val = instance.op;
 								if (val != default(global::AW.Protobuf.OP))
 								{
-											ProtoWriter.WriteFieldHeader(1, WireType.Varint, writer);
+											ProtoWriter.WriteFieldHeader(1, WireType.Variant, writer);
 											if(val == global::AW.Protobuf.OP._)
 												ProtoWriter.WriteInt32((int)val, writer);
 											else
@@ -514,7 +514,7 @@ public UnitySerialize() {}
 								{
 											foreach(bool val in list)
 											{
-												ProtoWriter.WriteFieldHeader(11, WireType.Varint, writer);
+												ProtoWriter.WriteFieldHeader(11, WireType.Variant, writer);
 												ProtoWriter.WriteBoolean(val, writer);
 											}
 											}
@@ -523,7 +523,7 @@ public UnitySerialize() {}
 								int val = instance.LevelTotalEnemyCount;
 								if (val != default(int))
 								{
-											ProtoWriter.WriteFieldHeader(12, WireType.Varint, writer);
+											ProtoWriter.WriteFieldHeader(12, WireType.Variant, writer);
 											ProtoWriter.WriteInt32(val, writer);
 								}
 							}
@@ -531,7 +531,7 @@ public UnitySerialize() {}
 								int val = instance.LevelType;
 								if (val != default(int))
 								{
-											ProtoWriter.WriteFieldHeader(13, WireType.Varint, writer);
+											ProtoWriter.WriteFieldHeader(13, WireType.Variant, writer);
 											ProtoWriter.WriteInt32(val, writer);
 								}
 							}
@@ -547,7 +547,7 @@ public UnitySerialize() {}
 								int val = instance.ExtraCouns;
 								if (val != default(int))
 								{
-											ProtoWriter.WriteFieldHeader(15, WireType.Varint, writer);
+											ProtoWriter.WriteFieldHeader(15, WireType.Variant, writer);
 											ProtoWriter.WriteInt32(val, writer);
 								}
 							}
@@ -721,7 +721,7 @@ public UnitySerialize() {}
 							if(reader.WireType == WireType.String)
 							{
 								SubItemToken prop_token = ProtoReader.StartSubItem(reader);
-								while(ProtoReader.HasSubValue(WireType.Varint, reader))
+								while(ProtoReader.HasSubValue(WireType.Variant, reader))
 								{
 									propActive.Add(reader.ReadBoolean());
 								}
@@ -795,7 +795,7 @@ public UnitySerialize() {}
 								int val = instance.MaxHp;
 								if (val != default(int))
 								{
-											ProtoWriter.WriteFieldHeader(1, WireType.Varint, writer);
+											ProtoWriter.WriteFieldHeader(1, WireType.Variant, writer);
 											ProtoWriter.WriteInt32(val, writer);
 								}
 							}
@@ -827,7 +827,7 @@ public UnitySerialize() {}
 								int val = instance.type;
 								if (val != default(int))
 								{
-											ProtoWriter.WriteFieldHeader(5, WireType.Varint, writer);
+											ProtoWriter.WriteFieldHeader(5, WireType.Variant, writer);
 											ProtoWriter.WriteInt32(val, writer);
 								}
 							}
@@ -974,7 +974,7 @@ public UnitySerialize() {}
 								bool val = instance.needWait;
 								if (val)
 								{
-											ProtoWriter.WriteFieldHeader(2, WireType.Varint, writer);
+											ProtoWriter.WriteFieldHeader(2, WireType.Variant, writer);
 											ProtoWriter.WriteBoolean(val, writer);
 								}
 							}
@@ -1052,7 +1052,7 @@ public UnitySerialize() {}
 								int val = instance.routeIndex;
 								if (val != default(int))
 								{
-											ProtoWriter.WriteFieldHeader(1, WireType.Varint, writer);
+											ProtoWriter.WriteFieldHeader(1, WireType.Variant, writer);
 											ProtoWriter.WriteInt32(val, writer);
 								}
 							}
@@ -1060,7 +1060,7 @@ public UnitySerialize() {}
 								int val = instance.startIndex;
 								if (val != default(int))
 								{
-											ProtoWriter.WriteFieldHeader(2, WireType.Varint, writer);
+											ProtoWriter.WriteFieldHeader(2, WireType.Variant, writer);
 											ProtoWriter.WriteInt32(val, writer);
 								}
 							}
@@ -1076,7 +1076,7 @@ public UnitySerialize() {}
 								int val = instance.type;
 								if (val != default(int))
 								{
-											ProtoWriter.WriteFieldHeader(4, WireType.Varint, writer);
+											ProtoWriter.WriteFieldHeader(4, WireType.Variant, writer);
 											ProtoWriter.WriteInt32(val, writer);
 								}
 							}
@@ -1084,7 +1084,7 @@ public UnitySerialize() {}
 								int val = instance.totalCount;
 								if (val != default(int))
 								{
-											ProtoWriter.WriteFieldHeader(5, WireType.Varint, writer);
+											ProtoWriter.WriteFieldHeader(5, WireType.Variant, writer);
 											ProtoWriter.WriteInt32(val, writer);
 								}
 							}
@@ -1116,7 +1116,7 @@ public UnitySerialize() {}
 								int val = instance.routeID;
 								if (val != default(int))
 								{
-											ProtoWriter.WriteFieldHeader(9, WireType.Varint, writer);
+											ProtoWriter.WriteFieldHeader(9, WireType.Variant, writer);
 											ProtoWriter.WriteInt32(val, writer);
 								}
 							}
@@ -1124,7 +1124,7 @@ public UnitySerialize() {}
 								int val = instance.startLayer;
 								if (val != default(int))
 								{
-											ProtoWriter.WriteFieldHeader(10, WireType.Varint, writer);
+											ProtoWriter.WriteFieldHeader(10, WireType.Variant, writer);
 											ProtoWriter.WriteInt32(val, writer);
 								}
 							}
@@ -1132,7 +1132,7 @@ public UnitySerialize() {}
 								int val = instance.propID;
 								if (val != default(int))
 								{
-											ProtoWriter.WriteFieldHeader(11, WireType.Varint, writer);
+											ProtoWriter.WriteFieldHeader(11, WireType.Variant, writer);
 											ProtoWriter.WriteInt32(val, writer);
 								}
 							}
@@ -1140,7 +1140,7 @@ public UnitySerialize() {}
 								int val = instance.needWait;
 								if (val != default(int))
 								{
-											ProtoWriter.WriteFieldHeader(12, WireType.Varint, writer);
+											ProtoWriter.WriteFieldHeader(12, WireType.Variant, writer);
 											ProtoWriter.WriteInt32(val, writer);
 								}
 							}
@@ -1313,7 +1313,7 @@ public UnitySerialize() {}
 								int val = instance.routeIndex;
 								if (val != default(int))
 								{
-											ProtoWriter.WriteFieldHeader(1, WireType.Varint, writer);
+											ProtoWriter.WriteFieldHeader(1, WireType.Variant, writer);
 											ProtoWriter.WriteInt32(val, writer);
 								}
 							}
@@ -1321,7 +1321,7 @@ public UnitySerialize() {}
 								int val = instance.startIndex;
 								if (val != default(int))
 								{
-											ProtoWriter.WriteFieldHeader(2, WireType.Varint, writer);
+											ProtoWriter.WriteFieldHeader(2, WireType.Variant, writer);
 											ProtoWriter.WriteInt32(val, writer);
 								}
 							}
@@ -1329,7 +1329,7 @@ public UnitySerialize() {}
 								int val = instance.endIndex;
 								if (val != default(int))
 								{
-											ProtoWriter.WriteFieldHeader(3, WireType.Varint, writer);
+											ProtoWriter.WriteFieldHeader(3, WireType.Variant, writer);
 											ProtoWriter.WriteInt32(val, writer);
 								}
 							}
@@ -1337,7 +1337,7 @@ public UnitySerialize() {}
 								int val = instance.type;
 								if (val != default(int))
 								{
-											ProtoWriter.WriteFieldHeader(4, WireType.Varint, writer);
+											ProtoWriter.WriteFieldHeader(4, WireType.Variant, writer);
 											ProtoWriter.WriteInt32(val, writer);
 								}
 							}
@@ -1405,7 +1405,7 @@ public UnitySerialize() {}
 
 		private static void Write(global::AW.Protobuf.OP instance, ProtoWriter writer)
 		{
-			ProtoWriter.WriteFieldHeader(1, WireType.Varint, writer);
+			ProtoWriter.WriteFieldHeader(1, WireType.Variant, writer);
 			if(instance == global::AW.Protobuf.OP._)
 				ProtoWriter.WriteInt32((int) instance, writer);
 			else

@@ -74,7 +74,7 @@ namespace VELVEREN.Util
                 gzipStream = new ICSharpCode.SharpZipLib.GZip.GZipInputStream(ms);
                 byte[] bytesBuffer = new byte[4096];
                 System.Text.Decoder decoder = System.Text.Encoding.UTF8.GetDecoder();
-                char[] charsBuffer = new char[decoder.GetMaxCharCount(bytesBuffer.Length)];
+                char[] charsBuffer = new char[System.Text.Encoding.UTF8.GetMaxCharCount(bytesBuffer.Length)];
 
                 int readBytes = 0;
                 do

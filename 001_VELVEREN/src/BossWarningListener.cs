@@ -1,0 +1,10 @@
+public class BossWarningListener : AnimatorListener<GameUIManager> {
+
+    private void PlayWarningBGM() {
+        owner.PlayWarningBGM();
+    }
+
+    private void WarningEnd() {
+        owner.WarningEnd();
+    }
+}

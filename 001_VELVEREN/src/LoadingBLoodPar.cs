@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// the blood effect of the loading bar
+/// </summary>
+public class LoadingBLoodPar : MonoBehaviour
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// the Mauser C96's bullet
+/// </summary>
+public class MauserBullet : BulletBase
+{
+}

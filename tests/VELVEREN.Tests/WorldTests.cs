@@ -1,0 +1,206 @@
+using System.Collections.Generic;
+using System.Reflection;
+using AW.Protobuf;
+using Spine.Unity;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// The level's world (route graph, survivors, bullets, props, thrown objects) built on the engine stand-in.
+[Collection("Engine")]
+public class WorldTests
+{
+    static GameObject Child(string name, GameObject parent)
+    {
+        GameObject obj = new GameObject(name);
+        obj.transform.parent = parent.transform;
+        return obj;
+    }
+
+    // the level data GameDataManager would have read: one level, its props all shown
+    static void StartLevel()
+    {
+        EngineLoop.Clear();
+        LevelData level = new LevelData { LevelHPRate = 1, DistanceCount = 1 };
+        level.PropActive.AddRange(new[] { true, true, true });
+        AllLevelData all = new AllLevelData();
+        all.Levels.Add(level);
+        GameDataManager data = UnityAllScenesSingleton<GameDataManager>.Instance;
+        typeof(GameDataManager).GetField("levelsData", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(data, all);
+        data.currChooseLevel = 1;
+    }
+
+    // a route group 0 -> 1 -> 3 (1 + 1) and 0 -> 2 -> 3 (5 + 1), under a RouteManager
+    static RoutePoint[] BuildRoute()
+    {
+        GameObject route = new GameObject("RouteManager");
+        GameObject group = Child("Route0", route);
+        RoutePoint[] p = new RoutePoint[4];
+        for (int i = 0; i < p.Length; i++)
+        {
+            p[i] = Child("P" + i, group).AddComponent<RoutePoint>();
+        }
+        int[,] edges = { { 0, 1, 1 }, { 1, 3, 1 }, { 0, 2, 5 }, { 2, 3, 1 } };
+        for (int i = 0; i < edges.GetLength(0); i++)
+        {
+            RoutePoint a = p[edges[i, 0]], b = p[edges[i, 1]];
+            a.ways.Add(b); a.waysDist.Add(edges[i, 2]);
+            b.ways.Add(a); b.waysDist.Add(edges[i, 2]);
+        }
+        group.AddComponent<RouteGroup>();
+        route.AddComponent<RouteManager>();
+        return p;
+    }
+
+    static GameObject Shoot(Vector3 from)
+    {
+        GameObject bullet = new GameObject("Bullet");
+        Child("back", bullet);
+        Child("front", bullet);
+        bullet.transform.position = from;
+        bullet.AddComponent<MG42Bullet>().Init(120, 1, BulletType.MG42, 2);
+        return bullet;
+    }
+
+    static FallSign BuildFallSign(Vector3 pos)
+    {
+        GameObject sign = new GameObject("FallSign");
+        sign.SetActive(false);
+        sign.transform.position = pos;
+        sign.layer = 14;
+        sign.AddComponent<BoxCollider2D>();
+        FallSign fallSign = sign.AddComponent<FallSign>();
+        fallSign.Self = Child("Self", sign);
+        fallSign.Smoke = Child("Smoke", sign);
+        fallSign.Smoke.SetActive(false);
+        GameObject parts = Child("Parts", sign);
+        parts.SetActive(false);
+        fallSign.Upper = Child("Upper", parts);
+        fallSign.Lower = Child("Lower", parts);
+        fallSign.Righter = Child("Righter", parts);
+        sign.SetActive(true);
+        return fallSign;
+    }
+
+    static void BuildManagers()
+    {
+        new GameObject("PropManager").AddComponent<PropManager>();
+        new GameObject("ThrowenObjManager").AddComponent<ThrowenObjManager>();
+        GameObject score = new GameObject("ScoreManager");
+        score.AddComponent<AudioSource>();
+        score.AddComponent<ScoreManager>();
+    }
+
+    [Fact]
+    public void RouteIsFoundInGroupAndPointsAreFoundByTypeAndId()
+    {
+        EngineLoop.Clear();
+        RoutePoint[] p = BuildRoute();
+
+        Assert.Equal(new[] { p[0].gameObject, p[1].gameObject, p[3].gameObject }, RouteManager.Instance.FindWay(0, p[0].gameObject, p[3].gameObject));
+        Assert.Equal(new[] { p[2].gameObject, p[3].gameObject }, RouteManager.Instance.FindWay(0, 2, 3));
+        Assert.Same(p[3], RouteManager.Instance.GetWayPointByIndex(0, 3));
+
+        GameObject points = new GameObject("EnemyRoutePoints");
+        EnemyStartPoint start = Child("Start", points).AddComponent<EnemyStartPoint>();
+        start.RoutePointID = 2;
+        EnemyAttackPoint attack = Child("Attack", points).AddComponent<EnemyAttackPoint>();
+        attack.RoutePointID = 1;
+        points.AddComponent<RoutePointManager>().Init();
+
+        Assert.Same(start.transform, RoutePointManager.Instance.GetPoint(RoutePointType.EnemyStartPoint, 2));
+        Assert.Same(attack.transform, RoutePointManager.Instance.GetPoint(RoutePointType.EnemyAttackPoint, 1));
+        Assert.Null(RoutePointManager.Instance.GetPoint(RoutePointType.EnemyStartPoint, 1));
+    }
+
+    [Fact]
+    public void SurvivorHitUntilDeathEmptiesHpBarAndAliveCount()
+    {
+        StartLevel();
+        BuildRoute();
+        GameObject ui = new GameObject("GameUI");
+        ui.SetActive(false);
+        GameUIManager gameUI = ui.AddComponent<GameUIManager>();
+        gameUI.View = Child("View", ui).AddComponent<GameSceneUIView>();
+        gameUI.View.TotalSurvivorText = Child("Total", ui).AddComponent<Text>();
+        gameUI.View.CurrSurvivorText = Child("Curr", ui).AddComponent<Text>();
+        typeof(GameUIManager).GetField("_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, gameUI);
+        new GameObject("SurvivorMananger").AddComponent<SurvivorMananger>();
+
+        GameObject obj = new GameObject("Survivor");
+        obj.AddComponent<SkeletonAnimation>();
+        NormalSurvivor survivor = obj.AddComponent<NormalSurvivor>();
+        survivor.Init(new SurvivorData { routeIndex = 0, startIndex = 0, endIndex = 3 });
+        SurvivorCar car = new GameObject("Car").AddComponent<SurvivorCar>();
+        car.Clips = new SpriteRenderer[0];
+        car.Slider = new GameObject("Slider").transform;
+        car.ColorSlider = new GameObject("ColorSlider").AddComponent<SpriteRenderer>();
+        EngineLoop.RunFrame();
+
+        survivor.GetHit(15);
+        Assert.Equal(0.25f, car.Slider.localScale.x, 3);
+        Assert.Equal(1, SurvivorMananger.Instance.SurvivorsCount);
+
+        survivor.GetHit(10);
+        Assert.True(survivor.IsDeath);
+        Assert.Equal(0f, car.Slider.localScale.x, 3);
+        Assert.Equal(0, SurvivorMananger.Instance.SurvivorsCount);
+        Assert.Equal("0", gameUI.View.CurrSurvivorText.text);
+        Assert.Equal(0f, survivor.MinHP);
+    }
+
+    [Fact]
+    public void BulletHitIsResolvedByItsTarget()
+    {
+        StartLevel();
+        BuildManagers();
+        GameObject head = new GameObject("Head");
+        head.transform.position = new Vector3(1, 0, 0);
+        head.layer = 10;
+        head.AddComponent<BoxCollider2D>();
+        head.AddComponent<EnemyBase>();
+        FallSign sign = BuildFallSign(new Vector3(1, 5, 0));
+        int headShots = GameManager.Instance.headShotCount;
+        int hits = GameManager.Instance.hitCount;
+
+        GameObject toHead = Shoot(Vector3.zero);
+        for (int i = 0; i < 3; i++)
+        {
+            Shoot(new Vector3(0, 5, 0));
+        }
+        EngineLoop.RunFrame();
+
+        Assert.True(toHead == null);
+        Assert.Equal(headShots + 1, GameManager.Instance.headShotCount);
+        Assert.Equal(hits + 4, GameManager.Instance.hitCount);
+        Assert.False(sign.Self.activeSelf);
+        Assert.True(sign.Upper.transform.parent.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void UsedPropAndShotDownThrowenObjAreRecordedForReplay()
+    {
+        StartLevel();
+        BuildManagers();
+        FallSign sign = BuildFallSign(Vector3.zero);
+        GameObject stone = new GameObject("Stone");
+        ThrowenObj throwen = stone.AddComponent<ThrowenObj>();
+        throwen.Init(Vector3.zero, new Vector3(5, 0, 0), 1);
+        string before = ReplayManager.Instance.Record ?? string.Empty;
+
+        for (int i = 0; i < 3; i++)
+        {
+            sign.GetHit(0);
+        }
+        throwen.GetHit(1);
+        EngineLoop.RunFrame();
+
+        string record = ReplayManager.Instance.Record.Substring(before.Length);
+        Assert.Contains("," + (int)ReplayActionType.PROP_ACTIVE + "," + sign.ID + "\n", record);
+        Assert.Contains("," + (int)ReplayActionType.THROWEN_ACTIVE + "," + throwen.ID + ",", record);
+        Assert.True(sign.HasActive);
+        Assert.Equal(100, PropManager.Instance.ActivalbePropActivePercent());
+        Assert.Equal(100, ThrowenObjManager.Instance.TotalHitCountPercent());
+        Assert.True(stone == null);
+    }
+}
