@@ -16,6 +16,18 @@ public static class Scenes
     // Sizes of the inspector arrays that a scene file would give; other arrays are left empty.
     static readonly Dictionary<string, int> arraySizes = new Dictionary<string, int>
     {
+        { "ShopView.ItemViews", 4 },
+        { "WeaponLevelUpItemView.SliderObjs", 4 },
+        { "WeaponShowView.Flash", 2 },
+        { "WeaponShowView.FlashSprites", 1 },
+        { "WeaponShowView.ShellStartPoint", 2 },
+        { "WeaponShowView.ShellTarget", 2 },
+        { "WeaponShowView.BulletStartPoint", 2 },
+        { "WeaponShowView.BulletTarget", 2 },
+        { "LevelSelectView.Lines", 3 },
+        { "NoviceGuidanceView.LevelUpImage", 4 },
+        { "NoviceGuidanceView.LevelUpButton", 4 },
+        { "NoviceGuidanceView.LevelUpPoint", 4 },
     };
 
     public static string FindAssets()
@@ -35,7 +47,7 @@ public static class Scenes
     {
         roots.RemoveAll(r => r == null);
         List<GameObject> scene = index == 0 ? MainScene() : GameScene();
-        scene.Add(Root("EventSystem", typeof(EventSystem)));
+        scene.Insert(0, Root("EventSystem", typeof(EventSystem)));
         foreach (GameObject root in scene)
         {
             roots.Add(root);
@@ -62,21 +74,65 @@ public static class Scenes
 
     static List<GameObject> MainScene()
     {
-        List<GameObject> scene = new List<GameObject>();
-        scene.Add(Root("GameManager", typeof(GameManager)));
         GameObject ui = Root("UIManager");
-        Child(ui, "DeepBackground", typeof(Image));
-        Child(ui, "MainMenu", typeof(MainMenuView), typeof(MainMenu));
-        Child(ui, "ShopMenu", typeof(ShopView), typeof(ShopMenu));
-        Child(ui, "LevelSelect", typeof(LevelSelectView), typeof(LevelSelect));
-        Child(ui, "TestToolMenu", typeof(TestToolView), typeof(TestToolMenu));
-        Child(ui, "UserInfoMenu", typeof(UserInfoView), typeof(UserInfoMenu));
-        Child(ui, "NoviceGuidance", typeof(NoviceGuidanceView), typeof(NoviceGuidance));
-        Child(ui, "ResourceLoading", typeof(ResourceLoadingView), typeof(ResourceLoading));
-        Child(ui, "QuitConfirmMenu", typeof(QuitConfirmView), typeof(QuitConfirmMenu));
+        Child(ui, "Background", typeof(Image));
+        Menu(ui, "MainMenu", typeof(MainMenu), typeof(MainMenuView));
+        ShopView shop = (ShopView)Menu(ui, "ShopMenu", typeof(ShopMenu), typeof(ShopView));
+        LevelSelectView levels = (LevelSelectView)Menu(ui, "LevelSelect", typeof(LevelSelect), typeof(LevelSelectView));
+        Menu(ui, "TestToolMenu", typeof(TestToolMenu), typeof(TestToolView));
+        Menu(ui, "UserInfoMenu", typeof(UserInfoMenu), typeof(UserInfoView));
+        NoviceGuidanceView guide = (NoviceGuidanceView)Menu(ui, "NoviceGuidance", typeof(NoviceGuidance), typeof(Animator), typeof(NoviceGuidanceView));
+        Menu(ui, "ResourceLoading", typeof(ResourceLoading), typeof(ResourceLoadingView));
+        Menu(ui, "QuitConfirmMenu", typeof(QuitConfirmMenu), typeof(QuitConfirmView));
         ui.AddComponent<UIManager>();
-        scene.Add(ui);
-        return scene;
+
+        ImageButton(shop.BuyButton);
+        shop.Paper.AddComponent<Image>();
+        for (int i = 0; i < shop.ItemViews.Length; i++)
+        {
+            shop.ItemViews[i].transform.SetParent(shop.LevelUpItems.transform);
+            shop.ItemViews[i].BuyButton.name = i.ToString();
+            ImageButton(shop.ItemViews[i].BuyButton);
+        }
+        WeaponShowCircleView circle = shop.WeaponShow.GetComponent<WeaponShowCircleView>();
+        circle.LeftPoint.position = new Vector3(-300, 0, 0);
+        List<WeaponData> weapons = Weapons().Weapons;
+        for (int i = 0; i < circle.WeaponShows.Length; i++)
+        {
+            WeaponShow show = circle.WeaponShows[i];
+            show.transform.SetParent(circle.WeapponShowsGrip.transform);
+            show.gameObject.AddComponent<Animator>();
+            WeaponShowView view = show.GetComponent<WeaponShowView>();
+            view.ShowWeaponType = (WeaponType)weapons[i].ID;
+            view.Shell.AddComponent<Rigidbody2D>();
+            view.Shell.SetActive(false);
+            view.Bullet.SetActive(false);
+        }
+        Add(levels.ItemPrefab, new[] { typeof(LevelItem) });
+        levels.ItemPrefab.SetActive(false);
+        guide.StartGameText.AddComponent<Text>();
+
+        return new List<GameObject> { ui, Root("GameManager", typeof(GameManager)) };
+    }
+
+    // A menu under the UI root, inactive until UIManager shows it; returns its view.
+    static Component Menu(GameObject ui, string name, params Type[] components)
+    {
+        GameObject go = Child(ui, name);
+        go.SetActive(false);
+        Component view = Add(go, components);
+        return view;
+    }
+
+    // A button whose ImageButtonView swaps its image while pressed.
+    static void ImageButton(GameObject button)
+    {
+        button.AddComponent<ImageButtonView>().TargetImage = button.AddComponent<Image>();
+    }
+
+    static AllWeaponData Weapons()
+    {
+        return JsonUtility.FromJson<AllWeaponData>(File.ReadAllText(Path.Combine(Application.streamingAssetsPath, GameDataManager.weaponDataPath)));
     }
 
     static List<GameObject> GameScene()
@@ -109,7 +165,7 @@ public static class Scenes
         foreach (Type type in components)
         {
             c = (Component)typeof(GameObject).GetMethod("AddComponent").MakeGenericMethod(type).Invoke(go, null);
-            if (c is MenuViewBase)
+            if (type.Name.EndsWith("View") || type.Name.EndsWith("Item"))
             {
                 Fill(c);
             }
@@ -127,10 +183,22 @@ public static class Scenes
                 continue;
             }
             Type t = f.FieldType;
-            if (t.IsArray && IsSceneObject(t.GetElementType()))
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                f.SetValue(view, Activator.CreateInstance(t));
+            }
+            else if (t == typeof(Sprite[]))
+            {
+                f.SetValue(view, new[] { Resources.Load<Sprite>(f.Name) });
+            }
+            else if (t.IsArray && IsSceneObject(t.GetElementType()))
             {
                 int size;
                 arraySizes.TryGetValue(view.GetType().Name + "." + f.Name, out size);
+                if (t == typeof(WeaponShow[]))
+                {
+                    size = Weapons().Weapons.Count;
+                }
                 Array items = Array.CreateInstance(t.GetElementType(), size);
                 for (int i = 0; i < size; i++)
                 {
