@@ -1,0 +1,102 @@
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The start, as the launcher joins GameManager and UIManager: start-up, first run, main menu and quit.
+[Collection("Engine")]
+public class StartTests
+{
+    static readonly List<int> loadedScenes = new List<int>();
+
+    // Scene 0 on a save folder holding `save` as UserData.json (none when null).
+    static void Start(string save)
+    {
+        EngineLoop.Clear();
+        Application.dataPath = Scenes.FindAssets();
+        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "VELVERENStartTests");
+        if (Directory.Exists(Application.persistentDataPath))
+        {
+            Directory.Delete(Application.persistentDataPath, true);
+        }
+        Directory.CreateDirectory(Application.persistentDataPath);
+        if (save != null)
+        {
+            File.WriteAllText(Path.Combine(Application.persistentDataPath, "UserData.json"), save);
+        }
+        loadedScenes.Clear();
+        EngineLoop.SceneLoader = n => { loadedScenes.Add(n); Scenes.Load(n); };
+        Scenes.Load(0);
+    }
+
+    const string LaterSave = "{\"ID\":\"me\",\"ChooseWeapon\":1,\"ChooseSecondWeapon\":10,\"CurrPage\":1,\"Coins\":250,\"NeedStartBeginnerLevel\":false,"
+        + "\"WeaponList\":[{\"WeaponID\":1,\"LevelList\":[0,0,0,0]}],\"LevelGradeList\":[]}";
+
+    [Fact]
+    public void StartUpFillsTheLoadingBarReadsTheDataAndReachesTheMainScene()
+    {
+        Start(LaterSave);
+        Commands.Frames(2);
+        ResourceLoadingView loading = UIManager.Instance.ResourceLoadingMenu.GetComponent<ResourceLoadingView>();
+        float early = loading.SliderImage.fillAmount;
+        Assert.True(early > 0 && early < 1);
+        Commands.Frames(100);
+        Assert.True(loading.SliderImage.fillAmount > early);
+        Assert.Contains("InitFSM use", loading.SliderText.text);
+        Assert.Equal(3, GameDataManager.Instance.GetTotalLevelCount());
+        Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "UserData.json")));
+        Assert.Equal(StateID.S_BeforeStart, GameManager.Instance.FSM.PreState);
+        Assert.Equal(StateID.S_MainScene, GameManager.Instance.FSM.CurrentState.ID);
+    }
+
+    [Fact]
+    public void FirstRunStartsTheTutorialLevel()
+    {
+        Start(null);
+        Commands.Frames(100);
+        GameDataManager data = GameDataManager.Instance;
+        Assert.False(data.GetNeedStartBeignnerLevel());
+        Assert.Contains("\"NeedStartBeginnerLevel\": false", File.ReadAllText(Path.Combine(Application.persistentDataPath, "UserData.json")));
+        Assert.Equal(1, data.currChooseLevel);
+        Assert.Equal(1, data.SelfData.ChooseWeapon);
+        Assert.NotEmpty(data.GetPlayerWeaponListByID(1));
+        Assert.StartsWith("0.000," + (int)ReplayActionType.GAMESTART + ",", ReplayManager.Instance.Record);
+        Assert.Equal(StateID.S_LoadingScene, GameManager.Instance.FSM.CurrentState.ID);
+        Assert.Equal(new List<int> { 1 }, loadedScenes);
+    }
+
+    [Fact]
+    public void LaterRunShowsTheMainMenuAndItsStartOpensTheShop()
+    {
+        Start(LaterSave);
+        Commands.Frames(100);
+        Assert.True(UIManager.Instance.MainMenu.gameObject.activeSelf);
+        Assert.True(Commands.Tap("Mid_StartMissionsButton"));
+        Assert.False(UIManager.Instance.MainMenu.gameObject.activeSelf);
+        Assert.True(UIManager.Instance.ShopMenu.gameObject.activeSelf);
+        Assert.Equal("250", UIManager.Instance.UserInfoMenu.GetComponent<UserInfoView>().GlodCountText.text);
+    }
+
+    [Fact]
+    public void EscapeAsksBeforeQuittingAndConfirmQuits()
+    {
+        Start(LaterSave);
+        Commands.Frames(100);
+        QuitConfirmMenu confirm = UIManager.Instance.QuitConfirmMenu;
+        Commands.Key(KeyCode.Escape);
+        Assert.True(confirm.gameObject.activeSelf);
+        Commands.Key(KeyCode.Escape);
+        Assert.False(confirm.gameObject.activeSelf);
+        Commands.Key(KeyCode.P);
+        Assert.True(Commands.Tap("CancleButton"));
+        Assert.False(confirm.gameObject.activeSelf);
+        Assert.True(UIManager.Instance.MainMenu.gameObject.activeSelf);
+        bool quit = false;
+        System.Action onQuit = () => quit = true;
+        Application.quitting += onQuit;
+        Commands.Key(KeyCode.Escape);
+        Commands.Tap("ConfirmButton");
+        Application.quitting -= onQuit;
+        Assert.True(quit);
+    }
+}
