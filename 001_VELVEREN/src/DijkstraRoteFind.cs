@@ -161,7 +161,8 @@ public class DijkstraRoteFind
     public static int[,] ChangeListToArray(List<List<int>> list)
     {
         int x, y;
-        x = y = list.Count;
+        x = list.Count;
+        y = list[0].Count;
         if (x != y)
         {
             OBTETIA.Util.OBTETIA_Debug.LogError("list x must equal y!!");

@@ -1188,6 +1188,7 @@ public class Player : SurvivorBase
             }
             else
             {
+                currWeaponAllButtle -= totalBalletCount - currBalletCount;
                 currBalletCount = totalBalletCount;
             }
         }

@@ -125,7 +125,7 @@ public class Settlement
 
     public void SetEnemyPart(int totalEnemyCount, int killEnemyCount)
     {
-        enemyPart = basePart / totalEnemyCount * killEnemyCount;
+        enemyPart = basePart * killEnemyCount / totalEnemyCount;
     }
 
     public void SetHitRatePart(int HitRatePercent, int lowHitRatePercent) {
