@@ -1,127 +1,36 @@
-using AW.Protobuf;
 using UnityEngine;
 
 /// <summary>
 /// the Nazi titan boss (Animator): stomps at the survivors, slams them in range (attack 1) or throws a ThrowenArmClub at them (other attacks)
 /// </summary>
-public class ZombieAbominationNazi : EnemyBase
+public class ZombieAbominationNazi : WalkingZombie
 {
-    public Animator animator;
-    public Collider2D HeadCollider;
-    public Collider2D BodyCollider;
     public GameObject ThrowObj;
     public Transform ThrowPos;
 
     private ZombieAbominationNaziListener listener;
-    private string AttackName = "attack";
-    private string JumpName = "jump";
-    private string DeathName = "die1";
-    private string KickBackName = "kickBack";
-    private string HitName = "p hit";
 
-    public override void Init(ItemData data, EnemyData enemyData, bool needMove, int typeSet = 0, int baseOrderCount = 0)
+    protected override void InitSelf()
     {
-        base.Init(data, enemyData, needMove, typeSet, baseOrderCount);
         listener = animator.gameObject.AddComponent<ZombieAbominationNaziListener>();
         listener.SetOwner(this);
-        if (!_isCarring && !_isWaittingForCar)
-        {
-            _controller.SetPostion(RoutePointManager.Instance.GetPoint(RoutePointType.EnemyStartPoint, routeIndex).position);
-        }
-        _headCollider = HeadCollider.transform;
-        SetCollider(HeadCollider);
-        SetCollider(BodyCollider);
-        _bodyHitRate = 1;
-        _ArmHitRate = 0.8f;
-        _LegHitRate = 0.8f;
-        _HeadHitRate = 4;
+        _canJump = true;
         _attRange = 6;
         MaxAttackRange = 8;
-        SetHPBarlayer();
     }
 
-    void Update()
+    protected override void PlayDeath()
     {
-        if (BossWarningCheck())
-        {
-            readyToWork = true;
-        }
-        if (!readyToWork || GameUIManager.Instance.isPause)
-        {
-            return;
-        }
-        BaseUpdate();
-        HitCheck();
-        if (_isDeath || _isCarring || _isWaittingForCar)
-        {
-            return;
-        }
-        if (_needJump)
-        {
-            _needJump = false;
-            _controller.Jump(_jumpPower);
-            animator.SetBool(JumpName, true);
-        }
-        _hitTargetAgent = RoutePointManager.Instance.GetSurvivorPointByDistance(10000, transform.position) as EnemyAttackPoint;
-        if (_hitTargetAgent == null || animator.GetBool(AttackName))
-        {
-            return;
-        }
-        float dx = _hitTargetAgent.WeightPoint.position.x - transform.position.x;
-        if (InRange(_attRange))
-        {
-            animator.SetBool(AttackName, true);
-        }
-        else
-        {
-            transform.position += (Vector3)(_checkedNormal * Mathf.Sign(_checkedNormal.x * dx)) * _speed * _speedRate * _bandsSpeedRate * Time.deltaTime;
-        }
-    }
-
-    private bool InRange(float range)
-    {
-        return _hitTargetAgent != null && !_hitTargetAgent.OwnerIsDeath() && Mathf.Abs(_hitTargetAgent.WeightPoint.position.x - transform.position.x) <= range;
-    }
-
-    protected override void HitCheck()
-    {
-        if (_needBeHit)
-        {
-            animator.SetBool(_hitType == DamageType.physicsBullet ? KickBackName : HitName, true);
-            _needBeHit = false;
-        }
-    }
-
-    public override void GetHitByPhysics(float power)
-    {
-        _controller.Repel(-power);
-    }
-
-    public override void RemoveAllCollider()
-    {
-        HeadCollider.enabled = false;
-        BodyCollider.enabled = false;
-    }
-
-    public override void OnDeath()
-    {
-        animator.SetBool(DeathName, true);
         MyAudioManager.Instance.Play(AudioName.TitanDeath, transform.position, false, false);
-        Destroy(gameObject, UnityAllScenesSingleton<GlobalManager>.Instance.f_FPS <= 40f ? DataManager.EnemyDeleteTimeLowFPs : DataManager.EnemyDeleteTime);
-        EnemyManager.Instance.EnemyDeath(this, IsDe);
     }
 
     public void Attack(int type)
     {
-        if (!InRange(MaxAttackRange))
-        {
-            return;
-        }
         if (type == 1)
         {
-            _hitTargetAgent.SurvivorOwner.GetHit(_damage, DamageType.Scratch);
+            Scratch();
         }
-        else
+        else if (InRange(MaxAttackRange))
         {
             GameObject obj = Instantiate(ThrowObj);
             obj.transform.position = ThrowPos.position;
@@ -129,38 +38,15 @@ public class ZombieAbominationNazi : EnemyBase
         }
     }
 
-    public void AttackEnd()
+    public override void OnLand()
     {
-        if (!InRange(MaxAttackRange))
-        {
-            animator.SetBool(AttackName, false);
-        }
-    }
-
-    public void OnLand()
-    {
-        animator.SetBool(JumpName, false);
+        base.OnLand();
         MyAudioManager.Instance.Play(AudioName.TitanLand, transform.position, false, false);
     }
 
     public void PlayWeaponAttackSound()
     {
         MyAudioManager.Instance.Play(AudioName.TitanAtt, transform.position, false, false);
-    }
-
-    public void DieEnd()
-    {
-        RelieveSelf();
-    }
-
-    public void KickHitEnd()
-    {
-        animator.SetBool(KickBackName, false);
-    }
-
-    public void HitEnd()
-    {
-        animator.SetBool(HitName, false);
     }
 
     public void PlayFootstepSound()
