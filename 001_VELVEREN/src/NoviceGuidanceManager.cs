@@ -3,6 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// 新手指引: 商店中一次只显示一个指引 (BUY_GUN, LEVEL_UP, START_GAME, CHANGE_LEFT), 完成后本次运行不再显示;
+/// 买枪先于升级, 买完指向升级, 升级完指向开始
 /// 游戏中的指引 (FAST_SHOOT, TAP_PROP, TAP_PROP2) 完成时收起, 并恢复指引造成的慢放
 /// </summary>
 public class NoviceGuidanceManager : UnityAllScenesSingleton<NoviceGuidanceManager>
@@ -18,12 +19,26 @@ public class NoviceGuidanceManager : UnityAllScenesSingleton<NoviceGuidanceManag
     #region 商店指引
     public void BuyGunCheck()
     {
+        if (currState == NoviceGuidanceState.LEVEL_UP && !finishedStates.Contains(NoviceGuidanceState.BUY_GUN))
+        {
+            currState = NoviceGuidanceState.NONE;
+        }
         Show(NoviceGuidanceState.BUY_GUN, 1);
     }
 
     public void BuyGunEnd()
     {
-        End(NoviceGuidanceState.BUY_GUN);
+        if (End(NoviceGuidanceState.BUY_GUN))
+        {
+            // 买下并装备之后 (下一帧)
+            Invoke("NextShopStep", 0);
+        }
+    }
+
+    void NextShopStep()
+    {
+        LevelUpCheck();
+        StartGameCheck();
     }
 
     /// <summary>
@@ -31,6 +46,11 @@ public class NoviceGuidanceManager : UnityAllScenesSingleton<NoviceGuidanceManag
     /// </summary>
     public void LevelUpCheck()
     {
+        if (finishedStates.Contains(NoviceGuidanceState.LEVEL_UP))
+        {
+            StartGameCheck();
+            return;
+        }
         GameDataManager data = UnityAllScenesSingleton<GameDataManager>.Instance;
         int weaponIndex;
         WeaponData weapon = data.GetWeaponDatazByID(data.SelfData.ChooseWeapon, out weaponIndex);
@@ -79,7 +99,9 @@ public class NoviceGuidanceManager : UnityAllScenesSingleton<NoviceGuidanceManag
 
     private void Show(NoviceGuidanceState state, int index)
     {
-        if (currState != NoviceGuidanceState.NONE || finishedStates.Contains(state))
+        // 离开商店时被收起的当前指引, 回到商店再显示
+        bool busy = currState != state || UIManager.Instance.NoviceGuidanceMenu.gameObject.activeSelf;
+        if (currState != NoviceGuidanceState.NONE && busy || finishedStates.Contains(state))
         {
             return;
         }
