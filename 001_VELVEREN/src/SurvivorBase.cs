@@ -76,7 +76,10 @@ public class SurvivorBase : MonoBehaviour
         {
             MinHP = _hp;
         }
-        UnityAllScenesSingleton<ReplayManager>.Instance.SetHpRecord(_hp / _maxHP);
+        if (this is Player)
+        {
+            UnityAllScenesSingleton<ReplayManager>.Instance.SetHpRecord(_hp / _maxHP);
+        }
         HitAnima();
     }
 

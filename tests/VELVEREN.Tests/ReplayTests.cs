@@ -1,0 +1,165 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using AW.Protobuf;
+using UnityEngine;
+using Xunit;
+
+// Replay (ReplayManager, ReplayData): record a game, write it, load it back and start it, play it back.
+[Collection("Engine")]
+public class ReplayTests
+{
+    static readonly List<int> loadedScenes = new List<int>();
+
+    const string Save = "{\"ID\":\"me\",\"ChooseWeapon\":1,\"ChooseSecondWeapon\":10,\"CurrPage\":1,\"Coins\":250,\"NeedStartBeginnerLevel\":false,"
+        + "\"WeaponList\":[{\"WeaponID\":1,\"LevelList\":[0,1,0,2]}],\"LevelGradeList\":[]}";
+
+    // line 0: LEVEL_STATUS (as the stored recordings begin), line 1: GAMESTART of level 2 with weapon 3 at levels 1,2,3,4, seed 777
+    static string Recording(LevelStatus status, string lines = "")
+    {
+        return ReplayManager.Instance.GetLastRecordString(status) + "0.000,1,0,0,2,3,1,2,3,4,777,1920,1080\n" + lines;
+    }
+
+    // the main scene on a save folder holding Save, run to the main menu; scene loads are only noted
+    static void StartMain()
+    {
+        EngineLoop.Clear();
+        Application.dataPath = Scenes.FindAssets();
+        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "VELVERENReplayTests");
+        if (Directory.Exists(Application.persistentDataPath))
+        {
+            Directory.Delete(Application.persistentDataPath, true);
+        }
+        Directory.CreateDirectory(Application.persistentDataPath);
+        File.WriteAllText(Path.Combine(Application.persistentDataPath, "UserData.json"), Save);
+        loadedScenes.Clear();
+        EngineLoop.SceneLoader = n => loadedScenes.Add(n);
+        Scenes.Load(0);
+        Commands.Frames(100);
+    }
+
+    static void SetGameTime(float t)
+    {
+        typeof(GameManager).GetField("gameTime", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(GameManager.Instance, t);
+        EngineLoop.RunFrame();
+    }
+
+    [Fact]
+    public void ShopStartRecordsTheGameAndWriterFileWritesIt()
+    {
+        StartMain();
+        Assert.True(Commands.Tap("Mid_StartMissionsButton"));
+        Assert.True(Commands.Tap("MapButton"));
+        Assert.Equal(new List<int> { 1 }, loadedScenes);
+        GameDataManager data = GameDataManager.Instance;
+        Assert.Equal(string.Format("0.000,1,0,{0},1,1,0,1,0,2,{1},1920,1080\n", data.SelfData.UserGroup, data.GetRandomSeed()), ReplayManager.Instance.Record);
+
+        ReplayManager.Instance.StartPlay();
+        Input.mousePosition = new Vector3(480, 270, 0);
+        Input.SetMouseButton(0, true);
+        Commands.Frames(1);
+        Input.SetMouseButton(0, false);
+        Commands.Frames(1);
+        Assert.EndsWith("\n0.000,3,1\n0.000,2,0.25000,0.25000\n0.000,3,0\n0.000,2,0.25000,0.25000\n", ReplayManager.Instance.Record);
+
+        string temp = Path.Combine(Path.GetTempPath(), "VELVERENReplayData");
+        Directory.CreateDirectory(Path.Combine(temp, "Resources", "Framework"));
+        string prefix = DataManager.ReplayTextPathPrefix;
+        DataManager.ReplayTextPathPrefix = temp + "/Resources/";
+        try
+        {
+            ReplayManager.Instance.WriterFile();
+            Assert.Equal(ReplayManager.Instance.Record, File.ReadAllText(Path.Combine(temp, "Resources", "Framework", "Replay.txt")));
+        }
+        finally
+        {
+            DataManager.ReplayTextPathPrefix = prefix;
+            Directory.Delete(temp, true);
+        }
+    }
+
+    // HP_CHECK is played back on the player: another survivor's hit is not recorded as one
+    [Fact]
+    public void OnlyThePlayersHitIsRecordedAsHpCheck()
+    {
+        StartMain();
+        ReplayManager.Instance.Init();
+        new GameObject("Survivor").AddComponent<SurvivorBase>().GetHit(1);
+        Assert.DoesNotContain("\n", ReplayManager.Instance.Record.TrimEnd('\n'));
+    }
+
+    [Fact]
+    public void SetReplayBufferStartsTheRecordedLevelOnATemporarySave()
+    {
+        StartMain();
+        ReplayManager.Instance.SetReplayBuffer(Recording(LevelStatus.LevelState_fail));
+        GameDataManager data = GameDataManager.Instance;
+        Assert.True(GlobalManager.Instance.IsReplay);
+        Assert.Equal(2, data.currChooseLevel);
+        Assert.Equal(777, data.GetRandomSeed());
+        Assert.Equal(3, data.SelfData.ChooseWeapon);
+        Assert.Equal(new List<int> { 1, 2, 3, 4 }, data.GetPlayerWeaponListByID(3));
+        Assert.Single(data.SelfData.WeaponList);
+        Assert.Equal(StateID.S_LoadingScene, GameManager.Instance.FSM.CurrentState.ID);
+        EngineLoop.RunFrame();
+        Assert.Equal(new List<int> { 1 }, loadedScenes);
+        GlobalManager.Instance.IsReplay = false;
+        Assert.Equal(1, data.SelfData.ChooseWeapon);
+    }
+
+    [Fact]
+    public void FailOnlySkipsAFinishedRecordingAndAnEmptyOneLogsItsError()
+    {
+        StartMain();
+        GlobalManager.Instance.IsReplayFailOnly = true;
+        ReplayManager.Instance.SetReplayBuffer(Recording(LevelStatus.LevelState_finish));
+        Assert.False(GlobalManager.Instance.IsReplay);
+        Assert.Equal(StateID.S_MainScene, GameManager.Instance.FSM.CurrentState.ID);
+        EngineLoop.RunFrame();
+        Assert.Empty(loadedScenes);
+
+        TextWriter console = System.Console.Out;
+        StringWriter log = new StringWriter();
+        System.Console.SetOut(log);
+        try
+        {
+            ReplayManager.Instance.SetReplayBuffer("");
+        }
+        finally
+        {
+            System.Console.SetOut(console);
+        }
+        Assert.Contains("Error: read replay data fault!", log.ToString());
+    }
+
+    [Fact]
+    public void PlaybackPlaysEachLineAtItsTimeOnItsTarget()
+    {
+        StartMain();
+        ReplayManager.Instance.SetReplayBuffer(Recording(LevelStatus.LevelState_fail,
+            "1.000,3,1\n1.000,2,0.25000,0.75000\n2.000,6,0\n3.000,9,1,0\n"));
+        EngineLoop.RunFrame();
+        new GameObject("PropManager").AddComponent<PropManager>();
+        PropBase prop = new GameObject("Prop").AddComponent<PropBase>();
+        PropManager.Instance.Add(prop);
+        GameObject obsObject = new GameObject("Obs");
+        obsObject.SetActive(false);
+        SimpleObs obs = obsObject.AddComponent<SimpleObs>();
+        obs.HitArea = new GameObject("HitArea");
+        obsObject.SetActive(true);
+        EngineLoop.RunFrame(); // the obstacle starts: PropManager gives ids 0 (prop) and 1 (obstacle)
+        ReplayManager.Instance.StartPlay();
+        SetGameTime(0.5f);
+        Assert.Equal(0, InputHelper.touchCount);
+        SetGameTime(1f);
+        Assert.Equal(1, InputHelper.touchCount);
+        Assert.Equal(new Vector2(0.25f, 0.75f), InputHelper.MousePos01);
+        Assert.False(prop.HasActive);
+        SetGameTime(2f);
+        Assert.True(prop.HasActive);
+        Assert.False(obs.IsDeath);
+        SetGameTime(3f);
+        Assert.True(obs.IsDeath);
+        Assert.Equal(0, InputHelper.touchCount);
+    }
+}
