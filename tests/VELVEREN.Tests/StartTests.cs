@@ -25,7 +25,7 @@ public class StartTests
             File.WriteAllText(Path.Combine(Application.persistentDataPath, "UserData.json"), save);
         }
         loadedScenes.Clear();
-        EngineLoop.SceneLoader = n => { loadedScenes.Add(n); Scenes.Load(n); };
+        EngineLoop.SceneLoader = loadedScenes.Add;
         Scenes.Load(0);
     }
 
