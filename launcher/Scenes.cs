@@ -135,10 +135,72 @@ public static class Scenes
         return JsonUtility.FromJson<AllWeaponData>(File.ReadAllText(Path.Combine(Application.streamingAssetsPath, GameDataManager.weaponDataPath)));
     }
 
+    // Scene 1: the camera, the loader, the level's managers (the level itself is not shipped) and the HUD last (its Awake reads Camera.main).
     static List<GameObject> GameScene()
     {
-        List<GameObject> scene = new List<GameObject>();
-        return scene;
+        GameObject rig = Root("CameraRig");
+        Child(rig, "Main Camera", typeof(Camera)).tag = "MainCamera";
+        GameObject loading = Root("LevelLoading", typeof(LevelLoading), typeof(LevelLoadingView));
+        loading.GetComponent<LevelLoadingView>().SliderItem.gameObject.AddComponent<Slider>();
+        EnemyManager enemies = Root("EnemyManager", typeof(EnemyManager)).GetComponent<EnemyManager>();
+        enemies.ZombiePrefabs = enemies.ZombieProductorPrefabs = enemies.SpeicalProductPrefabs = new GameObject[0];
+        SurvivorMananger survivors = Root("SurvivorMananger", typeof(SurvivorMananger)).GetComponent<SurvivorMananger>();
+        survivors.SurvivorPrefabs = new List<GameObject>();
+        survivors.Survivors = new GameObject[0];
+        PropManager props = Root("PropManager", typeof(PropManager)).GetComponent<PropManager>();
+        props.Props = new GameObject[0];
+        return new List<GameObject> { rig, loading, Root("GameSceneManager", typeof(GameSceneManager)), enemies.gameObject, survivors.gameObject,
+            props.gameObject, Root("ThrowenObjManager", typeof(ThrowenObjManager)), Root("ScoreManager", typeof(AudioSource), typeof(ScoreManager)),
+            Root("ParticlesManager", typeof(ParticlesManager)), GameUI() };
+    }
+
+    // GameUIManager and its view: the panels hold their items; UIRoot, BtnPause and BtnReload (found by name) are in GameUIRoot.
+    static GameObject GameUI()
+    {
+        GameObject ui = Root("GameUIManager");
+        GameSceneUIView v = ui.AddComponent<GameSceneUIView>();
+        v.NoviceGuidanceMenuUIRoot = Child(ui, "NoviceGuidanceMenuUIRoot", typeof(NoviceGuidance), typeof(Animator), typeof(NoviceGuidanceView));
+        v.NoviceGuidanceMenu = v.NoviceGuidanceMenuUIRoot.GetComponent<NoviceGuidance>();
+        Fill(v);
+        GameUIManager manager = ui.AddComponent<GameUIManager>();
+        manager.Joy = (ScrollCircle)Add(Child(ui, "Joy"), new[] { typeof(RectTransform), typeof(ScrollCircle) });
+        manager.Bar = (UITouchBar)Add(Child(ui, "Bar"), new[] { typeof(RectTransform), typeof(UITouchBar) });
+        for (int i = 0; i < 10; i++)
+        {
+            Child(v.GameWaveSliderGrip.gameObject, "Wave" + i, typeof(GameWaveSliderItem)).GetComponent<GameWaveSliderItem>().Slider.AddComponent<Image>();
+        }
+        v.BossWarningImages = Array.ConvertAll(new int[6], i => Resources.Load<Sprite>("BossWarningImage"));
+        v.WaveTips.AddComponent<Animator>();
+        v.BossWarning.AddComponent<Animator>();
+        v.HeadShoot.AddComponent<RectTransform>();
+        v.HeadShoot.AddComponent<Animator>();
+        Under(v.GameUIRoot, Child(ui, "UIRoot"), Child(ui, "BtnPause"), Child(ui, "BtnReload"), v.WeaponNameText, v.BattleTextFront, v.BattleTextBack,
+            v.TotalSurvivorText, v.CurrSurvivorText, v.GameWaveSliderGrip, v.WaveTextSliderText, v.HitDamageText, v.WaveTips, v.LevelTips);
+        Under(v.PauseUIRoot, v.PauseTitle, v.PauseResume, v.PauseHome, v.PauseClose, v.PauseRetry);
+        Under(v.KillCount, v.KillCountText, v.KillCountSet);
+        Under(v.SurvivorHP, v.SurvivorHPText, v.SurvivorHPSet);
+        Under(v.HitRate, v.HitRateText, v.HitRateSet);
+        Under(v.Reward, v.RewardText);
+        Under(v.SettlementUIRoot, v.SettlementTitle, v.SettlementNext, v.SettlementRetry, v.SettlementBack, v.SettlementSightWin, v.SettlementSightFailed,
+            v.SettlementBG, v.settlementItem, v.KillCount, v.SurvivorHP, v.HitRate, v.Reward);
+        Under(v.TipsUIRoot, v.TipsUIBG, v.TipsUITitle);
+        Under(v.WaveTips, v.WaveTipsText);
+        Under(v.LevelTips, v.LevelTipsText);
+        Under(v.BossWarning, v.BossWarningImage);
+        Under(v.ReplayUIRoot, v.ReplayLevelStatusText);
+        foreach (GameObject hidden in new[] { v.WaveTips, v.BossWarning, v.HeadShoot, v.ReplayUIRoot })
+        {
+            hidden.SetActive(false);
+        }
+        return ui;
+    }
+
+    static void Under(GameObject parent, params object[] items)
+    {
+        foreach (object item in items)
+        {
+            (item is Component c ? c.gameObject : (GameObject)item).transform.SetParent(parent.transform);
+        }
     }
 
     // An inactive root (activated when the whole scene is built, as Unity wakes a loaded scene).
