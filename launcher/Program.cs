@@ -8,8 +8,13 @@ public static class Program
 {
     public static int Main(string[] args)
     {
+        if (args.Length != 1)
+        {
+            Console.WriteLine("usage: dotnet run --project launcher -- SAVE_FOLDER");
+            return 1;
+        }
         Application.dataPath = Scenes.FindAssets();
-        Application.persistentDataPath = Path.GetFullPath(args.Length > 0 ? args[0] : "save");
+        Application.persistentDataPath = Path.GetFullPath(args[0]);
         Directory.CreateDirectory(Application.persistentDataPath);
         bool quit = false;
         Application.quitting += () => quit = true;

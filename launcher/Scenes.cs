@@ -12,6 +12,7 @@ using UnityEngine.UI;
 public static class Scenes
 {
     static readonly List<GameObject> roots = new List<GameObject>();
+    static List<WeaponData> weapons;
 
     // Sizes of the inspector arrays that a scene file would give; other arrays are left empty.
     static readonly Dictionary<string, int> arraySizes = new Dictionary<string, int>
@@ -20,6 +21,7 @@ public static class Scenes
         { "WeaponLevelUpItemView.SliderObjs", 4 },
         { "WeaponShowView.Flash", 2 },
         { "WeaponShowView.FlashSprites", 1 },
+        { "GameSceneUIView.BossWarningImages", 6 },
         { "WeaponShowView.ShellStartPoint", 2 },
         { "WeaponShowView.ShellTarget", 2 },
         { "WeaponShowView.BulletStartPoint", 2 },
@@ -74,6 +76,7 @@ public static class Scenes
 
     static List<GameObject> MainScene()
     {
+        weapons = Weapons();
         GameObject ui = Root("UIManager");
         Child(ui, "Background", typeof(Image));
         Menu(ui, "MainMenu", typeof(MainMenu), typeof(MainMenuView));
@@ -94,9 +97,9 @@ public static class Scenes
             shop.ItemViews[i].BuyButton.name = i.ToString();
             ImageButton(shop.ItemViews[i].BuyButton);
         }
+        // The carousel's spacing and each item's weapon, as the scene file sets them.
         WeaponShowCircleView circle = shop.WeaponShow.GetComponent<WeaponShowCircleView>();
         circle.LeftPoint.position = new Vector3(-300, 0, 0);
-        List<WeaponData> weapons = Weapons().Weapons;
         for (int i = 0; i < circle.WeaponShows.Length; i++)
         {
             WeaponShow show = circle.WeaponShows[i];
@@ -130,9 +133,10 @@ public static class Scenes
         button.AddComponent<ImageButtonView>().TargetImage = button.AddComponent<Image>();
     }
 
-    static AllWeaponData Weapons()
+    // The weapons in weaponData.json: the shop's carousel has one item for each.
+    static List<WeaponData> Weapons()
     {
-        return JsonUtility.FromJson<AllWeaponData>(File.ReadAllText(Path.Combine(Application.streamingAssetsPath, GameDataManager.weaponDataPath)));
+        return JsonUtility.FromJson<AllWeaponData>(File.ReadAllText(Path.Combine(Application.streamingAssetsPath, GameDataManager.weaponDataPath))).Weapons;
     }
 
     // Scene 1: the camera, the loader, the level's managers (the level itself is not shipped) and the HUD last (its Awake reads Camera.main).
@@ -169,7 +173,6 @@ public static class Scenes
         {
             Child(v.GameWaveSliderGrip.gameObject, "Wave" + i, typeof(GameWaveSliderItem)).GetComponent<GameWaveSliderItem>().Slider.AddComponent<Image>();
         }
-        v.BossWarningImages = Array.ConvertAll(new int[6], i => Resources.Load<Sprite>("BossWarningImage"));
         v.WaveTips.AddComponent<Animator>();
         v.BossWarning.AddComponent<Animator>();
         v.HeadShoot.AddComponent<RectTransform>();
@@ -249,17 +252,13 @@ public static class Scenes
             {
                 f.SetValue(view, Activator.CreateInstance(t));
             }
-            else if (t == typeof(Sprite[]))
-            {
-                f.SetValue(view, new[] { Resources.Load<Sprite>(f.Name) });
-            }
-            else if (t.IsArray && IsSceneObject(t.GetElementType()))
+            else if (t.IsArray && (IsSceneObject(t.GetElementType()) || t == typeof(Sprite[])))
             {
                 int size;
                 arraySizes.TryGetValue(view.GetType().Name + "." + f.Name, out size);
                 if (t == typeof(WeaponShow[]))
                 {
-                    size = Weapons().Weapons.Count;
+                    size = weapons.Count;
                 }
                 Array items = Array.CreateInstance(t.GetElementType(), size);
                 for (int i = 0; i < size; i++)
@@ -282,6 +281,10 @@ public static class Scenes
 
     static object Make(GameObject parent, string name, Type t)
     {
+        if (t == typeof(Sprite))
+        {
+            return Resources.Load<Sprite>(name);
+        }
         if (t == typeof(GameObject))
         {
             return Child(parent, name);

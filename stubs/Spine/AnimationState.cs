@@ -1,5 +1,6 @@
 // Plain stand-in for the Spine runtime's animation state (spine-csharp): it poses nothing, but Update advances each
-// track's time and fires the Event and Complete callbacks that the game's state machines wait for.
+// track's time and fires the Complete callback that the game's state machines wait for. With no skeleton files,
+// animations have no events: the Event callback never fires.
 using System;
 using System.Collections.Generic;
 
@@ -9,29 +10,17 @@ namespace Spine
     {
         public string Name { get; private set; }
 
-        public EventData(string name)
-        {
-            Name = name;
-        }
     }
 
     public class Event
     {
         public EventData Data { get; private set; }
-        public float Time { get; private set; }
-
-        public Event(float time, EventData data)
-        {
-            Time = time;
-            Data = data;
-        }
     }
 
     public class Animation
     {
         public string name;
         public float duration;
-        public List<Event> events = new List<Event>();
 
         public string Name { get { return name; } }
 
@@ -101,13 +90,6 @@ namespace Spine
                 float last = entry.trackTime;
                 entry.trackTime += delta * TimeScale * entry.timeScale;
                 float duration = entry.animation.duration;
-                foreach (Event e in entry.animation.events.ToArray())
-                {
-                    if (GetCurrent(entry.trackIndex) == entry && Passed(e.Time, last, entry, duration) && Event != null)
-                    {
-                        Event(entry, e);
-                    }
-                }
                 if (GetCurrent(entry.trackIndex) == entry && Passed(duration, last, entry, duration) && Complete != null)
                 {
                     Complete(entry);

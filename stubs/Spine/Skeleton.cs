@@ -29,7 +29,7 @@ namespace Spine
             return skin;
         }
 
-        // Duration 1 second unless a caller sets it; events are empty unless a caller adds them.
+        // Duration 1 second unless a caller sets it.
         public Animation FindAnimation(string animationName)
         {
             Animation animation;

@@ -92,18 +92,13 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
         static readonly HashSet<int> mouseButtons = new HashSet<int>();
 
-        // Set by the launcher.
+        // Stand-in only: settable (no touches here).
         public static int touchCount { get; set; }
 
-        // Set by the launcher (screen pixels, origin bottom-left).
+        // Stand-in only: settable (screen pixels, origin bottom-left).
         public static Vector3 mousePosition { get; set; }
 
         public static bool GetKeyDown(KeyCode key)
-        {
-            return down.Contains(key);
-        }
-
-        public static bool GetKey(KeyCode key)
         {
             return down.Contains(key);
         }
@@ -134,7 +129,6 @@ namespace UnityEngine
 
         internal static void BeginFrame()
         {
-            down.Clear();
             down.UnionWith(pressed);
             pressed.Clear();
         }
@@ -297,8 +291,8 @@ namespace UnityEngine
 
     public static class Resources
     {
-        // Reads dataPath/Resources/path.* : text files give a TextAsset; a missing sprite, clip or controller is a
-        // blank placeholder; a prefab (GameObject) is null unless a placeholder file stands for it.
+        // Reads dataPath/Resources/path.*: a sprite, clip or controller is a blank placeholder; a prefab (GameObject)
+        // is null unless a placeholder file stands for it.
         public static Object Load(string path)
         {
             return Load(path, typeof(Object));
@@ -316,11 +310,7 @@ namespace UnityEngine
             {
                 return Placeholder(file);
             }
-            if (systemTypeInstance == typeof(Object) || systemTypeInstance == typeof(TextAsset))
-            {
-                return file == null ? null : new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileName(path) };
-            }
-            if (typeof(GameObject).IsAssignableFrom(systemTypeInstance) || typeof(Component).IsAssignableFrom(systemTypeInstance) || systemTypeInstance.IsAbstract)
+            if (systemTypeInstance == typeof(Object) || typeof(GameObject).IsAssignableFrom(systemTypeInstance) || typeof(Component).IsAssignableFrom(systemTypeInstance) || systemTypeInstance.IsAbstract)
             {
                 return null;
             }
@@ -364,7 +354,7 @@ namespace UnityEngine
     }
 
     // Reads a local path or file:// URL at once (isDone is true when the constructor returns).
-    public class WWW : CustomYieldInstruction, IDisposable
+    public class WWW : CustomYieldInstruction
     {
         readonly byte[] _bytes = new byte[0];
 
@@ -379,13 +369,9 @@ namespace UnityEngine
             {
                 path = path.Substring(1);
             }
-            try
+            if (File.Exists(path))
             {
                 _bytes = File.ReadAllBytes(path);
-            }
-            catch (Exception e) when (e is IOException || e is UnauthorizedAccessException || e is ArgumentException || e is NotSupportedException)
-            {
-                error = e.Message;
             }
         }
 
@@ -404,35 +390,9 @@ namespace UnityEngine
             get { return true; }
         }
 
-        internal string error { get; private set; }
-
         public override bool keepWaiting
         {
             get { return false; }
-        }
-
-        public void Dispose()
-        {
-        }
-    }
-
-    public class TextAsset : Object
-    {
-        readonly byte[] _bytes;
-
-        internal TextAsset(byte[] bytes)
-        {
-            _bytes = bytes;
-        }
-
-        public string text
-        {
-            get { return Encoding.UTF8.GetString(_bytes); }
-        }
-
-        public byte[] bytes
-        {
-            get { return _bytes; }
         }
     }
 
@@ -471,18 +431,11 @@ namespace UnityEngine
     {
     }
 
-    public abstract class PropertyAttribute : Attribute
-    {
-    }
-
     [AttributeUsage(AttributeTargets.Field)]
-    public class TooltipAttribute : PropertyAttribute
+    public class TooltipAttribute : Attribute
     {
-        public readonly string tooltip;
-
         public TooltipAttribute(string tooltip)
         {
-            this.tooltip = tooltip;
         }
     }
 }

@@ -86,28 +86,6 @@ namespace UnityEngine
             }
         }
 
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            foreach (GameObject go in EngineLoop.objects.ToArray())
-            {
-                if (typeof(T) == typeof(GameObject) && go.activeInHierarchy)
-                {
-                    return go as T;
-                }
-                if (go.activeInHierarchy)
-                {
-                    foreach (Component c in go.components)
-                    {
-                        if (c is T t)
-                        {
-                            return t;
-                        }
-                    }
-                }
-            }
-            return null;
-        }
-
         public static Object Instantiate(Object original)
         {
             return Cloner.Clone(original, null);
@@ -131,10 +109,6 @@ namespace UnityEngine
         internal bool keptOnLoad;
         bool _activeSelf = true;
         string _tag = "Untagged";
-
-        public GameObject() : this("New Game Object")
-        {
-        }
 
         public GameObject(string name)
         {
@@ -435,11 +409,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>()
         {
             return go.GetComponentsInChildren<T>(false);
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
-        {
-            return go.GetComponentsInChildren<T>(includeInactive);
         }
 
         public T GetComponentInParent<T>()

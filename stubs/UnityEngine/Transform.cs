@@ -81,16 +81,6 @@ namespace UnityEngine
             get { return parentField == null ? this : parentField.root; }
         }
 
-        public int childCount
-        {
-            get { return children.Count; }
-        }
-
-        public Transform GetChild(int index)
-        {
-            return children[index];
-        }
-
         public void SetParent(Transform p)
         {
             SetParent(p, true);
