@@ -161,8 +161,7 @@ public class DijkstraRoteFind
     public static int[,] ChangeListToArray(List<List<int>> list)
     {
         int x, y;
-        x = list.Count;
-        y = list[0].Count;
+        x = y = list.Count;
         if (x != y)
         {
             OBTETIA.Util.OBTETIA_Debug.LogError("list x must equal y!!");

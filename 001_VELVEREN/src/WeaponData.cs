@@ -97,8 +97,7 @@ public class WeaponData {
 				ShootSpeedAddCount = ShootSpeedAddCount ,
 				ReloadSpeed = ReloadSpeed ,
 				ReloadSpeedAddCount = ReloadSpeedAddCount ,
-				UnlockLevel = UnlockLevel ,
-				BulletMoveSpeed = BulletMoveSpeed
+				UnlockLevel = UnlockLevel
 		} ;
 	}
 }

@@ -62,11 +62,6 @@ public class FSNSystem
 
     public void AddState(FSMState s)
     {
-        if (GetState(s.ID) != null)
-        {
-            OBTETIA_Debug.LogError("FSNSystem: state " + s.ID + " already added");
-            return;
-        }
         s.fsm = this;
         states.Add(s);
     }
