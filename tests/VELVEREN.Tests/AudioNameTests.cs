@@ -1,5 +1,6 @@
 using Xunit;
 
+[Collection("Engine")]
 public class AudioNameTests
 {
     [Fact]

@@ -1,10 +1,8 @@
 using System;
-using System.IO;
 using System.Reflection;
 using AW.Protobuf;
 using Spine.Unity;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 // The enemies (EnemyManager, EnemyBase and its subclasses) built on the engine stand-in.
@@ -17,67 +15,18 @@ public class EnemyTests
         return new EnemyData { type = 1, MaxHp = 50, MinSpeed = 5, MaxSpeed = 5, BaseSpeed = 1, Attack = 3 };
     }
 
-    static GameObject Child(string name, GameObject parent, float x = 0)
-    {
-        GameObject obj = new GameObject(name);
-        obj.transform.parent = parent.transform;
-        obj.transform.position = new Vector3(x, 0, 0);
-        return obj;
-    }
-
-    // a level (LevelHPRate 2) with its game UI and managers; route 0 runs P0 (x 10) - P1 (x 5) - P2 (x 0), its enemies start
+    // scene 1's roots on level 1 at LevelHPRate 2; route 0 runs P0 (x 10) - P1 (x 5) - P2 (x 0), its enemies start
     // at x 10, and a survivor of 10 HP stands at P2, behind the attack point the enemies go for
     static SurvivorBase StartLevel()
     {
-        EngineLoop.Clear();
-        AllLevelData all = new AllLevelData();
-        all.Levels.Add(new LevelData { LevelHPRate = 2, DistanceCount = 100 });
-        GameDataManager data = UnityAllScenesSingleton<GameDataManager>.Instance;
-        typeof(GameDataManager).GetField("levelsData", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(data, all);
-        data.currChooseLevel = 1;
-        typeof(GameManager).GetMethod("InitFSM", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(GameManager.Instance, null);
-        Application.dataPath = Scenes.FindAssets();
-        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "VELVERENEnemyTests");
-        Directory.CreateDirectory(Application.persistentDataPath);
-        data.InitPlayerData();
+        Game.Level(2);
+        EnemyManager.Instance.Init();
         ReplayManager.Instance.Init();
-
-        GameObject ui = new GameObject("GameUI");
-        ui.SetActive(false);
-        GameUIManager gameUI = ui.AddComponent<GameUIManager>();
-        gameUI.View = Child("View", ui).AddComponent<GameSceneUIView>();
-        gameUI.View.HitDamageText = Child("HitDamage", ui).AddComponent<Text>();
-        gameUI.View.TotalSurvivorText = Child("Total", ui).AddComponent<Text>();
-        gameUI.View.CurrSurvivorText = Child("Curr", ui).AddComponent<Text>();
-        gameUI.View.BossWarning = Child("BossWarning", ui);
-        gameUI.View.BossWarning.SetActive(false);
-        typeof(GameUIManager).GetField("_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, gameUI);
-
-        GameObject camera = new GameObject("Main Camera");
-        camera.tag = "MainCamera";
-        camera.AddComponent<Camera>();
-        new GameObject("ParticlesManager").AddComponent<ParticlesManager>();
-        new GameObject("EnemyManager").AddComponent<EnemyManager>().Init();
-        new GameObject("SurvivorMananger").AddComponent<SurvivorMananger>();
-
-        GameObject route = new GameObject("RouteManager");
-        GameObject group = Child("Route0", route);
-        RoutePoint[] p = new RoutePoint[3];
-        for (int i = 0; i < p.Length; i++)
-        {
-            p[i] = Child("P" + i, group, 10 - 5 * i).AddComponent<RoutePoint>();
-        }
-        for (int i = 0; i < 2; i++)
-        {
-            p[i].ways.Add(p[i + 1]); p[i].waysDist.Add(5);
-            p[i + 1].ways.Add(p[i]); p[i + 1].waysDist.Add(5);
-        }
-        group.AddComponent<RouteGroup>();
-        route.AddComponent<RouteManager>();
+        Game.Route(new float[] { 10, 5, 0 }, new[,] { { 0, 1, 5 }, { 1, 2, 5 } });
 
         GameObject points = new GameObject("EnemyRoutePoints");
-        Child("Start", points, 10).AddComponent<EnemyStartPoint>();
-        EnemyAttackPoint attack = Child("Attack", points).AddComponent<EnemyAttackPoint>();
+        Game.Child("Start", points, 10).AddComponent<EnemyStartPoint>();
+        EnemyAttackPoint attack = Game.Child("Attack", points).AddComponent<EnemyAttackPoint>();
         attack.RoutePointID = 1;
         attack.WeightPoint = attack.transform;
         points.AddComponent<RoutePointManager>();
@@ -151,7 +100,7 @@ public class EnemyTests
     }
 
     [Fact]
-    public void NormalZombieWalksItsRouteToTheSurvivorAndAttacks()
+    public void NormalZombieWalksItsRouteToTheSurvivorAndStandsToShoot()
     {
         SurvivorBase survivor = StartLevel();
         NormalZombie zombie = SpawnZombie();
@@ -177,9 +126,9 @@ public class EnemyTests
         obj.AddComponent<Rigidbody2D>();
         obj.AddComponent<EnemyController>();
         ZombieCrawler crawler = obj.AddComponent<ZombieCrawler>();
-        crawler.animator = Child("Animator", obj).AddComponent<Animator>();
-        crawler.HeadCollider = Child("Head", obj).AddComponent<BoxCollider2D>();
-        crawler.BodyCollider = Child("Body", obj).AddComponent<BoxCollider2D>();
+        crawler.animator = Game.Child("Animator", obj).AddComponent<Animator>();
+        crawler.HeadCollider = Game.Child("Head", obj).AddComponent<BoxCollider2D>();
+        crawler.BodyCollider = Game.Child("Body", obj).AddComponent<BoxCollider2D>();
         crawler.Init(new ItemData { type = 1, routeIndex = 0 }, Data(), true);
 
         for (int i = 0; i < 500 && !crawler.animator.GetBool("attack"); i++)

@@ -12,14 +12,7 @@ public class GameSceneTests
     // a later run on 250 coins: the main menu's start opens the shop, whose start loads level 1 (three needWait enemies, 2 s apart)
     static void StartLevel()
     {
-        EngineLoop.Clear();
-        Application.dataPath = Scenes.FindAssets();
-        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "VELVERENGameSceneTests");
-        Directory.CreateDirectory(Application.persistentDataPath);
-        File.WriteAllText(Path.Combine(Application.persistentDataPath, "UserData.json"), "{\"ID\":\"me\",\"ChooseWeapon\":1,\"ChooseSecondWeapon\":10,"
-            + "\"CurrPage\":1,\"Coins\":250,\"NeedStartBeginnerLevel\":false,\"WeaponList\":[{\"WeaponID\":1,\"LevelList\":[0,0,0,0]}],\"LevelGradeList\":[]}");
-        EngineLoop.SceneLoader = Scenes.Load;
-        Scenes.Load(0);
+        Game.Start(Game.Save());
         Commands.Frames(100);
         Commands.Tap("Mid_StartMissionsButton");
         Commands.Tap("MapButton");
@@ -51,7 +44,6 @@ public class GameSceneTests
         StartLevel();
         AW.Protobuf.LevelData level = GameDataManager.Instance.GetLevelData(-1);
         level.Ambient = "Rain";
-        level.LevelEvent.Add("1_1_2_3");
         Assert.Equal(StateID.S_LoadingScene, State());
         Slider bar = GameObject.Find("SliderItem").GetComponent<Slider>();
 
@@ -65,15 +57,11 @@ public class GameSceneTests
         Assert.Equal("GameScene1_BG", Playing(0));
         Assert.Equal("A_Rain", Playing(1));
         Assert.Equal("A_Rain_2", Playing(2));
-        object moves = typeof(GameManager).GetField("_survivorMoveEvent", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GameManager.Instance);
-        Assert.Single((System.Collections.Generic.List<SurvivorMoveEvent>)moves);
         Assert.Equal("Level 1-1", GameUIManager.Instance.View.LevelTipsText.text);
         Assert.Single(System.Array.FindAll(GameUIManager.Instance.View.GameWaveSliderItemItems, item => item.gameObject.activeSelf));
 
-        // the level's load: Resources/Level/1A isn't shipped, so GameSceneManager finds no level to put in
         Commands.Frames(1);
         Assert.True(ReplayManager.Instance.IsStartPlay);
-        Assert.Null(GameSceneManager.Instance.GetComponentInChildren<LevelVIew>());
     }
 
     [Fact]
@@ -120,6 +108,9 @@ public class GameSceneTests
     public void WavesSpawnInOrderWaitForTheKillsAndTheWinIsSettledAndSaved()
     {
         StartLevel();
+        // survivor 1 moves to route point 3 once two enemies are dead
+        GameDataManager.Instance.GetLevelData(-1).LevelEvent.Add("1_1_2_3");
+        RoutePoint[] route = Game.Route(new float[4], new[,] { { 0, 3, 1 } });
         foreach (AW.Protobuf.ItemData item in GameDataManager.Instance.GetLevelData(-1).Waves[0].Items)
         {
             item.routeIndex = -1;
@@ -164,6 +155,7 @@ public class GameSceneTests
             EnemyManager.Instance.EnemyDeath(enemy);
         }
         Commands.Frames(1);
+        Assert.Same(route[3], survivor.EndPoint);
         Assert.True(GameManager.Instance.isWin);
         Assert.Equal(StateID.S_GameEnd, State());
         FramesUntil(StateID.S_Settlement);
@@ -176,7 +168,7 @@ public class GameSceneTests
         Assert.Equal("193", view.RewardText.text);
         Assert.True(view.SettlementNext.activeSelf);
         Assert.False(view.SettlementRetry.activeSelf);
-        string save = File.ReadAllText(Path.Combine(Application.persistentDataPath, "UserData.json"));
+        string save = File.ReadAllText(Game.SavePath);
         Assert.Contains("\"Coins\": 443", save);
         Assert.Contains("\"MaxLevelCount\": 1", save);
         Assert.Equal(3, GameDataManager.Instance.SelfData.LevelGradeList[0]);

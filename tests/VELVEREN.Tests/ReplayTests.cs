@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using AW.Protobuf;
 using UnityEngine;
 using Xunit;
@@ -11,36 +10,28 @@ public class ReplayTests
 {
     static readonly List<int> loadedScenes = new List<int>();
 
-    const string Save = "{\"ID\":\"me\",\"ChooseWeapon\":1,\"ChooseSecondWeapon\":10,\"CurrPage\":1,\"Coins\":250,\"NeedStartBeginnerLevel\":false,"
-        + "\"WeaponList\":[{\"WeaponID\":1,\"LevelList\":[0,1,0,2]}],\"LevelGradeList\":[]}";
-
     // line 0: LEVEL_STATUS (as the stored recordings begin), line 1: GAMESTART of level 2 with weapon 3 at levels 1,2,3,4, seed 777
     static string Recording(LevelStatus status, string lines = "")
     {
         return ReplayManager.Instance.GetLastRecordString(status) + "0.000,1,0,0,2,3,1,2,3,4,777,1920,1080\n" + lines;
     }
 
-    // the main scene on a save folder holding Save, run to the main menu; scene loads are only noted
+    // the main scene on a save whose pistol has upgrades 0,1,0,2, run to the main menu; scene loads are only noted
     static void StartMain()
     {
-        EngineLoop.Clear();
-        Application.dataPath = Scenes.FindAssets();
-        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "VELVERENReplayTests");
-        if (Directory.Exists(Application.persistentDataPath))
-        {
-            Directory.Delete(Application.persistentDataPath, true);
-        }
-        Directory.CreateDirectory(Application.persistentDataPath);
-        File.WriteAllText(Path.Combine(Application.persistentDataPath, "UserData.json"), Save);
         loadedScenes.Clear();
-        EngineLoop.SceneLoader = n => loadedScenes.Add(n);
-        Scenes.Load(0);
+        Game.Start(Game.Save(weapons: "{\"WeaponID\":1,\"LevelList\":[0,1,0,2]}"), loadedScenes.Add);
         Commands.Frames(100);
     }
 
-    static void SetGameTime(float t)
+    // frames until the game's own clock has passed t, then one more so that the replay's Update reads it
+    static void PlayUntil(float t)
     {
-        typeof(GameManager).GetField("gameTime", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(GameManager.Instance, t);
+        for (int i = 0; i < 600 && GameManager.Instance.GameTime < t; i++)
+        {
+            EngineLoop.RunFrame();
+        }
+        Assert.True(GameManager.Instance.GameTime >= t);
         EngineLoop.RunFrame();
     }
 
@@ -136,10 +127,16 @@ public class ReplayTests
     public void PlaybackPlaysEachLineAtItsTimeOnItsTarget()
     {
         StartMain();
+        EngineLoop.SceneLoader = Scenes.Load;
         ReplayManager.Instance.SetReplayBuffer(Recording(LevelStatus.LevelState_fail,
             "1.000,3,1\n1.000,2,0.25000,0.75000\n2.000,6,0\n3.000,9,1,0\n"));
-        EngineLoop.RunFrame();
-        new GameObject("PropManager").AddComponent<PropManager>();
+        for (int i = 0; i < 600 && GameManager.Instance.FSM.CurrentState.ID != StateID.S_BeforGaming; i++)
+        {
+            EngineLoop.RunFrame();
+        }
+        SurvivorBase survivor = new GameObject("Survivor").AddComponent<SurvivorBase>();
+        survivor._maxHP = survivor.MinHP = 10;
+        SurvivorMananger.Instance.Add(survivor); // the level goes on while it lives, and its clock with it
         PropBase prop = new GameObject("Prop").AddComponent<PropBase>();
         PropManager.Instance.Add(prop);
         GameObject obsObject = new GameObject("Obs");
@@ -147,18 +144,18 @@ public class ReplayTests
         SimpleObs obs = obsObject.AddComponent<SimpleObs>();
         obs.HitArea = new GameObject("HitArea");
         obsObject.SetActive(true);
-        EngineLoop.RunFrame(); // the obstacle starts: PropManager gives ids 0 (prop) and 1 (obstacle)
-        ReplayManager.Instance.StartPlay();
-        SetGameTime(0.5f);
+        EngineLoop.RunFrame(); // the obstacle starts: PropManager gives ids 0 (prop) and 1 (obstacle); the game starts the playback
+        Assert.True(ReplayManager.Instance.IsStartPlay);
+        PlayUntil(0.5f);
         Assert.Equal(0, InputHelper.touchCount);
-        SetGameTime(1f);
+        PlayUntil(1f);
         Assert.Equal(1, InputHelper.touchCount);
         Assert.Equal(new Vector2(0.25f, 0.75f), InputHelper.MousePos01);
         Assert.False(prop.HasActive);
-        SetGameTime(2f);
+        PlayUntil(2f);
         Assert.True(prop.HasActive);
         Assert.False(obs.IsDeath);
-        SetGameTime(3f);
+        PlayUntil(3f);
         Assert.True(obs.IsDeath);
         Assert.Equal(0, InputHelper.touchCount);
     }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Xunit;
 
+[Collection("Engine")]
 public class RouteFindTests
 {
     static readonly int No = DataManager.INFINITY;

@@ -6,26 +6,14 @@ using Xunit;
 [Collection("Engine")]
 public class ShopTests
 {
-    const string Pistol = "{\"WeaponID\":1,\"LevelList\":[0,0,0,0]}";
+    const string Pistol = Game.Pistol;
     const string Ak47 = "{\"WeaponID\":10,\"LevelList\":[0,0,0,0]}";
-
-    static string SavePath
-    {
-        get { return Path.Combine(Application.persistentDataPath, "UserData.json"); }
-    }
 
     // Scene 0 on a save with these coins, equipped weapon and owned weapons, run to the main menu.
     static void Start(int coins, int choose, string weapons, int maxLevel = 1, int page = 1, bool shopTest = false)
     {
-        EngineLoop.Clear();
+        Game.Start(Game.Save(coins, choose, weapons, maxLevel, page, "0,0,0"));
         GlobalManager.Instance.ShopTest = shopTest;
-        Application.dataPath = Scenes.FindAssets();
-        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "VELVERENShopTests");
-        Directory.CreateDirectory(Application.persistentDataPath);
-        File.WriteAllText(SavePath, "{\"ID\":\"me\",\"ChooseWeapon\":" + choose + ",\"ChooseSecondWeapon\":10,\"CurrPage\":" + page + ",\"Coins\":" + coins
-            + ",\"MaxLevelCount\":" + maxLevel + ",\"NeedStartBeginnerLevel\":false,\"WeaponList\":[" + weapons + "],\"LevelGradeList\":[0,0,0]}");
-        EngineLoop.SceneLoader = Scenes.Load;
-        Scenes.Load(0);
         Commands.Frames(100);
     }
 
@@ -79,7 +67,7 @@ public class ShopTests
         Assert.Equal(200, Data.GetCoins());
         Assert.True(Data.CheckWeaponListByID(10));
         Assert.Equal(10, Data.SelfData.ChooseWeapon);
-        Assert.Contains("\"WeaponID\": 10", File.ReadAllText(SavePath));
+        Assert.Contains("\"WeaponID\": 10", File.ReadAllText(Game.SavePath));
         Assert.Equal("200", UIManager.Instance.UserInfoMenu.GetComponent<UserInfoView>().GlodCountText.text);
 
         Start(50, 1, Pistol);
@@ -103,7 +91,7 @@ public class ShopTests
         }
         Assert.Equal(4, Data.GetPlayerWeaponListByID(10)[0]);
         Assert.Equal(0, Data.GetCoins());
-        Assert.Contains("\"LevelList\": [\n        4,", File.ReadAllText(SavePath).Replace("\r", ""));
+        Assert.Contains("\"LevelList\": [\n        4,", File.ReadAllText(Game.SavePath).Replace("\r", ""));
         Assert.False(Shop.ItemViews[0].BuyButton.activeSelf);
         Assert.True(Shop.ItemViews[0].MaxView.activeSelf);
 
@@ -145,7 +133,7 @@ public class ShopTests
         Assert.Equal(150, Data.GetCoins());
         view.ChooseLevelInputField.text = "2";
         Commands.Tap("Group3");
-        Assert.Contains("\"MaxLevelCount\": 2", File.ReadAllText(SavePath));
+        Assert.Contains("\"MaxLevelCount\": 2", File.ReadAllText(Game.SavePath));
         view.SetUserGroupInputField.text = "1";
         Commands.Tap("Group4");
         Assert.Equal(1, Data.GetUserGroup());
@@ -169,7 +157,7 @@ public class ShopTests
         UIManager.Instance.ChangeUI(UIIndex.LevelSelect);
         Commands.Frames(2);
         Assert.True(Commands.Tap("PrevPageButton"));
-        Assert.Contains("\"CurrPage\": 1", File.ReadAllText(SavePath));
+        Assert.Contains("\"CurrPage\": 1", File.ReadAllText(Game.SavePath));
         Assert.True(Commands.Tap("2"));
         Assert.Equal(StateID.S_MainScene, GameManager.Instance.FSM.CurrentState.ID);
         Assert.True(Commands.Tap("1"));

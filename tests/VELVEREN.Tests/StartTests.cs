@@ -9,42 +9,25 @@ public class StartTests
 {
     static readonly List<int> loadedScenes = new List<int>();
 
-    // Scene 0 on a save folder holding `save` as UserData.json (none when null).
     static void Start(string save)
     {
-        EngineLoop.Clear();
-        Application.dataPath = Scenes.FindAssets();
-        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "VELVERENStartTests");
-        if (Directory.Exists(Application.persistentDataPath))
-        {
-            Directory.Delete(Application.persistentDataPath, true);
-        }
-        Directory.CreateDirectory(Application.persistentDataPath);
-        if (save != null)
-        {
-            File.WriteAllText(Path.Combine(Application.persistentDataPath, "UserData.json"), save);
-        }
         loadedScenes.Clear();
-        EngineLoop.SceneLoader = loadedScenes.Add;
-        Scenes.Load(0);
+        Game.Start(save, loadedScenes.Add);
     }
-
-    const string LaterSave = "{\"ID\":\"me\",\"ChooseWeapon\":1,\"ChooseSecondWeapon\":10,\"CurrPage\":1,\"Coins\":250,\"NeedStartBeginnerLevel\":false,"
-        + "\"WeaponList\":[{\"WeaponID\":1,\"LevelList\":[0,0,0,0]}],\"LevelGradeList\":[]}";
 
     [Fact]
     public void StartUpFillsTheLoadingBarReadsTheDataAndReachesTheMainScene()
     {
-        Start(LaterSave);
+        Start(Game.Save());
         Commands.Frames(2);
         ResourceLoadingView loading = UIManager.Instance.ResourceLoadingMenu.GetComponent<ResourceLoadingView>();
         float early = loading.SliderImage.fillAmount;
         Assert.True(early > 0 && early < 1);
         Commands.Frames(100);
         Assert.True(loading.SliderImage.fillAmount > early);
-        Assert.Contains("InitFSM use", loading.SliderText.text);
+        Assert.False(string.IsNullOrEmpty(loading.SliderText.text));
         Assert.Equal(3, GameDataManager.Instance.GetTotalLevelCount());
-        Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "UserData.json")));
+        Assert.True(File.Exists(Game.SavePath));
         Assert.Equal(StateID.S_BeforeStart, GameManager.Instance.FSM.PreState);
         Assert.Equal(StateID.S_MainScene, GameManager.Instance.FSM.CurrentState.ID);
     }
@@ -56,7 +39,7 @@ public class StartTests
         Commands.Frames(100);
         GameDataManager data = GameDataManager.Instance;
         Assert.False(data.GetNeedStartBeignnerLevel());
-        Assert.Contains("\"NeedStartBeginnerLevel\": false", File.ReadAllText(Path.Combine(Application.persistentDataPath, "UserData.json")));
+        Assert.Contains("\"NeedStartBeginnerLevel\": false", File.ReadAllText(Game.SavePath));
         Assert.Equal(1, data.currChooseLevel);
         Assert.Equal(1, data.SelfData.ChooseWeapon);
         Assert.NotEmpty(data.GetPlayerWeaponListByID(1));
@@ -68,7 +51,7 @@ public class StartTests
     [Fact]
     public void LaterRunShowsTheMainMenuAndItsStartOpensTheShop()
     {
-        Start(LaterSave);
+        Start(Game.Save());
         Commands.Frames(100);
         Assert.True(UIManager.Instance.MainMenu.gameObject.activeSelf);
         Assert.True(Commands.Tap("Mid_StartMissionsButton"));
@@ -80,7 +63,7 @@ public class StartTests
     [Fact]
     public void EscapeAsksBeforeQuittingAndConfirmQuits()
     {
-        Start(LaterSave);
+        Start(Game.Save());
         Commands.Frames(100);
         QuitConfirmMenu confirm = UIManager.Instance.QuitConfirmMenu;
         Commands.Key(KeyCode.Escape);

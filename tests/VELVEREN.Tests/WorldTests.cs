@@ -1,62 +1,33 @@
 using System.Collections.Generic;
-using System.Reflection;
 using AW.Protobuf;
 using Spine.Unity;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 // The level's world (route graph, survivors, bullets, props, thrown objects) built on the engine stand-in.
 [Collection("Engine")]
 public class WorldTests
 {
-    static GameObject Child(string name, GameObject parent)
-    {
-        GameObject obj = new GameObject(name);
-        obj.transform.parent = parent.transform;
-        return obj;
-    }
-
-    // the level data GameDataManager would have read: one level, its props all shown
+    // scene 1's roots on level 1, its props all shown
     static void StartLevel()
     {
-        EngineLoop.Clear();
-        LevelData level = new LevelData { LevelHPRate = 1, DistanceCount = 1 };
-        level.PropActive.AddRange(new[] { true, true, true });
-        AllLevelData all = new AllLevelData();
-        all.Levels.Add(level);
-        GameDataManager data = UnityAllScenesSingleton<GameDataManager>.Instance;
-        typeof(GameDataManager).GetField("levelsData", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(data, all);
-        data.currChooseLevel = 1;
+        Game.Level();
+        List<bool> props = GameDataManager.Instance.GetLevelData(1).PropActive;
+        props.Clear();
+        props.AddRange(new[] { true, true, true });
     }
 
     // a route group 0 -> 1 -> 3 (1 + 1) and 0 -> 2 -> 3 (5 + 1), under a RouteManager
     static RoutePoint[] BuildRoute()
     {
-        GameObject route = new GameObject("RouteManager");
-        GameObject group = Child("Route0", route);
-        RoutePoint[] p = new RoutePoint[4];
-        for (int i = 0; i < p.Length; i++)
-        {
-            p[i] = Child("P" + i, group).AddComponent<RoutePoint>();
-        }
-        int[,] edges = { { 0, 1, 1 }, { 1, 3, 1 }, { 0, 2, 5 }, { 2, 3, 1 } };
-        for (int i = 0; i < edges.GetLength(0); i++)
-        {
-            RoutePoint a = p[edges[i, 0]], b = p[edges[i, 1]];
-            a.ways.Add(b); a.waysDist.Add(edges[i, 2]);
-            b.ways.Add(a); b.waysDist.Add(edges[i, 2]);
-        }
-        group.AddComponent<RouteGroup>();
-        route.AddComponent<RouteManager>();
-        return p;
+        return Game.Route(new float[4], new[,] { { 0, 1, 1 }, { 1, 3, 1 }, { 0, 2, 5 }, { 2, 3, 1 } });
     }
 
     static GameObject Shoot(Vector3 from)
     {
         GameObject bullet = new GameObject("Bullet");
-        Child("back", bullet);
-        Child("front", bullet);
+        Game.Child("back", bullet);
+        Game.Child("front", bullet);
         bullet.transform.position = from;
         bullet.AddComponent<MG42Bullet>().Init(120, 1, BulletType.MG42, 2);
         return bullet;
@@ -70,25 +41,16 @@ public class WorldTests
         sign.layer = 14;
         sign.AddComponent<BoxCollider2D>();
         FallSign fallSign = sign.AddComponent<FallSign>();
-        fallSign.Self = Child("Self", sign);
-        fallSign.Smoke = Child("Smoke", sign);
+        fallSign.Self = Game.Child("Self", sign);
+        fallSign.Smoke = Game.Child("Smoke", sign);
         fallSign.Smoke.SetActive(false);
-        GameObject parts = Child("Parts", sign);
+        GameObject parts = Game.Child("Parts", sign);
         parts.SetActive(false);
-        fallSign.Upper = Child("Upper", parts);
-        fallSign.Lower = Child("Lower", parts);
-        fallSign.Righter = Child("Righter", parts);
+        fallSign.Upper = Game.Child("Upper", parts);
+        fallSign.Lower = Game.Child("Lower", parts);
+        fallSign.Righter = Game.Child("Righter", parts);
         sign.SetActive(true);
         return fallSign;
-    }
-
-    static void BuildManagers()
-    {
-        new GameObject("PropManager").AddComponent<PropManager>();
-        new GameObject("ThrowenObjManager").AddComponent<ThrowenObjManager>();
-        GameObject score = new GameObject("ScoreManager");
-        score.AddComponent<AudioSource>();
-        score.AddComponent<ScoreManager>();
     }
 
     [Fact]
@@ -102,9 +64,9 @@ public class WorldTests
         Assert.Same(p[3], RouteManager.Instance.GetWayPointByIndex(0, 3));
 
         GameObject points = new GameObject("EnemyRoutePoints");
-        EnemyStartPoint start = Child("Start", points).AddComponent<EnemyStartPoint>();
+        EnemyStartPoint start = Game.Child("Start", points).AddComponent<EnemyStartPoint>();
         start.RoutePointID = 2;
-        EnemyAttackPoint attack = Child("Attack", points).AddComponent<EnemyAttackPoint>();
+        EnemyAttackPoint attack = Game.Child("Attack", points).AddComponent<EnemyAttackPoint>();
         attack.RoutePointID = 1;
         points.AddComponent<RoutePointManager>().Init();
 
@@ -118,14 +80,6 @@ public class WorldTests
     {
         StartLevel();
         BuildRoute();
-        GameObject ui = new GameObject("GameUI");
-        ui.SetActive(false);
-        GameUIManager gameUI = ui.AddComponent<GameUIManager>();
-        gameUI.View = Child("View", ui).AddComponent<GameSceneUIView>();
-        gameUI.View.TotalSurvivorText = Child("Total", ui).AddComponent<Text>();
-        gameUI.View.CurrSurvivorText = Child("Curr", ui).AddComponent<Text>();
-        typeof(GameUIManager).GetField("_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, gameUI);
-        new GameObject("SurvivorMananger").AddComponent<SurvivorMananger>();
 
         GameObject obj = new GameObject("Survivor");
         obj.AddComponent<SkeletonAnimation>();
@@ -145,7 +99,7 @@ public class WorldTests
         Assert.True(survivor.IsDeath);
         Assert.Equal(0f, car.Slider.localScale.x, 3);
         Assert.Equal(0, SurvivorMananger.Instance.SurvivorsCount);
-        Assert.Equal("0", gameUI.View.CurrSurvivorText.text);
+        Assert.Equal("0", GameUIManager.Instance.View.CurrSurvivorText.text);
         Assert.Equal(0f, survivor.MinHP);
     }
 
@@ -153,7 +107,6 @@ public class WorldTests
     public void BulletHitIsResolvedByItsTarget()
     {
         StartLevel();
-        BuildManagers();
         GameObject head = new GameObject("Head");
         head.transform.position = new Vector3(1, 0, 0);
         head.layer = 10;
@@ -181,7 +134,6 @@ public class WorldTests
     public void UsedPropAndShotDownThrowenObjAreRecordedForReplay()
     {
         StartLevel();
-        BuildManagers();
         FallSign sign = BuildFallSign(Vector3.zero);
         GameObject stone = new GameObject("Stone");
         ThrowenObj throwen = stone.AddComponent<ThrowenObj>();
