@@ -37,9 +37,13 @@ namespace UnityEngine
             return parameters.TryGetValue(name, out v) && (bool)v;
         }
 
+        // no name is no parameter of the controller: nothing is set, as the engine only warns
         public void SetBool(string name, bool value)
         {
-            parameters[name] = value;
+            if (name != null)
+            {
+                parameters[name] = value;
+            }
         }
 
         public void SetFloat(string name, float value)

@@ -9,12 +9,6 @@ using Xunit;
 [Collection("Engine")]
 public class EnemyTests
 {
-    // HP 50 (x LevelHPRate 2), speed 5, attack 3
-    static EnemyData Data()
-    {
-        return new EnemyData { type = 1, MaxHp = 50, MinSpeed = 5, MaxSpeed = 5, BaseSpeed = 1, Attack = 3 };
-    }
-
     // scene 1's roots on level 1 at LevelHPRate 2; route 0 runs P0 (x 10) - P1 (x 5) - P2 (x 0), its enemies start
     // at x 10, and a survivor of 10 HP stands at P2, behind the attack point the enemies go for
     static SurvivorBase StartLevel()
@@ -48,7 +42,7 @@ public class EnemyTests
         prefab.AddComponent<SkeletonAnimation>();
         prefab.AddComponent<NormalZombie>();
         EnemyManager.Instance.ZombiePrefabs = new[] { prefab };
-        EnemyManager.Instance.ProductEnemy(new ItemData { type = 1, routeIndex = 0, startIndex = 0 }, Data());
+        EnemyManager.Instance.ProductEnemy(new ItemData { type = 1, routeIndex = 0, startIndex = 0 }, Game.Enemy());
         UnityEngine.Object.DestroyImmediate(prefab);
         return EnemyManager.Instance.GetEnemyByIndex(EnemyManager.Instance.EnemyCount - 1) as NormalZombie;
     }
@@ -129,7 +123,7 @@ public class EnemyTests
         crawler.animator = Game.Child("Animator", obj).AddComponent<Animator>();
         crawler.HeadCollider = Game.Child("Head", obj).AddComponent<BoxCollider2D>();
         crawler.BodyCollider = Game.Child("Body", obj).AddComponent<BoxCollider2D>();
-        crawler.Init(new ItemData { type = 1, routeIndex = 0 }, Data(), true);
+        crawler.Init(new ItemData { type = 1, routeIndex = 0 }, Game.Enemy(), true);
 
         for (int i = 0; i < 500 && !crawler.animator.GetBool("attack"); i++)
         {

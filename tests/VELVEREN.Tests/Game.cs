@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using AW.Protobuf;
 using UnityEngine;
 
 // The tests' start, as the launcher does it: scene 0 from a save, and scene 1's roots for a level's parts.
@@ -38,13 +39,19 @@ public static class Game
         Scenes.Load(0);
     }
 
-    // Started to the main menu, level 1 (the shipped one, its HP rate set) chosen, and scene 1's roots built; the level isn't shipped.
-    public static void Level(float hpRate = 1)
+    // Started to the main menu on a save owning `weapons`, level 1 (the shipped one, its HP rate set) chosen, and scene 1's roots built; the level isn't shipped.
+    public static void Level(float hpRate = 1, string weapons = Pistol)
     {
-        Start(Save());
+        Start(Save(weapons: weapons));
         Commands.Frames(100);
         GameDataManager.Instance.GetLevelData(1).LevelHPRate = hpRate;
         Scenes.Load(1);
+    }
+
+    // an enemy's data: HP 50 (x LevelHPRate), speed 5, attack 3
+    public static EnemyData Enemy()
+    {
+        return new EnemyData { type = 1, MaxHp = 50, MinSpeed = 5, MaxSpeed = 5, BaseSpeed = 1, Attack = 3 };
     }
 
     public static GameObject Child(string name, GameObject parent, float x = 0)

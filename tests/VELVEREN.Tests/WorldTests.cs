@@ -1,7 +1,9 @@
 using System.Collections.Generic;
+using System.Reflection;
 using AW.Protobuf;
 using Spine.Unity;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // The level's world (route graph, survivors, bullets, props, thrown objects) built on the engine stand-in.
@@ -23,14 +25,40 @@ public class WorldTests
         return Game.Route(new float[4], new[,] { { 0, 1, 1 }, { 1, 3, 1 }, { 0, 2, 5 }, { 2, 3, 1 } });
     }
 
-    static GameObject Shoot(Vector3 from)
+    // a bullet as its prefab holds it
+    static GameObject Bullet()
     {
         GameObject bullet = new GameObject("Bullet");
         Game.Child("back", bullet);
         Game.Child("front", bullet);
-        bullet.transform.position = from;
-        bullet.AddComponent<MG42Bullet>().Init(120, 1, BulletType.MG42, 2);
+        bullet.AddComponent<MG42Bullet>();
         return bullet;
+    }
+
+    static GameObject Shoot(Vector3 from)
+    {
+        GameObject bullet = Bullet();
+        bullet.transform.position = from;
+        bullet.GetComponent<MG42Bullet>().Init(120, 1, BulletType.MG42, 2);
+        return bullet;
+    }
+
+    // a weapon in the player's hands, its points as the prefab holds them: it fires along +x
+    static GameObject Weapon(string name, GameObject player)
+    {
+        GameObject weapon = Game.Child(name, player);
+        foreach (string point in new[] { "shootPoint", "shootTargetPoint", "shellPoint", "shellTarget", "cartridgePoint" })
+        {
+            Game.Child(point, weapon, point == "shootTargetPoint" ? 1 : 0);
+        }
+        Game.Child("flashImage", weapon).AddComponent<BulletFlash>();
+        return weapon;
+    }
+
+    // one of the player's animation events, as the Animator sends it
+    static void AnimationEvent(Player player, string name, params object[] args)
+    {
+        typeof(Player).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(player, args);
     }
 
     static FallSign BuildFallSign(Vector3 pos)
@@ -104,6 +132,67 @@ public class WorldTests
     }
 
     [Fact]
+    public void PlayerFiresFromTheMagazineRefillsItFromTheReserveAndSwapsWhenTheReserveIsSpent()
+    {
+        // pistol: damage 10 + 1 x 2, magazine (8 + 2 x 2) x 1.5; a reserve of 2 rounds; the second weapon is the AK47
+        Game.Level(1, "{\"WeaponID\":1,\"LevelList\":[1,0,2,0]}");
+        GameDataManager.Instance.GetWeaponDatazByID(1, out _).TotalAmmunitionCount = 2;
+        BuildRoute();
+        GameObject points = new GameObject("RoutePoints");
+        Game.Child("Start", points).AddComponent<SurvivorStartPoint>().RoutePointID = 1;
+        Game.Child("Attack", points).AddComponent<EnemyAttackPoint>().RoutePointID = 1;
+        points.AddComponent<RoutePointManager>().Init();
+
+        GameObject obj = new GameObject("Player");
+        obj.SetActive(false);
+        Player player = obj.AddComponent<Player>();
+        player._animator = obj.AddComponent<Animator>();
+        player.HitPoint = Game.Child("HitPoint", obj).transform;
+        player.AimPointer = Game.Child("AimPointer", obj).transform;
+        player.AimLine = Game.Child("AimLine", obj).transform;
+        player.weapons = new GameObject[10];
+        player.ShootWeightPoints = new Transform[10];
+        foreach (int i in new[] { 0, 9 })
+        {
+            player.weapons[i] = Weapon("Weapon" + (i + 1), obj);
+            player.ShootWeightPoints[i] = player.weapons[i].transform;
+        }
+        player.bullet = new[] { Bullet() };
+        GameObject shell = new GameObject("Shell");
+        shell.AddComponent<Rigidbody2D>();
+        shell.AddComponent<Shell>();
+        player.shell = new[] { shell };
+        obj.SetActive(true);
+        player.Init(new SurvivorData());
+        Text magazine = GameUIManager.Instance.View.BattleTextFront;
+        Assert.Equal("18", magazine.text);
+
+        for (int i = 0; i < 3; i++)
+        {
+            AnimationEvent(player, "TakeOver");
+            AnimationEvent(player, "Fire", 0);
+            Commands.Frames(15);
+            Assert.Equal("17", magazine.text);
+            player.Reload();
+            if (i < 2)
+            {
+                Assert.True(player._animator.GetBool("reload"));
+                AnimationEvent(player, "ReloadComplete");
+                Commands.Frames(1);
+                Assert.Equal("18", magazine.text);
+            }
+        }
+        GameObject flying = GameObject.Find("Bullet(Clone)");
+        Assert.Equal(12f, flying.GetComponent<MG42Bullet>().Damage);
+        Assert.True(flying.transform.position.x > 1);
+
+        Assert.True(player.weapons[9].activeSelf);
+        Assert.False(player.weapons[0].activeSelf);
+        Assert.True(player._animator.GetBool("ak47"));
+        Assert.False(player._animator.GetBool("pistol"));
+    }
+
+    [Fact]
     public void BulletHitIsResolvedByItsTarget()
     {
         StartLevel();
@@ -111,7 +200,9 @@ public class WorldTests
         head.transform.position = new Vector3(1, 0, 0);
         head.layer = 10;
         head.AddComponent<BoxCollider2D>();
-        head.AddComponent<EnemyBase>();
+        head.AddComponent<Rigidbody2D>();
+        EnemyBase enemy = head.AddComponent<EnemyBase>();
+        enemy.Init(new ItemData { routeIndex = -1 }, Game.Enemy(), false);
         FallSign sign = BuildFallSign(new Vector3(1, 5, 0));
         int headShots = GameManager.Instance.headShotCount;
         int hits = GameManager.Instance.hitCount;
@@ -124,6 +215,7 @@ public class WorldTests
         EngineLoop.RunFrame();
 
         Assert.True(toHead == null);
+        Assert.Equal(48f, enemy.HP);
         Assert.Equal(headShots + 1, GameManager.Instance.headShotCount);
         Assert.Equal(hits + 4, GameManager.Instance.hitCount);
         Assert.False(sign.Self.activeSelf);
