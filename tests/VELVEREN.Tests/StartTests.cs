@@ -33,6 +33,41 @@ public class StartTests
     }
 
     [Fact]
+    public void EachUserGroupOfTheABTestReadsItsOwnLevelFile()
+    {
+        // the shipped data with {"ABTest":3}: device "a" (ASCII sum 97) falls in group 1, device "b" (98) in group 2
+        string data = Path.Combine(Path.GetTempPath(), "VELVERENGroups");
+        if (Directory.Exists(data))
+        {
+            Directory.Delete(data, true);
+        }
+        Directory.CreateDirectory(Path.Combine(data, "ReadWritePath", "Config"));
+        foreach (string file in Directory.GetFiles(Path.Combine(Scenes.FindAssets(), "StreamingAssets")))
+        {
+            File.Copy(file, Path.Combine(data, Path.GetFileName(file)), true);
+        }
+        File.WriteAllText(Path.Combine(data, "ReadWritePath", "Config", "Engine.cfg"), "{\"ABTest\":3}");
+        Application.streamingAssetsPath = data;
+        try
+        {
+            foreach (string[] deviceAndABID in new[] { new[] { "a", "B" }, new[] { "b", "C" } })
+            {
+                SystemInfo.deviceUniqueIdentifier = deviceAndABID[0];
+                Start(Game.Save());
+                Commands.Frames(100);
+                Assert.Equal(3, GameDataManager.Instance.GetTotalLevelCount());
+                Assert.Equal(deviceAndABID[1], GameDataManager.Instance.GetLevelData(1).ABID);
+                Assert.Equal(StateID.S_MainScene, GameManager.Instance.FSM.CurrentState.ID);
+            }
+        }
+        finally
+        {
+            Application.streamingAssetsPath = null;
+            SystemInfo.deviceUniqueIdentifier = System.Environment.MachineName;
+        }
+    }
+
+    [Fact]
     public void FirstRunStartsTheTutorialLevel()
     {
         Start(null);

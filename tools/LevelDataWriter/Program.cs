@@ -1,13 +1,14 @@
-// Writes StreamingAssets/levelDataB_XM (AllLevelData through UnitySerialize).
-// Usage: dotnet run --project tools/LevelDataWriter -- 001_VELVEREN/Assets/StreamingAssets/levelDataB_XM
+// Writes StreamingAssets' level files, one a user group (GameDataManager.levelDataPathByte: levelDataB_XM, levelDataB_XM2,
+// levelDataB_XM3), each AllLevelData through UnitySerialize: the same three levels with the group's ABID (A, B, C).
+// Usage: dotnet run --project tools/LevelDataWriter -- 001_VELVEREN/Assets/StreamingAssets
 using System.IO;
 using AW.Protobuf;
 
 class Program
 {
-    static LevelData Level(int n, float hpRate, params int[][] waves)
+    static LevelData Level(int n, string abid, float hpRate, params int[][] waves)
     {
-        LevelData level = new LevelData { LevelName = "Level" + n, SceneID = n.ToString(), ABID = "A",
+        LevelData level = new LevelData { LevelName = "Level" + n, SceneID = n.ToString(), ABID = abid,
             TimeBeforeStart = 1, TimeAfterEnd = 2, DistanceCount = 1, LevelHPRate = hpRate, ExtraCouns = 50 * n };
         level.Survivors.Add(new SurvivorData { routeIndex = 0, startIndex = 0, endIndex = 1, type = 0 });
         foreach (int[] types in waves)
@@ -25,15 +26,19 @@ class Program
 
     static void Main(string[] args)
     {
-        AllLevelData all = new AllLevelData();
-        all.Levels.Add(Level(1, 1f, new[] { 1, 1, 1 }));
-        all.Levels.Add(Level(2, 1.2f, new[] { 1, 1, 1 }, new[] { 1, 2, 1 }));
-        all.Levels.Add(Level(3, 1.5f, new[] { 1, 2, 1 }, new[] { 2, 1, 2, 2 }));
-        all.Enemys.Add(new EnemyData { type = 1, MaxHp = 30, MinSpeed = 0.8f, MaxSpeed = 1.2f, BaseSpeed = 1, Attack = 1, LeftArmHP = 10, RightArmHP = 10 });
-        all.Enemys.Add(new EnemyData { type = 2, MaxHp = 60, MinSpeed = 0.6f, MaxSpeed = 1f, BaseSpeed = 1, Attack = 2, LeftArmHP = 20, RightArmHP = 20 });
-        using (FileStream fs = File.Create(args[0]))
+        for (int group = 0; group < GameDataManager.levelDataPathByte.Length; group++)
         {
-            new UnitySerialize().Serialize(fs, all);
+            string abid = ((char)('A' + group)).ToString();
+            AllLevelData all = new AllLevelData();
+            all.Levels.Add(Level(1, abid, 1f, new[] { 1, 1, 1 }));
+            all.Levels.Add(Level(2, abid, 1.2f, new[] { 1, 1, 1 }, new[] { 1, 2, 1 }));
+            all.Levels.Add(Level(3, abid, 1.5f, new[] { 1, 2, 1 }, new[] { 2, 1, 2, 2 }));
+            all.Enemys.Add(new EnemyData { type = 1, MaxHp = 30, MinSpeed = 0.8f, MaxSpeed = 1.2f, BaseSpeed = 1, Attack = 1, LeftArmHP = 10, RightArmHP = 10 });
+            all.Enemys.Add(new EnemyData { type = 2, MaxHp = 60, MinSpeed = 0.6f, MaxSpeed = 1f, BaseSpeed = 1, Attack = 2, LeftArmHP = 20, RightArmHP = 20 });
+            using (FileStream fs = File.Create(Path.Combine(args[0], GameDataManager.levelDataPathByte[group])))
+            {
+                new UnitySerialize().Serialize(fs, all);
+            }
         }
     }
 }
