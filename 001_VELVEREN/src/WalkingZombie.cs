@@ -46,7 +46,7 @@ public abstract class WalkingZombie : EnemyBase
     /// </summary>
     protected bool _canJump;
 
-    void Update()
+    protected virtual void Update()
     {
         if (BossWarningCheck())
         {

@@ -1,7 +1,9 @@
+using AW.Protobuf;
 using UnityEngine;
 
 /// <summary>
-/// the Nazi titan boss (Animator): stomps at the survivors, slams them in range (attack 1) or throws a ThrowenArmClub at them (other attacks)
+/// the Nazi titan boss (Animator): stomps at the survivors, slams them in range (attack 1) or throws a ThrowenArmClub at them (other attacks);
+/// with a LimitTime (NAZI_TITAN_ZOMBIE_TIMELIMIT) it leaves the level once that much game time has passed
 /// </summary>
 public class ZombieAbominationNazi : WalkingZombie
 {
@@ -9,6 +11,29 @@ public class ZombieAbominationNazi : WalkingZombie
     public Transform ThrowPos;
 
     private ZombieAbominationNaziListener listener;
+    private float _limitTime;
+    private float _limitTimer;
+
+    public override void Init(ItemData data, EnemyData enemyData, bool needMove, int typeSet = 0, int baseOrderCount = 0)
+    {
+        base.Init(data, enemyData, needMove, typeSet, baseOrderCount);
+        _limitTime = data.LimitTime;
+    }
+
+    protected override void Update()
+    {
+        base.Update();
+        if (_limitTime <= 0 || _isDeath || !readyToWork || GameUIManager.Instance.isPause)
+        {
+            return;
+        }
+        _limitTimer += Time.deltaTime;
+        if (_limitTimer >= _limitTime)
+        {
+            EnemyManager.Instance.EnemyDeathByTimeLimit(this);
+            Destroy(gameObject);
+        }
+    }
 
     protected override void InitSelf()
     {

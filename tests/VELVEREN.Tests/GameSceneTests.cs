@@ -32,6 +32,18 @@ public class GameSceneTests
         Assert.Equal(state, State());
     }
 
+    // the level's enemy prefab and a survivor of 10 HP; then the frames to the wave's first enemy
+    static SurvivorBase Play(GameObject prefab)
+    {
+        EnemyManager.Instance.ZombiePrefabs = new[] { prefab };
+        SurvivorBase survivor = new GameObject("Survivor").AddComponent<SurvivorBase>();
+        survivor._maxHP = survivor.MinHP = 10;
+        SurvivorMananger.Instance.Add(survivor);
+        FramesUntil(StateID.S_Gaming);
+        Commands.Frames(1);
+        return survivor;
+    }
+
     static string Playing(int source)
     {
         AudioSource audio = MyAudioManager.Instance.GetComponents<AudioSource>()[source];
@@ -118,13 +130,7 @@ public class GameSceneTests
         GameObject prefab = new GameObject("Zombie");
         prefab.AddComponent<Rigidbody2D>();
         prefab.AddComponent<EnemyBase>();
-        EnemyManager.Instance.ZombiePrefabs = new[] { prefab };
-        SurvivorBase survivor = new GameObject("Survivor").AddComponent<SurvivorBase>();
-        survivor._maxHP = survivor.MinHP = 10;
-        SurvivorMananger.Instance.Add(survivor);
-
-        FramesUntil(StateID.S_Gaming);
-        Commands.Frames(1);
+        SurvivorBase survivor = Play(prefab);
         Assert.Equal(1, EnemyManager.Instance.EnemyCount);
         Commands.Frames(100);
         Assert.Equal(1, EnemyManager.Instance.EnemyCount);
@@ -177,6 +183,46 @@ public class GameSceneTests
         Assert.Equal(2, GameDataManager.Instance.currChooseLevel);
         Assert.Equal(StateID.S_MainScene, State());
         Assert.Equal(1f, Time.timeScale);
+    }
+
+    [Fact]
+    public void ATimeLimitedTitanLeavesWhenItsTimeIsUpAndTheWaveGoesOn()
+    {
+        StartLevel();
+        // level 1's wave: a titan with no LimitTime, then, 2 s later, one with a LimitTime of 2 s
+        System.Collections.Generic.List<AW.Protobuf.ItemData> items = GameDataManager.Instance.GetLevelData(-1).Waves[0].Items;
+        items.RemoveAt(2);
+        items[1].LimitTime = 2;
+        GameObject points = new GameObject("EnemyRoutePoints");
+        Game.Child("Start", points).AddComponent<EnemyStartPoint>();
+        points.AddComponent<RoutePointManager>();
+        GameObject prefab = new GameObject("ZombieAbominationNazi");
+        prefab.AddComponent<Rigidbody2D>();
+        prefab.AddComponent<EnemyController>();
+        ZombieAbominationNazi titan = prefab.AddComponent<ZombieAbominationNazi>();
+        titan.animator = Game.Child("Animator", prefab).AddComponent<Animator>();
+        titan.HeadCollider = Game.Child("Head", prefab).AddComponent<BoxCollider2D>();
+        titan.BodyCollider = Game.Child("Body", prefab).AddComponent<BoxCollider2D>();
+        Play(prefab);
+        EnemyBase stays = EnemyManager.Instance.GetEnemyByIndex(0);
+        Commands.Frames(120);
+        Assert.Equal(2, EnemyManager.Instance.EnemyCount);
+        EnemyBase leaves = EnemyManager.Instance.GetEnemyByIndex(1);
+        Commands.Frames(115);
+        Assert.Equal(2, EnemyManager.Instance.EnemyCount);
+        Commands.Frames(10);
+        Assert.Equal(1, EnemyManager.Instance.EnemyCount);
+        Assert.Same(stays, EnemyManager.Instance.GetEnemyByIndex(0));
+        Assert.True(leaves == null);
+        Assert.Equal(1, EnemyManager.Instance.TotalDeathEnemyCount);
+        Commands.Frames(300);
+        Assert.Same(stays, EnemyManager.Instance.GetEnemyByIndex(0));
+        Assert.Equal(StateID.S_Gaming, State());
+
+        stays.GetHit(EnemyPart.BODY, 1000, stays.transform.position, Vector3.up, 1, DamageType.Burn);
+        Commands.Frames(1);
+        Assert.True(GameManager.Instance.isWin);
+        Assert.Equal(StateID.S_GameEnd, State());
     }
 
     [Fact]
