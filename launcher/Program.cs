@@ -1,5 +1,6 @@
 // The start: does the engine's part of a run (the Application paths, each scene's root objects, the frames)
 // and reads typed commands, one a line, that stand in for the player's touches and keys.
+// With --test-tool, GlobalManager.ShopTest is set before scene 0 is built, as the scene file would set it.
 using System;
 using System.IO;
 using UnityEngine;
@@ -8,9 +9,9 @@ public static class Program
 {
     public static int Main(string[] args)
     {
-        if (args.Length != 1)
+        if (args.Length != 1 && (args.Length != 2 || args[1] != "--test-tool"))
         {
-            Console.WriteLine("usage: dotnet run --project launcher -- SAVE_FOLDER");
+            Console.WriteLine("usage: dotnet run --project launcher -- SAVE_FOLDER [--test-tool]");
             return 1;
         }
         Application.dataPath = Scenes.FindAssets();
@@ -19,8 +20,12 @@ public static class Program
         bool quit = false;
         Application.quitting += () => quit = true;
         EngineLoop.SceneLoader = Scenes.Load;
+        if (args.Length == 2)
+        {
+            GlobalManager.Instance.ShopTest = true;
+        }
         Scenes.Load(0);
-        Console.WriteLine("VELVEREN: tap NAME | key Escape|P | frames N | look | quit");
+        Console.WriteLine("VELVEREN: tap NAME | set NAME VALUE | key Escape|P | frames N | look | replay FILE | write | quit");
         string line;
         while (!quit && (line = Console.ReadLine()) != null)
         {
@@ -35,14 +40,51 @@ public static class Program
                 case "tap":
                     Console.WriteLine(Commands.Tap(arg) ? "tapped " + arg : "no active object named " + arg);
                     break;
+                case "set":
+                    string[] field = arg.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+                    string value = field.Length > 1 ? field[1] : "";
+                    Console.WriteLine(field.Length > 0 && Commands.Set(field[0], value) ? "set " + arg : "no active input field or slider named " + arg + " that takes it");
+                    break;
                 case "key":
-                    Commands.Key((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
+                    KeyCode key;
+                    if (Enum.TryParse(arg, true, out key))
+                    {
+                        Commands.Key(key);
+                    }
+                    else
+                    {
+                        Console.WriteLine("unknown key: " + arg);
+                    }
                     break;
                 case "frames":
-                    Commands.Frames(arg.Length > 0 ? int.Parse(arg) : 1);
+                    int count = 1;
+                    if (arg.Length == 0 || int.TryParse(arg, out count))
+                    {
+                        Commands.Frames(count);
+                    }
+                    else
+                    {
+                        Console.WriteLine("not a number of frames: " + arg);
+                    }
                     break;
                 case "look":
                     Console.Write(Commands.Look());
+                    break;
+                case "replay":
+                    if (File.Exists(arg))
+                    {
+                        Commands.Logged(() => ReplayManager.Instance.SetReplayBuffer(File.ReadAllText(arg)));
+                    }
+                    else
+                    {
+                        Console.WriteLine("no file " + arg);
+                    }
+                    break;
+                case "write":
+                    if (Commands.Logged(ReplayManager.Instance.WriterFile))
+                    {
+                        Console.WriteLine("wrote " + DataManager.ReplayTextPath);
+                    }
                     break;
                 case "quit":
                     quit = true;

@@ -731,7 +731,7 @@ public class ReplayManager : UnityAllScenesSingleton<ReplayManager> {
     /// write replay file
     /// </summary>
     public void WriterFile() {
-        File.WriteAllText(DataManager.ReplayTextPath, recordAllItems);
+        File.WriteAllText(DataManager.ReplayTextPath, GetLastRecordString(GameManager.Instance.isWin ? LevelStatus.LevelState_finish : LevelStatus.LevelState_fail) + recordAllItems);
     }
 
     /// <summary>

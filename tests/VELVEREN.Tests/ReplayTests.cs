@@ -59,8 +59,13 @@ public class ReplayTests
         DataManager.ReplayTextPathPrefix = temp + "/Resources/";
         try
         {
+            // written as a stored recording: the level's status line first, as SetReplayBuffer reads it
             ReplayManager.Instance.WriterFile();
-            Assert.Equal(ReplayManager.Instance.Record, File.ReadAllText(Path.Combine(temp, "Resources", "Framework", "Replay.txt")));
+            string written = Path.Combine(temp, "Resources", "Framework", "Replay.txt");
+            Assert.Equal(ReplayManager.Instance.GetLastRecordString(LevelStatus.LevelState_fail) + ReplayManager.Instance.Record, File.ReadAllText(written));
+            GameManager.Instance.isWin = true;
+            ReplayManager.Instance.WriterFile();
+            Assert.StartsWith(ReplayManager.Instance.GetLastRecordString(LevelStatus.LevelState_finish), File.ReadAllText(written));
         }
         finally
         {
