@@ -6,12 +6,6 @@ namespace Spine
 {
     public class Skin
     {
-        public string Name { get; private set; }
-
-        public Skin(string name)
-        {
-            Name = name;
-        }
     }
 
     public class SkeletonData
@@ -24,7 +18,7 @@ namespace Spine
             Skin skin;
             if (!skins.TryGetValue(skinName, out skin))
             {
-                skin = skins[skinName] = new Skin(skinName);
+                skin = skins[skinName] = new Skin();
             }
             return skin;
         }
@@ -44,7 +38,6 @@ namespace Spine
     public class Skeleton
     {
         public SkeletonData data;
-        public Skin skin;
         public bool flipX;
 
         public Skeleton(SkeletonData data)
@@ -52,9 +45,9 @@ namespace Spine
             this.data = data;
         }
 
+        // Nothing is drawn, so a skin changes nothing.
         public void SetSkin(Skin newSkin)
         {
-            skin = newSkin;
         }
 
         public void SetSlotsToSetupPose()

@@ -157,8 +157,8 @@ namespace UnityEngine
 
     public static class SystemInfo
     {
-        // Settable by the launcher; by default the machine's name stands for the device.
-        public static string deviceUniqueIdentifier { get; set; } = Environment.MachineName;
+        // The machine's name stands for the device.
+        public static string deviceUniqueIdentifier { get; } = Environment.MachineName;
     }
 
     public static class SleepTimeout

@@ -7,7 +7,6 @@ namespace UnityEngine
     public enum AnimatorUpdateMode
     {
         Normal = 0,
-        AnimatePhysics = 1,
         UnscaledTime = 2
     }
 
@@ -146,7 +145,6 @@ namespace UnityEngine
     public enum SpriteMaskInteraction
     {
         None = 0,
-        VisibleInsideMask = 1,
         VisibleOutsideMask = 2
     }
 

@@ -150,9 +150,7 @@ namespace UnityEngine
 
     public enum RigidbodyType2D
     {
-        Dynamic = 0,
-        Kinematic = 1,
-        Static = 2
+        Dynamic = 0
     }
 
     // Keeps velocity and forces as values (mass 1); it does not move its transform.
