@@ -157,8 +157,8 @@ namespace UnityEngine
 
     public static class SystemInfo
     {
-        // The machine's name stands for the device.
-        public static string deviceUniqueIdentifier { get; } = Environment.MachineName;
+        // The machine's name stands for the device; the tests set another device's.
+        public static string deviceUniqueIdentifier { get; set; } = Environment.MachineName;
     }
 
     public static class SleepTimeout
