@@ -116,13 +116,7 @@ public class EnemyTests
     public void CrawlerWalksToTheSurvivorAndItsAttackEventClawsIt()
     {
         SurvivorBase survivor = StartLevel();
-        GameObject obj = new GameObject("ZombieCrawler");
-        obj.AddComponent<Rigidbody2D>();
-        obj.AddComponent<EnemyController>();
-        ZombieCrawler crawler = obj.AddComponent<ZombieCrawler>();
-        crawler.animator = Game.Child("Animator", obj).AddComponent<Animator>();
-        crawler.HeadCollider = Game.Child("Head", obj).AddComponent<BoxCollider2D>();
-        crawler.BodyCollider = Game.Child("Body", obj).AddComponent<BoxCollider2D>();
+        ZombieCrawler crawler = Game.Walker<ZombieCrawler>("ZombieCrawler");
         crawler.Init(new ItemData { type = 1, routeIndex = 0 }, Game.Enemy(), true);
 
         for (int i = 0; i < 500 && !crawler.animator.GetBool("attack"); i++)

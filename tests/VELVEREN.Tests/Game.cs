@@ -54,6 +54,19 @@ public static class Game
         return new EnemyData { type = 1, MaxHp = 50, MinSpeed = 5, MaxSpeed = 5, BaseSpeed = 1, Attack = 3 };
     }
 
+    // a walking zombie as its prefab holds it: a body, its controller, an Animator and the head and body colliders
+    public static T Walker<T>(string name) where T : WalkingZombie
+    {
+        GameObject obj = new GameObject(name);
+        obj.AddComponent<Rigidbody2D>();
+        obj.AddComponent<EnemyController>();
+        T zombie = obj.AddComponent<T>();
+        zombie.animator = Child("Animator", obj).AddComponent<Animator>();
+        zombie.HeadCollider = Child("Head", obj).AddComponent<BoxCollider2D>();
+        zombie.BodyCollider = Child("Body", obj).AddComponent<BoxCollider2D>();
+        return zombie;
+    }
+
     public static GameObject Child(string name, GameObject parent, float x = 0)
     {
         GameObject obj = new GameObject(name);

@@ -1,5 +1,7 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using AW.Protobuf;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -190,20 +192,13 @@ public class GameSceneTests
     {
         StartLevel();
         // level 1's wave: a titan with no LimitTime, then, 2 s later, one with a LimitTime of 2 s
-        System.Collections.Generic.List<AW.Protobuf.ItemData> items = GameDataManager.Instance.GetLevelData(-1).Waves[0].Items;
+        List<ItemData> items = GameDataManager.Instance.GetLevelData(-1).Waves[0].Items;
         items.RemoveAt(2);
         items[1].LimitTime = 2;
         GameObject points = new GameObject("EnemyRoutePoints");
         Game.Child("Start", points).AddComponent<EnemyStartPoint>();
         points.AddComponent<RoutePointManager>();
-        GameObject prefab = new GameObject("ZombieAbominationNazi");
-        prefab.AddComponent<Rigidbody2D>();
-        prefab.AddComponent<EnemyController>();
-        ZombieAbominationNazi titan = prefab.AddComponent<ZombieAbominationNazi>();
-        titan.animator = Game.Child("Animator", prefab).AddComponent<Animator>();
-        titan.HeadCollider = Game.Child("Head", prefab).AddComponent<BoxCollider2D>();
-        titan.BodyCollider = Game.Child("Body", prefab).AddComponent<BoxCollider2D>();
-        Play(prefab);
+        Play(Game.Walker<ZombieAbominationNazi>("ZombieAbominationNazi").gameObject);
         EnemyBase stays = EnemyManager.Instance.GetEnemyByIndex(0);
         Commands.Frames(120);
         Assert.Equal(2, EnemyManager.Instance.EnemyCount);
