@@ -530,7 +530,7 @@ public class EnemyBase : ObjectBase
         {
             if (_carringTombstone.CheckArrive())
             {
-                EndParachute();
+                EndTombstone();
                 _isCarring = false;
                 _carringTombstone.Land();
                 _carringTombstone = null;

@@ -74,7 +74,7 @@ public class EnemyManager : MonoBehaviour {
 		i < _enemys.Count	;
 		i ++ ) {
 			if ( _enemys [ i ] != null && ! _enemys [ i ].IsDeath ) {
-				_enemys [ i ].GetHit ( EnemyPart.HEAD , damgeBase * GameDataManager.Instance.GetLevelData ( - 1 ).LevelHPRate , _enemys [ i ].HeadShootPoint.position , - _enemys [ i ].HeadShootPoint.right , 1 , DamageType.buttle ) ;
+				_enemys [ i ].GetHit ( EnemyPart.HEAD , damgeBase * GameDataManager.Instance.GetLevelData ( - 1 ).LevelHPRate , _enemys [ i ].HeadShootPoint.position , - _enemys [ i ].HeadShootPoint.right , 1 , type ) ;
 			}
 		}
 	}

@@ -158,6 +158,7 @@ public class FatCookZombie : EnemyBase
                 {
                     fsm.PerformTransition(Transition.Z_CantFindTarget);
                 }
+                return;
             }
 
             if (Vector3.Distance(target.transform.position, target.prevPos.position)

@@ -394,6 +394,7 @@ public class NormalSurvivor : SurvivorBase
             {
                 firstSet = false;
             }
+            target._animation.timeScale = 1.0f;
             target._animation.AnimationState.TimeScale = 1.0f;
 
             target._animation.AnimationState.SetAnimation(0, target.IdleName, true);

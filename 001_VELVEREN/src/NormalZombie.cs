@@ -90,6 +90,8 @@ public class NormalZombie : EnemyBase
         attState.AddTransition(Transition.Z_NeedMove, StateID.Z_Move);
         attState.AddTransition(Transition.Z_NeedDeath, StateID.Z_Death);
         moveState.AddTransition(Transition.Z_CantFindTarget, StateID.Z_Idle);
+        idleState.AddTransition(Transition.Z_NeedMove, StateID.Z_Move);
+        idleState.AddTransition(Transition.Z_NeedDeath, StateID.Z_Death);
 
         fsm.AddState(moveState);
         fsm.AddState(attState);
@@ -435,7 +437,14 @@ public class NormalZombie : EnemyBase
 
         public override void DoUpdate()
         {
-
+            if (target._hp <= 0)
+            {
+                fsm.PerformTransition(Transition.Z_NeedDeath);
+            }
+            else if (SurvivorMananger.Instance.GetNearlySurvivor(target.transform.position) != null)
+            {
+                fsm.PerformTransition(Transition.Z_NeedMove);
+            }
         }
     }
 }

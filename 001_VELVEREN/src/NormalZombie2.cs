@@ -185,6 +185,7 @@ public class NormalZombie2 : EnemyBase
                     //让他们在攻击到最后一个目标后站着
                     fsm.PerformTransition(Transition.Z_CantFindTarget);
                 }
+                return;
             }
             if (Vector3.Distance(target.transform.position, target.prevPos.position) >= Vector3.Distance(target.nextPos.position, target.prevPos.position))
             {

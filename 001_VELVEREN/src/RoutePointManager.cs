@@ -146,7 +146,7 @@ public class RoutePointManager : MonoBehaviour {
             if (routePoint.Type == type &&
                 Vector2.Distance(pos, routePoint.transform.position) < range)
             {
-                if (pos.x > routePoint.transform.position.x)
+                if (routePoint.transform.position.x > pos.x)
                 {
                     return routePoint;
                 }

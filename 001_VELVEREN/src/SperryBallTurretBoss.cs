@@ -738,6 +738,7 @@ public class SperryBallTurretBoss : EnemyBase
     private void RemoveChildCollider(GameObject parentGameObject)
     {
         BodyCollider.enabled = false;
+        MissileCollider.enabled = false;
     }
 
     public override void AddParticles(EnemyPart part, Vector3 pos, Vector3 dirct, int size)

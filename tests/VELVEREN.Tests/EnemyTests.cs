@@ -94,6 +94,46 @@ public class EnemyTests
     }
 
     [Fact]
+    public void DamageToAllEnemiesHitsByItsDamageType()
+    {
+        StartLevel();
+        NormalZombie zombie = SpawnZombie();
+        zombie.HeadShootPoint = zombie.transform;
+        EngineLoop.RunFrame();
+
+        EnemyManager.Instance.SendDamageToAllEnemy(1000, DamageType.Burn);
+        EngineLoop.RunFrame();
+
+        Assert.Equal(EnemyHitType.BURNING, zombie.FinalBehitPart);
+        Assert.Equal(0, EnemyManager.Instance.EnemyCount);
+    }
+
+    // with no survivor alive zombies stand idle: one shot there dies, the other walks once a survivor comes
+    [Fact]
+    public void IdleNormalZombieDiesWhenShotAndWalksWhenASurvivorComes()
+    {
+        SurvivorBase survivor = StartLevel();
+        survivor.GetHit(100);
+        SurvivorMananger.Instance.SurvivorDeath(survivor);
+        NormalZombie shot = SpawnZombie();
+        NormalZombie walker = SpawnZombie();
+        EngineLoop.RunFrame();
+        Assert.Equal("Idle1", Animation(shot, 0));
+        Assert.Equal("Idle1", Animation(walker, 0));
+
+        shot.GetHit(EnemyPart.BODY, 1000, shot.transform.position, Vector3.up);
+        EngineLoop.RunFrame();
+        Assert.Equal("Gun_Die", Animation(shot, 1));
+        Assert.Equal(1, EnemyManager.Instance.EnemyCount);
+
+        new GameObject("Survivor2").AddComponent<SurvivorBase>().Init(new SurvivorData { routeIndex = 0, startIndex = 2, endIndex = 1 });
+        EngineLoop.RunFrame();
+        EngineLoop.RunFrame();
+        Assert.Equal("Move_Front_Laser", Animation(walker, 0));
+        Assert.InRange(walker.transform.position.x, 5f, 9.99f);
+    }
+
+    [Fact]
     public void NormalZombieWalksItsRouteToTheSurvivorAndStandsToShoot()
     {
         SurvivorBase survivor = StartLevel();
