@@ -247,7 +247,7 @@ public class BulletBase : MonoBehaviour
             partCount = 4;
         }
         //Crotch || Chest || Belly || Chin
-        else if (name.Contains("Crotch") || name.Contains("Chest") || name.Contains("croth") || name.Contains("chest") || name.Contains("Belly") || name.Contains("belly") || name.Contains("Chin") || name.Contains("chin") || name.Contains("Torso") || name.Contains("torso"))
+        else if (name.Contains("Crotch") || name.Contains("Chest") || name.Contains("crotch") || name.Contains("chest") || name.Contains("Belly") || name.Contains("belly") || name.Contains("Chin") || name.Contains("chin") || name.Contains("Torso") || name.Contains("torso"))
         {
             partCount = 3;
         }
@@ -476,7 +476,7 @@ public class BulletBase : MonoBehaviour
                 Vector2 direction = collier.transform.position - transform.position;
                 float distance = direction.magnitude;
                 distance = Mathf.Clamp(distance, StartAttenuationDist, MaxAttenuationDist);
-                float Attenuation = -distance + (MaxAttenuationDist - StartAttenuationDist);
+                float Attenuation = (MaxAttenuationDist - distance) / (MaxAttenuationDist - StartAttenuationDist);
                 currObj.GetComponent<Rigidbody2D>().AddForce(direction.normalized * Attenuation * MaxPower * 100, ForceMode2D.Impulse);
             }
         }

@@ -725,6 +725,14 @@ public class Player : SurvivorBase
 
         SetWeapon();
 
+        testRate = aimCompensateValue;
+        testAdd = aimAddValue;
+
+        testspreadRate = spreadRate;
+        testspreadAddRate = spreadAddRate;
+        testspreadFunctionA = spreadFunctionA;
+        testspreadResumeRate = spreadResumeRate;
+
         UnityEngine.Debug.Log(weaponIndex);
     }
     public void Reload()

@@ -108,7 +108,7 @@ public class PropManager : MonoBehaviour
         List<PropBase> arr = new List<PropBase>();
         foreach (PropBase prop in _prop)
         {
-            if (Vector2.Distance(pos, prop.transform.position) < range && self != prop)
+            if (Vector2.Distance(pos, prop.transform.position) < range && self != prop.gameObject)
             {
                 arr.Add(prop);
             }

@@ -145,6 +145,7 @@ public class SurvivorCar : MonoBehaviour
         if (needLockHP && e.HpPercent <= 0.5f)
         {
             Owner.SetHPPercent(0.5f);
+            e.HpPercent = 0.5f;
         }
         if (animator != null)
         {

@@ -29,11 +29,11 @@ public class ThrowenGremadeBullet : BulletBase
     }
 
 
-    protected virtual void CheckTrigger(ref Vector3 pos)
+    protected override bool CheckTrigger(ref Vector3 pos)
     {
         if (isActive)
         {
-            return;
+            return false;
         }
 
         if (GetPointOfContact(pos).point != Vector2.zero)
@@ -63,7 +63,7 @@ public class ThrowenGremadeBullet : BulletBase
             //爆炸特效
             ActiveBig();
         }
-
+        return false;
     }
     void OnCollisionEnter2D(Collision2D collision)
     {
@@ -72,6 +72,10 @@ public class ThrowenGremadeBullet : BulletBase
         {
             //攻击到人物
             case 21:
+                if (collision.gameObject.GetComponentInParent<SurvivorHitListener>() == null)
+                {
+                    return;
+                }
                 collision.gameObject.GetComponentInParent<SurvivorHitListener>().GetHit(damage);
                 break;
 

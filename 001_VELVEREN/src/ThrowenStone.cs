@@ -61,6 +61,7 @@ public class ThrowenStone : ThrowenObj
 
     public override void GetHit(float damage)
     {
+        if (isActive) return;
         hp -= damage;
         if (hp <= 0)
         {
@@ -88,6 +89,7 @@ public class ThrowenStone : ThrowenObj
 
     void Active()
     {
+        isActive = true;
         ThrowenObjManager.Instance.Del(this);
         ParticlesManager.Instance.CreateParticle(ParticlesManager.Stone, transform.position, 5f);
         MyAudioManager.Instance.Play(AudioName.RockFall, transform.position);

@@ -97,7 +97,8 @@ public class WeaponData {
 				ShootSpeedAddCount = ShootSpeedAddCount ,
 				ReloadSpeed = ReloadSpeed ,
 				ReloadSpeedAddCount = ReloadSpeedAddCount ,
-				UnlockLevel = UnlockLevel
+				UnlockLevel = UnlockLevel ,
+				BulletMoveSpeed = BulletMoveSpeed
 		} ;
 	}
 }

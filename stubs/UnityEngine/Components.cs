@@ -45,6 +45,12 @@ namespace UnityEngine
             }
         }
 
+        public float GetFloat(string name)
+        {
+            object v;
+            return parameters.TryGetValue(name, out v) ? (float)v : 0f;
+        }
+
         public void SetFloat(string name, float value)
         {
             parameters[name] = value;

@@ -190,6 +190,10 @@ public class WorldTests
         Assert.False(player.weapons[0].activeSelf);
         Assert.True(player._animator.GetBool("ak47"));
         Assert.False(player._animator.GetBool("pistol"));
+
+        // the AK47 keeps its own aim and spread in the frames after the swap: untouched, it aims level (0.25 x 1.004 - 0.0015)
+        Commands.Frames(1);
+        Assert.Equal(0.2495f, player._animator.GetFloat("up"), 4);
     }
 
     [Fact]
@@ -220,6 +224,62 @@ public class WorldTests
         Assert.Equal(hits + 4, GameManager.Instance.hitCount);
         Assert.False(sign.Self.activeSelf);
         Assert.True(sign.Upper.transform.parent.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void PhysicsBulletPushesAPropAwayLessTheFartherItsMiddleIs()
+    {
+        StartLevel();
+        Rigidbody2D[] props = new Rigidbody2D[2];
+        for (int i = 0; i < 2; i++)
+        {
+            // a plank whose near edge is 2 ahead of its bullet and its middle 10 (i = 0) or 3 ahead
+            GameObject plank = new GameObject("Plank");
+            plank.transform.position = new Vector3(i == 0 ? 10 : 3, 5 * i, 0);
+            plank.layer = 14;
+            plank.AddComponent<BoxCollider2D>().size = new Vector2(i == 0 ? 16 : 2, 1);
+            props[i] = plank.AddComponent<Rigidbody2D>();
+            Shoot(new Vector3(0, 5 * i, 0)).GetComponent<MG42Bullet>().SetPhysicsInfo(0.4f, 5, 12);
+        }
+        EngineLoop.RunFrame();
+
+        // the full push (0.4 x 100) up to 5 away, none at 12: at 10, 2/7 of it
+        Assert.Equal(40f * 2 / 7, props[0].velocity.x, 3);
+        Assert.Equal(40f, props[1].velocity.x, 3);
+    }
+
+    [Fact]
+    public void GrenadeExplodesOnContactAndHitsWhatIsInRange()
+    {
+        // a grenade (damage 4, range 5) flies along +x into a wall 2 ahead; an enemy and a sign are 3 off its path
+        StartLevel();
+        GameObject wall = new GameObject("Wall");
+        wall.transform.position = new Vector3(2, 0, 0);
+        wall.layer = 8;
+        wall.AddComponent<BoxCollider2D>();
+        GameObject body = new GameObject("Body");
+        body.transform.position = new Vector3(2, 3, 0);
+        body.AddComponent<Rigidbody2D>();
+        EnemyBase enemy = body.AddComponent<EnemyBase>();
+        enemy.Init(new ItemData { routeIndex = -1 }, Game.Enemy(), false);
+        FallSign sign = BuildFallSign(new Vector3(2, -3, 0));
+
+        GameObject obj = new GameObject("Grenade");
+        Game.Child("back", obj);
+        Game.Child("front", obj);
+        obj.AddComponent<BoxCollider2D>();
+        ThrowenGremadeBullet grenade = obj.AddComponent<ThrowenGremadeBullet>();
+        grenade.Clipes = new GameObject[0];
+        grenade.SmoothPar = Game.Child("Smoke", obj).transform;
+        grenade.Init(120, 4, BulletType.MG42, 1);
+        grenade.InitThrowenGremade(5, 1);
+        EngineLoop.RunFrame();
+
+        Assert.Equal(46f, enemy.HP);
+        Assert.False(obj.GetComponent<Collider2D>().enabled);
+        // the caller's own prop is left out
+        Assert.Single(PropManager.Instance.FindProps(Vector3.zero, 5, null));
+        Assert.Empty(PropManager.Instance.FindProps(Vector3.zero, 5, sign.gameObject));
     }
 
     [Fact]
