@@ -501,7 +501,7 @@ public class GameUIManager : MenuBase
 
     void OnApplicationPause(bool focus)
     {
-        if (focus)
+        if (focus && !isPause)
         {
             Debug.Log("进入后台");
             OnPauseClick();
@@ -575,7 +575,7 @@ public class GameUIManager : MenuBase
             {
                 OnPauseClick();
             }
-            else
+            else if (View.PauseUIRoot.activeSelf)
             {
                 OnPauseResumeClick(null);
             }
@@ -678,9 +678,10 @@ public class GameUIManager : MenuBase
         Time.timeScale = 1;
         ReplayManager.Instance.EndRecord();
         RedRecorder.LevelInfoEvent(GameDataManager.Instance.currChooseLevel,
-                                                                                    LevelStatus.LevelState_quit, 0, 0, 0, 0, 0,
+                                                                                    LevelStatus.LevelState_retry, 0, 0, 0, 0, 0,
                                                                                     (int)GlobalManager.Instance.f_FPS, ReplayManager.Instance.Record);
-        UnityAllScenesSingleton<GameManager>.Instance.ChangeScene(SceneIndex.MainScene);
+        ReplayManager.Instance.Init();
+        UnityAllScenesSingleton<GameManager>.Instance.ChangeScene(SceneIndex.LoadingScene);
     }
 
     private void OnTipsUIBGClick(GameObject sender)
@@ -733,9 +734,9 @@ public class GameUIManager : MenuBase
             int shootCount = UnityAllScenesSingleton<GameManager>.Instance.shootCount;
             RedRecorder.LevelInfoEvent(UnityAllScenesSingleton<GameDataManager>.Instance.currChooseLevel,
                                                                                         LevelStatus.LevelState_finish, 0,
-                                                                                        Mathf.RoundToInt((float)UnityAllScenesSingleton<GameManager>.Instance.hitCount / (float)shootCount * 100),
+                                                                                        shootCount == 0 ? 0 : Mathf.RoundToInt((float)UnityAllScenesSingleton<GameManager>.Instance.hitCount / (float)shootCount * 100),
                                                                                         0,
-                                                                                        Mathf.RoundToInt((float)UnityAllScenesSingleton<GameManager>.Instance.headShotCount / (float)shootCount * 100),
+                                                                                        shootCount == 0 ? 0 : Mathf.RoundToInt((float)UnityAllScenesSingleton<GameManager>.Instance.headShotCount / (float)shootCount * 100),
                                                                                         UnityAllScenesSingleton<GameManager>.Instance.maxComboCount,
                                                                                         (int)GlobalManager.Instance.f_FPS, ReplayManager.Instance.Record);
             View.SettlementTitle.text = "Mission " + UnityAllScenesSingleton<GameDataManager>.Instance.currChooseLevel + " Completed";

@@ -14,6 +14,7 @@ public class LevelSelect : MenuBase
     {
         if(!hasInit)
         {
+            hasInit = true;
             view = GetComponent<LevelSelectView>();
             view.InitView();
             int totalLevel = UnityAllScenesSingleton<GameDataManager>.Instance.GetTotalLevelCount();

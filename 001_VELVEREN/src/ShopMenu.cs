@@ -213,7 +213,10 @@ public class ShopMenu : MenuBase {
             Debug.Log("try buy weapon which has already got!");
         }
 
-        OnEquipButtonClick();
+        if(UnityAllScenesSingleton<GameDataManager>.Instance.CheckWeaponListByID(weaponData.ID))
+        {
+            OnEquipButtonClick();
+        }
         ReflashWeaponData();
         ReflashUI();
     }

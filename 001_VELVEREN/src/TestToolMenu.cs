@@ -14,6 +14,7 @@ public class TestToolMenu : MenuBase
     {
         if(!hasInit)
         {
+            hasInit = true;
             view = GetComponent<TestToolView>();
             view.InitView();
 

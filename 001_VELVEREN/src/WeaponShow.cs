@@ -75,6 +75,7 @@ public class WeaponShow : MenuBase
     {
         if (!hasInit)
         {
+            hasInit = true;
             allGos = new List<GameObject>();
             animator = GetComponent<Animator>();
             view = GetComponent<WeaponShowView>();

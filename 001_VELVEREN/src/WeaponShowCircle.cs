@@ -262,12 +262,12 @@ public class WeaponShowCircle : MenuBase
     {
         Vector3 gridPos = view.WeapponShowsGrip.transform.position;
         var gridX = gridPos.x;
-        if (gridX >= view.CenterPoint.position.x + itemsInvoke / 2 - 5)
+        if (gridX >= view.CenterPoint.position.x + itemsInvoke / 2 - 5 && distance >= 0)
         {
             view.WeapponShowsGrip.transform.position = new Vector3(view.CenterPoint.position.x + itemsInvoke / 2 - 5, gridPos.y, gridPos.z);
             targetGridPos = view.WeapponShowsGrip.transform.position.x;
         }
-        else if (gridX <= view.CenterPoint.position.x + -(view.WeaponShows.Length - 1) * itemsInvoke - itemsInvoke / 2 + 5)
+        else if (gridX <= view.CenterPoint.position.x + -(view.WeaponShows.Length - 1) * itemsInvoke - itemsInvoke / 2 + 5 && distance <= 0)
         {
             view.WeapponShowsGrip.transform.position = new Vector3(view.CenterPoint.position.x + -(view.WeaponShows.Length - 1) * itemsInvoke - itemsInvoke / 2 + 5, gridPos.y, gridPos.z);
             targetGridPos = view.WeapponShowsGrip.transform.position.x;
@@ -417,7 +417,7 @@ public class WeaponShowCircle : MenuBase
     {
         //是否选中
         var curPos = view.WeapponShowsGrip.transform.position.x - view.CenterPoint.position.x;
-        if (curPos % itemsInvoke < 5)
+        if (Mathf.Abs(curPos - Mathf.RoundToInt(curPos / itemsInvoke) * itemsInvoke) < 5)
         {
             currIndex = Mathf.FloorToInt((-curPos + itemsInvoke / 2) / itemsInvoke);
             if (currIndex <= 0)

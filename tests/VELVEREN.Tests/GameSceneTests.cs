@@ -221,7 +221,7 @@ public class GameSceneTests
     }
 
     [Fact]
-    public void WithNoSurvivorLeftTheLevelIsLostAndSettledWithoutProgress()
+    public void WithNoSurvivorLeftTheLevelIsLostSettledWithoutProgressAndRetried()
     {
         StartLevel();
         FramesUntil(StateID.S_GameEnd);
@@ -238,9 +238,18 @@ public class GameSceneTests
         Assert.Equal(0, GameDataManager.Instance.SelfData.MaxLevelCount);
         Assert.Equal(250, GameDataManager.Instance.SelfData.Coins);
 
+        // neither Escape nor going to the background resumes the ended game
+        Commands.Key(KeyCode.Escape);
+        Assert.Equal(0f, Time.timeScale);
+        Assert.False(view.GameUIRoot.activeSelf);
+        typeof(GameUIManager).GetMethod("OnApplicationPause", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(GameUIManager.Instance, new object[] { true });
+        Assert.False(view.PauseUIRoot.activeSelf);
+
         Assert.True(Commands.Tap("SettlementRetry"));
-        Assert.Equal(StateID.S_MainScene, State());
-        Commands.Frames(2);
-        Assert.True(UIManager.Instance.ShopMenu.gameObject.activeSelf);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.False(ReplayManager.Instance.IsStartPlay);
+        FramesUntil(StateID.S_BeforGaming);
+        Assert.NotSame(view, GameUIManager.Instance.View);
+        Assert.Equal(1, GameDataManager.Instance.currChooseLevel);
     }
 }

@@ -56,7 +56,7 @@ public class ShopTests
     }
 
     [Fact]
-    public void BuyingPaysOwnsAndEquipsAndTooLittleGoldOnlyEquips()
+    public void BuyingPaysOwnsAndEquipsAndTooLittleGoldChangesNothing()
     {
         // the shop slides to the best weapon the gold buys
         Start(1000, 1, Pistol);
@@ -77,7 +77,7 @@ public class ShopTests
         Commands.Tap("BuyButton");
         Assert.Equal(50, Data.GetCoins());
         Assert.False(Data.CheckWeaponListByID(10));
-        Assert.Equal(10, Data.SelfData.ChooseWeapon);
+        Assert.Equal(1, Data.SelfData.ChooseWeapon);
     }
 
     [Fact]
@@ -128,6 +128,8 @@ public class ShopTests
         Start(100, 1, Pistol, 1, 1, true);
         Assert.True(Commands.Tap("Mid_TestButton"));
         TestToolView view = UIManager.Instance.TestMenu.GetComponent<TestToolView>();
+        // a second Init, as a menu may get, adds no second set of button handlers
+        UIManager.Instance.TestMenu.Init();
         view.AddMoneyInputField.text = "50";
         Commands.Tap("Group2");
         Assert.Equal(150, Data.GetCoins());
@@ -156,6 +158,10 @@ public class ShopTests
         Start(0, 1, Pistol, 1, 2);
         UIManager.Instance.ChangeUI(UIIndex.LevelSelect);
         Commands.Frames(2);
+        LevelSelectView levels = UIManager.Instance.LevelSelect.GetComponent<LevelSelectView>();
+        int items = levels.Items.Count;
+        UIManager.Instance.LevelSelect.Init();
+        Assert.Equal(items, levels.Items.Count);
         Assert.True(Commands.Tap("PrevPageButton"));
         Assert.Contains("\"CurrPage\": 1", File.ReadAllText(Game.SavePath));
         Assert.True(Commands.Tap("2"));
