@@ -264,7 +264,7 @@ public class FloaterZombie :EnemyBase
             {
                 firstSet = false;
                 target.isDown = false;
-                target.transform.position = target.b_firstPoint;
+                target.transform.position = target.b_thirdPoint;
 
                 target.b_prevPos = target.transform.position;
                 target._animation.AnimationState.SetAnimation(0, target.MoveName, true);
@@ -286,6 +286,7 @@ public class FloaterZombie :EnemyBase
             }
             if (target._hitTarget == null)
             {
+                CheckTransitionToDeath();
                 return;
             }
             if (Vector3.Distance(target.transform.position, target._hitTarget._headPoint.transform.position) <= target._attRange)
@@ -327,12 +328,12 @@ public class FloaterZombie :EnemyBase
             target._hitTarget = SurvivorMananger.Instance.GetNearlySurvivor(target.transform.position);
             if (target._hitTarget == null)
                 return false;
-            target.b_firstPoint = target.b_thirdPoint;
+            target.b_firstPoint = target.transform.position;
             target.b_thirdPoint = new Vector3(target._hitTarget._headPoint.position.x, target._hitTarget._headPoint.position.y, target.transform.position.z);
 
             CheckDirt();
 
-            target.b_pointCount = Mathf.RoundToInt(Vector3.Distance(target.b_thirdPoint, target.b_firstPoint) * 30 * target._speed);
+            target.b_pointCount = Mathf.RoundToInt(Vector3.Distance(target.b_thirdPoint, target.b_firstPoint) * 30 / target._speed);
 
             target.b_index = 0;
             target.b_movePoints.Clear();
@@ -469,7 +470,7 @@ public class FloaterZombie :EnemyBase
 
             CheckDirt();
 
-            target.b_pointCount = Mathf.RoundToInt(Vector3.Distance(target.b_thirdPoint, target.b_firstPoint) * 50 * target._speed);
+            target.b_pointCount = Mathf.RoundToInt(Vector3.Distance(target.b_thirdPoint, target.b_firstPoint) * 50 / target._speed);
 
             target.b_index = 0;
             target.b_movePoints.Clear();
@@ -507,7 +508,7 @@ public class FloaterZombie :EnemyBase
         // 当动画执行完后切换到移动状态           
         public void CheckTransitionToWalk()
         {
-            if (target._hitTarget.IsDeath)
+            if (target._hitTarget == null || target._hitTarget.IsDeath)
             {
                 fsm.PerformTransition(Transition.Z_NeedMove);
             }

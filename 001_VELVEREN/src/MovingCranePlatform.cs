@@ -144,7 +144,7 @@ public class MovingCranePlatform : PropBase
     public void CallTexi()
     {
         IsActive = true;
-        if (!moveLoop.isPlaying)
+        if (moveLoop != null && !moveLoop.isPlaying)
         {
             moveLoop.Play();
         }

@@ -773,6 +773,7 @@ public class ZombieFloater : EnemyBase
                 {
                     target.animator.SetBool(target.FallName, false);
                     TriggerGround();
+                    target.RelieveSelf();
                 }
             }
 
