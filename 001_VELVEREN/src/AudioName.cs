@@ -129,8 +129,8 @@ public class AudioName
     public static string MauserRifleName = "MauserRifle";
 
     public static string GrenadeFireName = "GrenadeFire";
-    public static string GrenadeShellName = "GrenadeFireName";
-    public static string GrenadeBombName = "GrenadeFireName";
+    public static string GrenadeShellName = GrenadeFireName;
+    public static string GrenadeBombName = GrenadeFireName;
 
     public static string FlamethrowerName = "Flamethrower";
     public static string FlameThrowerEndName = "FlameThrowerEnd";
@@ -190,6 +190,7 @@ public class AudioName
         else if (name == ZombieCry) { res = name; arrayIndex = ZombieCryCount; }
         else if (name == ZombieBeHit) { res = name; arrayIndex = ZombieBeHitCount; }
         else if (name == UIClick) { res = name; arrayIndex = UIClickCount; }
+        else if (name == UNUIClick) { res = name; arrayIndex = UNUIClickCount; }
         else if (name == Star) { res = name; arrayIndex = StarCount; }
         else if (name == WoodBeHit) { res = name; arrayIndex = WoodBeHitCount; }
         else if (name == MetalBeHit) { res = name; arrayIndex = MetalBeHitCount; }

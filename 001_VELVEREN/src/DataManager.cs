@@ -55,6 +55,7 @@ public class DataManager {
 		WWW www = new WWW ( path ) ;
 		while ( ! www.isDone ) { }
 		string data = www.text ;
+		www.Dispose ( ) ;
 		byte [ ] bytes = System.Text.Encoding.Default.GetBytes ( data ) ;
 		if ( bytes.Length >= 3 && bytes [ 0 ] == 239 && bytes [ 1 ] == 187 && bytes [ 2 ] == 191 )//EF BB BF (239,187,191))
 		{
@@ -76,6 +77,7 @@ public class DataManager {
 		WWW www = new WWW ( path ) ;
 		while ( ! www.isDone ) { }
 		bytes = www.bytes ;
+		www.Dispose ( ) ;
 		return bytes ;
 	}
 
@@ -84,6 +86,7 @@ public class DataManager {
 		WWW www = new WWW ( "file:///" + path ) ;
 		while ( ! www.isDone ) { }
 		string data = www.text ;
+		www.Dispose ( ) ;
 		if ( data == string.Empty ) {
 			return string.Empty ;
 		}

@@ -624,7 +624,7 @@ public class GameDataManager : UnityAllScenesSingleton<GameDataManager>
             }
         }
 
-        Debug.Log("UserGroup+1:" + selfData.UserGroup + 1);
+        Debug.Log("UserGroup+1:" + (selfData.UserGroup + 1));
     }
 
 

@@ -328,9 +328,9 @@ public class GameManager : UnityAllScenesSingleton<GameManager>
     {
         if (fsm.CurrentState.ID == StateID.S_Gaming)
         {
-            isSlowing = true;
-            if (isSlowing)
+            if (!isSlowing)
             {
+                isSlowing = true;
                 StartCoroutine(Slow());
             }
         }
@@ -629,6 +629,7 @@ public class GameManager : UnityAllScenesSingleton<GameManager>
                         trans = RouteManager.Instance.GetPointByIndex(0, t.index);
                     }
                     target._cameraMoveEvent.Remove(t);
+                    i--;
                 }
             }
 
@@ -642,6 +643,7 @@ public class GameManager : UnityAllScenesSingleton<GameManager>
                     if (ea.IsOK)
                     {
                         target._sceneTriggerEvent.Remove(t);
+                        i--;
                     }
                 }
             }
@@ -760,6 +762,7 @@ public class GameManager : UnityAllScenesSingleton<GameManager>
                         SurvivorBase sb1 = SurvivorMananger.Instance.GetSurvivorByIndex(t.index - 1);
                         sb1.MoveTo(t.wayPoint);
                         target._survivorMoveEvent.Remove(t);
+                        i--;
                     }
                 }
 
@@ -784,6 +787,7 @@ public class GameManager : UnityAllScenesSingleton<GameManager>
                                 trans = RouteManager.Instance.GetPointByIndex(0, t.index);
                             }
                             target._cameraMoveEvent.Remove(t);
+                            i--;
                         }
                     }
                     else if (t.triggerTime < 0)
@@ -804,6 +808,7 @@ public class GameManager : UnityAllScenesSingleton<GameManager>
                                 trans = RouteManager.Instance.GetPointByIndex(0, t.index);
                             }
                             target._cameraMoveEvent.Remove(t);
+                            i--;
                         }
                     }
                 }
@@ -820,6 +825,7 @@ public class GameManager : UnityAllScenesSingleton<GameManager>
                             if (ea.IsOK)
                             {
                                 target._sceneTriggerEvent.Remove(t);
+                                i--;
                             }
                         }
                     }
@@ -832,6 +838,7 @@ public class GameManager : UnityAllScenesSingleton<GameManager>
                             if (ea.IsOK)
                             {
                                 target._sceneTriggerEvent.Remove(t);
+                                i--;
                             }
                         }
                     }
@@ -972,7 +979,7 @@ public class GameManager : UnityAllScenesSingleton<GameManager>
                     }
                     else
                     {
-                        ed = enemyInfos[1];
+                        ed = enemyInfos[0];
                     }
                 }
             }

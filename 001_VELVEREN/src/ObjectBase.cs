@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -45,7 +46,7 @@ public class ObjectBase : MonoBehaviour
             }
             if (_randomList != null && _randomIndex < _randomList.Count)
             {
-                return float.Parse(_randomList[_randomIndex++]);
+                return float.Parse(_randomList[_randomIndex++], CultureInfo.InvariantCulture);
             }
             return value;
         }
@@ -53,7 +54,7 @@ public class ObjectBase : MonoBehaviour
         {
             _randomList = new List<string>();
         }
-        _randomList.Add(value.ToString());
+        _randomList.Add(value.ToString("R", CultureInfo.InvariantCulture));
         return value;
     }
 

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System.IO;
+using System.Globalization;
 using OBTETIA.Util;
 using AW.Protobuf;
 
@@ -397,6 +398,7 @@ public class ReplayManager : UnityAllScenesSingleton<ReplayManager> {
         if (allRandomList[(int)type].TryGetValue(id, out ret)) {
 
         } else {
+            ret = new List<string>();
             Debug.LogError("get random list fault");
         }
 
@@ -478,7 +480,7 @@ public class ReplayManager : UnityAllScenesSingleton<ReplayManager> {
     private string ReplayDataToString(ReplayData item) {
         string text = string.Empty;
 
-        text += string.Format("{0:N3}", item.time);
+        text += string.Format(CultureInfo.InvariantCulture, "{0:F3}", item.time);
         text += ",";
         text += (int)item.type;
 
@@ -487,10 +489,10 @@ public class ReplayManager : UnityAllScenesSingleton<ReplayManager> {
                 break;
             case ReplayActionType.TOUCH_POSITION: {
                     text += ",";
-                    text += string.Format("{0:N5}", item.touchPosition.x);
+                    text += string.Format(CultureInfo.InvariantCulture, "{0:F5}", item.touchPosition.x);
 
                     text += ",";
-                    text += string.Format("{0:N5}", item.touchPosition.y);
+                    text += string.Format(CultureInfo.InvariantCulture, "{0:F5}", item.touchPosition.y);
 
                     break;
                 }
@@ -543,19 +545,19 @@ public class ReplayManager : UnityAllScenesSingleton<ReplayManager> {
                     text += (int)item.zombieDeathType;
 
                     text += ",";
-                    text += string.Format("{0:N3}", item.zombieDeathPos.x);
+                    text += string.Format(CultureInfo.InvariantCulture, "{0:F3}", item.zombieDeathPos.x);
                     text += ",";
-                    text += string.Format("{0:N3}", item.zombieDeathPos.y);
+                    text += string.Format(CultureInfo.InvariantCulture, "{0:F3}", item.zombieDeathPos.y);
 
 
                     text += ",";
                     text += item.zombieIsDeath ? 1 : 0;
 
                     text += ",";
-                    text += item.zombieHp;
+                    text += item.zombieHp.ToString(CultureInfo.InvariantCulture);
 
                     text += ",";
-                    text += item.shieldHp;
+                    text += item.shieldHp.ToString(CultureInfo.InvariantCulture);
                     break;
                 }
             case ReplayActionType.RELOAD_TRIGGER: {
@@ -571,7 +573,7 @@ public class ReplayManager : UnityAllScenesSingleton<ReplayManager> {
                 }
             case ReplayActionType.HP_CHECK: {
                     text += ",";
-                    text += item.hp;
+                    text += item.hp.ToString(CultureInfo.InvariantCulture);
 
                     break;
                 }
@@ -580,9 +582,9 @@ public class ReplayManager : UnityAllScenesSingleton<ReplayManager> {
                     text += item.throwenID;
 
                     text += ",";
-                    text += string.Format("{0:N5}", item.throwenActivePos.x);
+                    text += string.Format(CultureInfo.InvariantCulture, "{0:F5}", item.throwenActivePos.x);
                     text += ",";
-                    text += string.Format("{0:N5}", item.throwenActivePos.y);
+                    text += string.Format(CultureInfo.InvariantCulture, "{0:F5}", item.throwenActivePos.y);
 
                     break;
                 }
@@ -591,7 +593,7 @@ public class ReplayManager : UnityAllScenesSingleton<ReplayManager> {
                     text += item.obsID;
 
                     text += ",";
-                    text += item.obsHp;
+                    text += item.obsHp.ToString(CultureInfo.InvariantCulture);
                     break;
                 }
             case ReplayActionType.ZOMBIE_BORN: {
@@ -602,7 +604,7 @@ public class ReplayManager : UnityAllScenesSingleton<ReplayManager> {
                     text += item.enemy.startIndex;
 
                     text += ",";
-                    text += string.Format("{0:N5}", item.enemy.timeToNext);
+                    text += string.Format(CultureInfo.InvariantCulture, "{0:F5}", item.enemy.timeToNext);
 
                     text += ",";
                     text += item.enemy.type;
@@ -611,13 +613,13 @@ public class ReplayManager : UnityAllScenesSingleton<ReplayManager> {
                     text += item.enemy.totalCount;
 
                     text += ",";
-                    text += string.Format("{0:N5}", item.enemy.baseInvoke);
+                    text += string.Format(CultureInfo.InvariantCulture, "{0:F5}", item.enemy.baseInvoke);
 
                     text += ",";
-                    text += string.Format("{0:N5}", item.enemy.addFloat);
+                    text += string.Format(CultureInfo.InvariantCulture, "{0:F5}", item.enemy.addFloat);
 
                     text += ",";
-                    text += string.Format("{0:N5}", item.enemy.minusFloat);
+                    text += string.Format(CultureInfo.InvariantCulture, "{0:F5}", item.enemy.minusFloat);
 
                     text += ",";
                     text += item.enemy.routeID;
@@ -632,10 +634,10 @@ public class ReplayManager : UnityAllScenesSingleton<ReplayManager> {
                     text += item.enemy.needWait;
 
                     text += ",";
-                    text += string.Format("{0:N5}", item.enemy.LimitTime);
+                    text += string.Format(CultureInfo.InvariantCulture, "{0:F5}", item.enemy.LimitTime);
 
                     text += ",";
-                    text += string.Format("{0:N5}", item.enemy.ArriveTime);
+                    text += string.Format(CultureInfo.InvariantCulture, "{0:F5}", item.enemy.ArriveTime);
                     break;
                 }
             default:
@@ -749,15 +751,15 @@ public class ReplayManager : UnityAllScenesSingleton<ReplayManager> {
 
             ReplayData item = new ReplayData();
 
-            item.time = float.Parse(itemStrings[0]);
+            item.time = float.Parse(itemStrings[0], CultureInfo.InvariantCulture);
             item.type = (ReplayActionType)int.Parse(itemStrings[1]);
 
             switch (item.type) {
                 case ReplayActionType.NONE:
                     break;
                 case ReplayActionType.TOUCH_POSITION: {
-                        item.touchPosition.x = float.Parse(itemStrings[2]);
-                        item.touchPosition.y = float.Parse(itemStrings[3]);
+                        item.touchPosition.x = float.Parse(itemStrings[2], CultureInfo.InvariantCulture);
+                        item.touchPosition.y = float.Parse(itemStrings[3], CultureInfo.InvariantCulture);
                         break;
                     }
                 case ReplayActionType.TOUCH_COUNT: {
@@ -790,12 +792,12 @@ public class ReplayManager : UnityAllScenesSingleton<ReplayManager> {
                 case ReplayActionType.ZOMBIE_DEATH: {
                         item.zombieID = int.Parse(itemStrings[2]);
                         item.zombieDeathType = (EnemyHitType)int.Parse(itemStrings[3]);
-                        item.zombieDeathPos = new Vector2(float.Parse(itemStrings[4]), float.Parse(itemStrings[5]));
+                        item.zombieDeathPos = new Vector2(float.Parse(itemStrings[4], CultureInfo.InvariantCulture), float.Parse(itemStrings[5], CultureInfo.InvariantCulture));
                         item.zombieIsDeath = int.Parse(itemStrings[6]) == 1 ? true : false;
 
-                        item.zombieHp = float.Parse(itemStrings[7]);
+                        item.zombieHp = float.Parse(itemStrings[7], CultureInfo.InvariantCulture);
 
-                        item.shieldHp = float.Parse(itemStrings[8]);
+                        item.shieldHp = float.Parse(itemStrings[8], CultureInfo.InvariantCulture);
 
 
                         break;
@@ -809,20 +811,20 @@ public class ReplayManager : UnityAllScenesSingleton<ReplayManager> {
                         break;
                     }
                 case ReplayActionType.HP_CHECK: {
-                        item.hp = float.Parse(itemStrings[2]);
+                        item.hp = float.Parse(itemStrings[2], CultureInfo.InvariantCulture);
                         break;
                     }
                 case ReplayActionType.THROWEN_ACTIVE: {
                         item.throwenID = int.Parse(itemStrings[2]);
 
-                        item.throwenActivePos = new Vector2(float.Parse(itemStrings[3]), float.Parse(itemStrings[4]));
+                        item.throwenActivePos = new Vector2(float.Parse(itemStrings[3], CultureInfo.InvariantCulture), float.Parse(itemStrings[4], CultureInfo.InvariantCulture));
 
                         break;
                     }
                 case ReplayActionType.OBS_HP_CHECK: {
                         item.obsID = int.Parse(itemStrings[2]);
 
-                        item.obsHp = float.Parse(itemStrings[3]);
+                        item.obsHp = float.Parse(itemStrings[3], CultureInfo.InvariantCulture);
                         break;
                     }
                 case ReplayActionType.LEVEL_STATUS: {
@@ -833,19 +835,19 @@ public class ReplayManager : UnityAllScenesSingleton<ReplayManager> {
                         item.enemy = new ItemData();
                         item.enemy.routeIndex = int.Parse(itemStrings[2]);
                         item.enemy.startIndex = int.Parse(itemStrings[3]);
-                        item.enemy.timeToNext = float.Parse(itemStrings[4]);
+                        item.enemy.timeToNext = float.Parse(itemStrings[4], CultureInfo.InvariantCulture);
                         item.enemy.type = int.Parse(itemStrings[5]);
                         item.enemy.totalCount = int.Parse(itemStrings[6]);
-                        item.enemy.baseInvoke = float.Parse(itemStrings[7]);
-                        item.enemy.addFloat = float.Parse(itemStrings[8]);
-                        item.enemy.minusFloat = float.Parse(itemStrings[9]);
+                        item.enemy.baseInvoke = float.Parse(itemStrings[7], CultureInfo.InvariantCulture);
+                        item.enemy.addFloat = float.Parse(itemStrings[8], CultureInfo.InvariantCulture);
+                        item.enemy.minusFloat = float.Parse(itemStrings[9], CultureInfo.InvariantCulture);
                         item.enemy.routeID = int.Parse(itemStrings[10]);
                         item.enemy.startLayer = int.Parse(itemStrings[11]);
                         item.enemy.propID = int.Parse(itemStrings[12]);
                         item.enemy.needWait = int.Parse(itemStrings[13]);
 
-                        item.enemy.LimitTime = float.Parse(itemStrings[14]);
-                        item.enemy.ArriveTime = float.Parse(itemStrings[15]);
+                        item.enemy.LimitTime = float.Parse(itemStrings[14], CultureInfo.InvariantCulture);
+                        item.enemy.ArriveTime = float.Parse(itemStrings[15], CultureInfo.InvariantCulture);
 
                         break;
                     }

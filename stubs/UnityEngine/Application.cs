@@ -354,7 +354,7 @@ namespace UnityEngine
     }
 
     // Reads a local path or file:// URL at once (isDone is true when the constructor returns).
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         readonly byte[] _bytes = new byte[0];
 
@@ -393,6 +393,10 @@ namespace UnityEngine
         public override bool keepWaiting
         {
             get { return false; }
+        }
+
+        public void Dispose()
+        {
         }
     }
 

@@ -12,7 +12,7 @@ public class CompressionTests
     public void GZipRoundTripAndBadInput()
     {
         Assert.Equal(Text, GZip.Decompress(GZip.Compress(Text)));
-        Assert.Equal(string.Empty, GZip.Decompress(Convert.ToBase64String(Encoding.UTF8.GetBytes(Text))));
+        Assert.Null(GZip.Decompress(Convert.ToBase64String(Encoding.UTF8.GetBytes(Text))));
     }
 
     [Fact]

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using AW.Protobuf;
 using UnityEngine;
@@ -163,5 +164,52 @@ public class ReplayTests
         PlayUntil(3f);
         Assert.True(obs.IsDeath);
         Assert.Equal(0, InputHelper.touchCount);
+    }
+
+    // a phone with a comma decimal separator, and a touch past 1000 s of game time: the recording reads back and plays at its time
+    [Fact]
+    public void ARecordingUnderACommaCulturePastAThousandSecondsPlaysBack()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            StartMain();
+            EngineLoop.SceneLoader = Scenes.Load;
+            Commands.Tap("Mid_StartMissionsButton");
+            Commands.Tap("MapButton");
+            GameDataManager.Instance.GetLevelData(-1).TimeBeforeStart = 2000; // the clock runs before the level starts
+            int seed = GameDataManager.Instance.GetRandomSeed();
+            for (int i = 0; i < 600 && !ReplayManager.Instance.IsStartPlay; i++)
+            {
+                EngineLoop.RunFrame();
+            }
+            Time.timeScale = 200;
+            PlayUntil(1000);
+            Input.mousePosition = new Vector3(480, 810, 0);
+            Input.SetMouseButton(0, true);
+            Commands.Frames(1);
+            float touched = GameManager.Instance.GameTime;
+            Commands.Frames(4);
+            Input.SetMouseButton(0, false);
+            Commands.Frames(1);
+
+            ReplayManager.Instance.SetReplayBuffer(ReplayManager.Instance.GetLastRecordString(LevelStatus.LevelState_fail) + ReplayManager.Instance.Record);
+            Assert.Equal(seed, GameDataManager.Instance.GetRandomSeed());
+            for (int i = 0; i < 600 && !ReplayManager.Instance.IsStartPlay; i++)
+            {
+                EngineLoop.RunFrame();
+            }
+            Time.timeScale = 200;
+            PlayUntil(998);
+            Assert.Equal(0, InputHelper.touchCount);
+            PlayUntil(touched);
+            Assert.Equal(1, InputHelper.touchCount);
+            Assert.Equal(new Vector2(0.25f, 0.75f), InputHelper.MousePos01);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 }

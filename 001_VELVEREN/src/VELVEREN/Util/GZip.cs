@@ -86,6 +86,7 @@ namespace VELVEREN.Util
                         sOutBuffer.Append(charsBuffer, 0, charCount);
                     }
                 } while (readBytes > 0);
+                sReturn = sOutBuffer.ToString();
             }
             catch (Exception e)
             {
@@ -104,8 +105,6 @@ namespace VELVEREN.Util
                     gzipStream.Dispose();
                     gzipStream = null;
                 }
-
-                sReturn = sOutBuffer.ToString();
             }
 
             return sReturn;

@@ -59,7 +59,10 @@ namespace System.Collections.Concurrent
         {
             get
             {
-                return _queue == null ? true : _queue.Count == 0 ? true : false;
+                lock (_syncRoot)
+                {
+                    return _queue == null ? true : _queue.Count == 0 ? true : false;
+                }
             }
         }
         public T[] ToArray()
