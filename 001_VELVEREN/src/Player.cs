@@ -289,14 +289,6 @@ public class Player : SurvivorBase
 
         SetWeapon();
 
-        testRate = aimCompensateValue;
-        testAdd = aimAddValue;
-
-        testspreadRate = spreadRate;
-        testspreadAddRate = spreadAddRate;
-        testspreadFunctionA = spreadFunctionA;
-        testspreadResumeRate = spreadResumeRate;
-
         _animator.SetBool(weapongName, true);
         _animator.SetFloat(UpName, 0.25f);
 
@@ -725,14 +717,6 @@ public class Player : SurvivorBase
 
         SetWeapon();
 
-        testRate = aimCompensateValue;
-        testAdd = aimAddValue;
-
-        testspreadRate = spreadRate;
-        testspreadAddRate = spreadAddRate;
-        testspreadFunctionA = spreadFunctionA;
-        testspreadResumeRate = spreadResumeRate;
-
         UnityEngine.Debug.Log(weaponIndex);
     }
     public void Reload()
@@ -1067,6 +1051,14 @@ public class Player : SurvivorBase
         #endregion
         _animator.SetBool(weapongName, true);
         GameUIManager.Instance.View.BattleImage.enabled = needReload;
+
+        testRate = aimCompensateValue;
+        testAdd = aimAddValue;
+
+        testspreadRate = spreadRate;
+        testspreadAddRate = spreadAddRate;
+        testspreadFunctionA = spreadFunctionA;
+        testspreadResumeRate = spreadResumeRate;
     }
     #region Animation Event
     /// <summary>

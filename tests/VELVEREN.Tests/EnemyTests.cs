@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using AW.Protobuf;
@@ -265,22 +264,15 @@ public class EnemyTests
         // the survivor dies while the floater flies to it: it reaches its attack, finds no survivor, and the attack ends
         survivor.GetHit(100);
         SurvivorMananger.Instance.SurvivorDeath(survivor);
-        TextWriter console = Console.Out;
-        StringWriter log = new StringWriter();
-        Console.SetOut(log);
-        try
+        string log = Game.Log(() =>
         {
             FlyUntil(floater, "Attack", 600);
             for (int i = 0; i < 60; i++)
             {
                 EngineLoop.RunFrame();
             }
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        Assert.DoesNotContain("Exception", log.ToString());
+        });
+        Assert.DoesNotContain("Exception", log);
     }
 
     [Fact]

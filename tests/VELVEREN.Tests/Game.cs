@@ -67,6 +67,23 @@ public static class Game
         return zombie;
     }
 
+    // what the game writes to the console (Debug.Log's stand-in) while action runs
+    public static string Log(Action action)
+    {
+        TextWriter console = Console.Out;
+        StringWriter log = new StringWriter();
+        Console.SetOut(log);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return log.ToString();
+    }
+
     public static GameObject Child(string name, GameObject parent, float x = 0)
     {
         GameObject obj = new GameObject(name);

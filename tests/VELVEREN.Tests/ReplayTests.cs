@@ -115,18 +115,7 @@ public class ReplayTests
         EngineLoop.RunFrame();
         Assert.Empty(loadedScenes);
 
-        TextWriter console = System.Console.Out;
-        StringWriter log = new StringWriter();
-        System.Console.SetOut(log);
-        try
-        {
-            ReplayManager.Instance.SetReplayBuffer("");
-        }
-        finally
-        {
-            System.Console.SetOut(console);
-        }
-        Assert.Contains("Error: read replay data fault!", log.ToString());
+        Assert.Contains("Error: read replay data fault!", Game.Log(() => ReplayManager.Instance.SetReplayBuffer("")));
     }
 
     [Fact]
