@@ -1,6 +1,5 @@
 using UnityEngine;
 using OBTETIA.Util;
-using OBTETIA;
 
 public class LevelSelect : MenuBase
 {
