@@ -1,5 +1,4 @@
 using UnityEngine;
-using AW.Protobuf;
 
 public class DataManager {
 	public static int INFINITY = 50000 ;

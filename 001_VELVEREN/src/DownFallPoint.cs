@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// a trigger where an enemy walking by falls down, with the given probability
 /// </summary>

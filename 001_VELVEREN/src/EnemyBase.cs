@@ -2,9 +2,7 @@ using UnityEngine;
 using System.Collections;
 using OBTETIA.Util;
 using AW.Protobuf;
-using System;
 using System.Collections.Generic;
-using Spine.Unity;
 
 public class EnemyBase : ObjectBase
 {

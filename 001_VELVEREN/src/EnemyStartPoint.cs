@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// where the enemies of a route are born (RoutePointID = route index); a station start waits for a MovingCranePlatform
 /// </summary>

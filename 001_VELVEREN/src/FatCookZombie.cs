@@ -3,7 +3,6 @@ using UnityEngine;
 using OBTETIA.Util;
 using Spine;
 using AW.Protobuf;
-using Spine.Unity;
 
 public class FatCookZombie : EnemyBase
 {
