@@ -298,9 +298,9 @@ public class EnemyBase : ObjectBase
         _gRate = GetComponent<Rigidbody2D>().gravityScale;
 
         _type = (EnemyType)enemyData.type;
-        _baseSpeed = (float)enemyData.BaseSpeed;
-        _leftArmHP = (float)enemyData.LeftArmHP * GameDataManager.Instance.GetLevelData(-1).LevelHPRate;
-        _rightArmHP = (float)enemyData.RightArmHP * GameDataManager.Instance.GetLevelData(-1).LevelHPRate;
+        _baseSpeed = enemyData.BaseSpeed;
+        _leftArmHP = enemyData.LeftArmHP * GameDataManager.Instance.GetLevelData(-1).LevelHPRate;
+        _rightArmHP = enemyData.RightArmHP * GameDataManager.Instance.GetLevelData(-1).LevelHPRate;
 
         _needBeHit = false;
 
@@ -318,7 +318,7 @@ public class EnemyBase : ObjectBase
             SheildListener listener = Shied.AddComponent<SheildListener>();
             listener.SetOwner(this);
         }
-        float speed = GetRandom((float)enemyData.MinSpeed, (float)enemyData.MaxSpeed);
+        float speed = GetRandom(enemyData.MinSpeed, enemyData.MaxSpeed);
         _animatorSpeed = speed / _baseSpeed;
         _speed = speed;
 
