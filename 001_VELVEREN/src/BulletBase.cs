@@ -183,9 +183,7 @@ public class BulletBase : MonoBehaviour
     protected virtual RaycastHit2D GetPointOfContact(Vector3 pos)
     {
 
-        RaycastHit2D hit = Physics2D.Raycast(transform.position, (pos - transform.position), Vector3.Distance(transform.position, pos), (1 << 8) | (1 << 10) | (1 << 12) | (1 << 14) | (1 << 22) | (1 << 29));
-
-        return hit;
+        return Physics2D.Raycast(transform.position, (pos - transform.position), Vector3.Distance(transform.position, pos), (1 << 8) | (1 << 10) | (1 << 12) | (1 << 14) | (1 << 22) | (1 << 29));
     }
 
     protected virtual int EnemyCheckHit(Collider2D collier, RaycastHit2D hit)
