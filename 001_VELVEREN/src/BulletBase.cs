@@ -289,15 +289,15 @@ public class BulletBase : MonoBehaviour
         }
         return partCount;
     }
-    protected virtual void SendDamage(GameObject currName, int partCount, RaycastHit2D hit)
+    protected virtual void SendDamage(GameObject currObj, int partCount, RaycastHit2D hit)
     {
-        EnemyBase enemyBase = currName.GetComponent<EnemyBase>();
+        EnemyBase enemyBase = currObj.GetComponent<EnemyBase>();
         int finalPartType = -1;
         Vector3 hitPoint = hit.point;
         Vector3 hitDir = hit.normal;
         if (enemyBase == null)
         {
-            OBTETIA_Debug.LogError(currName + " get enemybase fault!");
+            OBTETIA_Debug.LogError(currObj + " get enemybase fault!");
             return;
         }
         DamageType damageType;
@@ -386,7 +386,7 @@ public class BulletBase : MonoBehaviour
     }
     public virtual void WorldCheckHit(Collider2D collier, RaycastHit2D hit)
     {
-        GameObject currName = collier.gameObject;
+        GameObject currObj = collier.gameObject;
         Vector2 currHitDirection = hit.normal;
 
 
@@ -398,35 +398,35 @@ public class BulletBase : MonoBehaviour
             hit.collider.gameObject.GetComponent<DestroableBase>().GetHit(hit.point, hit.normal, MaxPower * DestroablePropPhysicsCorrection);
         }
 
-        if (currName.tag == WorldTag.Tag_Glass)
+        if (currObj.tag == WorldTag.Tag_Glass)
         {
             MyAudioManager.Instance.Play(AudioName.GetAudioByIndex(AudioName.GlassBeHit, -1), Camera.main.transform, 0.6F);
         }
-        else if (currName.tag == WorldTag.Tag_Plane)
+        else if (currObj.tag == WorldTag.Tag_Plane)
         {
             effect = ParticlesManager.Instance.CreateParticle(ParticlesManager.PlaneHit, hit.point, 2);
             effect.transform.rotation = Quaternion.Euler(new Vector3(0, 0, angle));
             MyAudioManager.Instance.Play(AudioName.GetAudioByIndex(AudioName.MissHit), Camera.main.transform);
         }
-        else if (currName.tag == WorldTag.Tag_Floor)
+        else if (currObj.tag == WorldTag.Tag_Floor)
         {
             effect = ParticlesManager.Instance.CreateParticle(ParticlesManager.PlaneHit, hit.point, 2);
             effect.transform.rotation = Quaternion.Euler(new Vector3(0, 0, angle));
             MyAudioManager.Instance.Play(AudioName.GetAudioByIndex(AudioName.MissHit), Camera.main.transform);
         }
-        else if (currName.tag == WorldTag.Tag_Meat)
+        else if (currObj.tag == WorldTag.Tag_Meat)
         {
         }
-        else if (currName.tag == WorldTag.Tag_Metal)
+        else if (currObj.tag == WorldTag.Tag_Metal)
         {
             effect = ParticlesManager.Instance.CreateParticle(ParticlesManager.BulletRicochet, hit.point, 2);
             effect.transform.rotation = Quaternion.Euler(new Vector3(0, 0, angle));
             MyAudioManager.Instance.Play(AudioName.GetAudioByIndex(AudioName.MetalBeHit, -1), Camera.main.transform, 0.6F);
         }
-        else if (currName.tag == WorldTag.Tag_Water)
+        else if (currObj.tag == WorldTag.Tag_Water)
         {
         }
-        else if (currName.tag == WorldTag.Tag_Wood)
+        else if (currObj.tag == WorldTag.Tag_Wood)
         {
             effect = ParticlesManager.Instance.CreateParticle(ParticlesManager.PlaneHit, hit.point, 2);
             effect.transform.rotation = Quaternion.Euler(new Vector3(0, 0, angle));
@@ -435,7 +435,7 @@ public class BulletBase : MonoBehaviour
             effect = ParticlesManager.Instance.CreateParticle(ParticlesManager.SmallWoodHit, hit.point, 2);
             effect.transform.rotation = Quaternion.Euler(new Vector3(0, 0, angle));
         }
-        else if (currName.tag == WorldTag.Tag_EE)
+        else if (currObj.tag == WorldTag.Tag_EE)
         {
             effect = ParticlesManager.Instance.CreateParticle(ParticlesManager.BulletRicochet, hit.point, 2);
             effect.transform.rotation = Quaternion.Euler(new Vector3(0, 0, angle));
