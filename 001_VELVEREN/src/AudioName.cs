@@ -182,47 +182,47 @@ public class AudioName
 
     public static string GetAudioByIndex(string name,int index=-1) {
         string res= null;
-        int arrayIndex = 0;
-        if (name == GlassBeHit) { res = name; arrayIndex = GlassBeHitCount; }
-        else if (name == ManCry) { res = name; arrayIndex = ManCryCount; }
-        else if (name == WomanCry) { res = name; arrayIndex = WomanCryCount; }
-        else if (name == ZombieCry) { res = name; arrayIndex = ZombieCryCount; }
-        else if (name == ZombieBeHit) { res = name; arrayIndex = ZombieBeHitCount; }
-        else if (name == UIClick) { res = name; arrayIndex = UIClickCount; }
-        else if (name == UNUIClick) { res = name; arrayIndex = UNUIClickCount; }
-        else if (name == Star) { res = name; arrayIndex = StarCount; }
-        else if (name == WoodBeHit) { res = name; arrayIndex = WoodBeHitCount; }
-        else if (name == MetalBeHit) { res = name; arrayIndex = MetalBeHitCount; }
-        else if (name == EEBeHit) { res = name; arrayIndex = EEBeHitCount; }
-        else if (name == ZombieFlow) { res = name; arrayIndex = ZombieFlowCount; }
-        else if (name == WoodBread) { res = name; arrayIndex = WoodBreadCount; }
-        else if (name == FIrstKill) { res = name; arrayIndex = FIrstKillCount; }
-        else if (name == Multikill_T) { res = name; arrayIndex = Multikill_TCount; }
-        else if (name == Multikill_CT) { res = name; arrayIndex = Multikill_CTCount; }
-        else if (name == Headshot_T) { res = name; arrayIndex = Headshot_TCount; }
-        else if (name == Headshot_CT) { res = name; arrayIndex = Headshot_CTCount; }
-        else if (name == Grenadekill_T) { res = name; arrayIndex = Grenadekill_TCount; }
-        else if (name == Grenadekill_CT) { res = name; arrayIndex = Grenadekill_CTCount; }
-        else if (name == Knifekill_T) { res = name; arrayIndex = Knifekill_TCount; }
-        else if (name == Knifekill_CT) { res = name; arrayIndex = Knifekill_CTCount; }
-        else if (name == HeadDing) { res = name; arrayIndex = HeadDing_Count; }
-        else if (name == MissHit) { res = name; arrayIndex = MissHitCount; }
-        else if (name == AbominationAttackSlam) { res = name; arrayIndex = AbominationAttackSlam_Count; }
-        else if (name == AbominationDamageTaken) { res = name; arrayIndex = AbominationDamageTaken_Count; }
-        else if (name == AbominationFootstep) { res = name; arrayIndex = AbominationFootstep_Count; }
-        else if (name == AbominationLand) { res = name; arrayIndex = AbominationLand_Count; }
-        else if (name == ZombieWomanAttack) { res = name; arrayIndex = ZombieWomanAttack_Count; }
-        else if (name == ZombieWomanSpawn) { res = name; arrayIndex = ZombieWomanSpawn_Count; }
-        else if (name == ZombieAttack) { res = name; arrayIndex = ZombieAttack_Count; }
-        else if (name == ZombieDeath) { res = name; arrayIndex = ZombieDeath_Count; }
-        else if (name == ZombiesSpawn) { res = name; arrayIndex = ZombiesSpawn_Count; }
-        else if (name == BreakingGlass) { res = name; arrayIndex = BreakingGlassCount; }
-        else if (name == Freeze) { res = name; arrayIndex = FreezeCount; }
-        else if (name == Watu) { res = name; arrayIndex = WatuCount; }
-        else if (name == SurvivorHit) { res = name; arrayIndex = SurvivorHitCount; }
-        else if (name == SurvivorDeath) { res = name; arrayIndex = SurvivorDeathCount; }
-        else if (name == BallBossMove) { res = name; arrayIndex = BallBossMove_Count; }
-        else if (name == BlueBossBlink) { res = name; arrayIndex = BlueBossBlink_Count; }
+        int count = 0;
+        if (name == GlassBeHit) { res = name; count = GlassBeHitCount; }
+        else if (name == ManCry) { res = name; count = ManCryCount; }
+        else if (name == WomanCry) { res = name; count = WomanCryCount; }
+        else if (name == ZombieCry) { res = name; count = ZombieCryCount; }
+        else if (name == ZombieBeHit) { res = name; count = ZombieBeHitCount; }
+        else if (name == UIClick) { res = name; count = UIClickCount; }
+        else if (name == UNUIClick) { res = name; count = UNUIClickCount; }
+        else if (name == Star) { res = name; count = StarCount; }
+        else if (name == WoodBeHit) { res = name; count = WoodBeHitCount; }
+        else if (name == MetalBeHit) { res = name; count = MetalBeHitCount; }
+        else if (name == EEBeHit) { res = name; count = EEBeHitCount; }
+        else if (name == ZombieFlow) { res = name; count = ZombieFlowCount; }
+        else if (name == WoodBread) { res = name; count = WoodBreadCount; }
+        else if (name == FIrstKill) { res = name; count = FIrstKillCount; }
+        else if (name == Multikill_T) { res = name; count = Multikill_TCount; }
+        else if (name == Multikill_CT) { res = name; count = Multikill_CTCount; }
+        else if (name == Headshot_T) { res = name; count = Headshot_TCount; }
+        else if (name == Headshot_CT) { res = name; count = Headshot_CTCount; }
+        else if (name == Grenadekill_T) { res = name; count = Grenadekill_TCount; }
+        else if (name == Grenadekill_CT) { res = name; count = Grenadekill_CTCount; }
+        else if (name == Knifekill_T) { res = name; count = Knifekill_TCount; }
+        else if (name == Knifekill_CT) { res = name; count = Knifekill_CTCount; }
+        else if (name == HeadDing) { res = name; count = HeadDing_Count; }
+        else if (name == MissHit) { res = name; count = MissHitCount; }
+        else if (name == AbominationAttackSlam) { res = name; count = AbominationAttackSlam_Count; }
+        else if (name == AbominationDamageTaken) { res = name; count = AbominationDamageTaken_Count; }
+        else if (name == AbominationFootstep) { res = name; count = AbominationFootstep_Count; }
+        else if (name == AbominationLand) { res = name; count = AbominationLand_Count; }
+        else if (name == ZombieWomanAttack) { res = name; count = ZombieWomanAttack_Count; }
+        else if (name == ZombieWomanSpawn) { res = name; count = ZombieWomanSpawn_Count; }
+        else if (name == ZombieAttack) { res = name; count = ZombieAttack_Count; }
+        else if (name == ZombieDeath) { res = name; count = ZombieDeath_Count; }
+        else if (name == ZombiesSpawn) { res = name; count = ZombiesSpawn_Count; }
+        else if (name == BreakingGlass) { res = name; count = BreakingGlassCount; }
+        else if (name == Freeze) { res = name; count = FreezeCount; }
+        else if (name == Watu) { res = name; count = WatuCount; }
+        else if (name == SurvivorHit) { res = name; count = SurvivorHitCount; }
+        else if (name == SurvivorDeath) { res = name; count = SurvivorDeathCount; }
+        else if (name == BallBossMove) { res = name; count = BallBossMove_Count; }
+        else if (name == BlueBossBlink) { res = name; count = BlueBossBlink_Count; }
        
         else {
 
@@ -233,13 +233,13 @@ public class AudioName
         }
 
         
-        if (index > arrayIndex)
+        if (index > count)
         {
-            OBTETIA.Util.OBTETIA_Debug.LogWarning(name + " only has " + arrayIndex);
-            return res+arrayIndex;
+            OBTETIA.Util.OBTETIA_Debug.LogWarning(name + " only has " + count);
+            return res+count;
         }
 
-        if (index == -1) index = UnityEngine.Random.Range(1, arrayIndex + 1);
+        if (index == -1) index = UnityEngine.Random.Range(1, count + 1);
         return res+index;
     }
 
