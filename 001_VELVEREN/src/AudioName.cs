@@ -223,10 +223,6 @@ public class AudioName
         else if (name == SurvivorDeath) { res = name; count = SurvivorDeathCount; }
         else if (name == BallBossMove) { res = name; count = BallBossMove_Count; }
         else if (name == BlueBossBlink) { res = name; count = BlueBossBlink_Count; }
-       
-        else {
-
-        }
         if (res == null) {
             OBTETIA.Util.OBTETIA_Debug.LogError(name+" cant find");
             return string.Empty;
