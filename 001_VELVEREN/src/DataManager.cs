@@ -43,7 +43,7 @@ public class DataManager {
 
 	public static string ReplayTextPath {
 		get {
-			return ReplayTextPathPrefix + "Framework/Replay" + ReplayTextPathPostfix ;
+			return ReplayTextPathPrefix + ReplayTextPathMiddlefix + ReplayTextPathPostfix ;
 		}
 	}
 
