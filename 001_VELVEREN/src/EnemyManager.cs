@@ -107,9 +107,9 @@ public class EnemyManager : MonoBehaviour {
 			if ( data.type == - 1 ) {
 				PropPointer pointer = PropManager.Instance.GetPropPoint ( data.propID ) ;
 				if ( pointer.UseSecondPoint ) {
-					PropPointer pointer1 = PropManager.Instance.GetPropPoint ( pointer.ChangeWhenPointDeath ) ;
-					if ( pointer1 != null ) {
-						EnemyAttackPoint propPoint = pointer1.GetComponent < EnemyAttackPoint > ( ) ;
+					PropPointer deathPointer = PropManager.Instance.GetPropPoint ( pointer.ChangeWhenPointDeath ) ;
+					if ( deathPointer != null ) {
+						EnemyAttackPoint propPoint = deathPointer.GetComponent < EnemyAttackPoint > ( ) ;
 						if ( propPoint != null ) {
 							if ( propPoint.PropOwner.IsDeath ) {
 								enemyGameObject.transform.parent = pointer.SecondPoint ;
