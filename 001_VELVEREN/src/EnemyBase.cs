@@ -1496,7 +1496,7 @@ public class EnemyBase : ObjectBase
     public virtual void AddParticles(EnemyPart part, Vector3 pos, Vector3 dirct, int size)
     {
         float angle = Tools.Angle_360(dirct) - 45;
-        GameObject c;
+        GameObject effect;
         if (size == 1)//small
         {
             if (part == EnemyPart.HEAD)
@@ -1523,13 +1523,13 @@ public class EnemyBase : ObjectBase
         {
             if (part == EnemyPart.HEAD)
             {
-                c = ParticlesManager.Instance.CreateParticle(ParticlesManager.BloodHeadSmall, pos, 2);
-                c.transform.rotation = Quaternion.Euler(new Vector3(0, 0, angle));
+                effect = ParticlesManager.Instance.CreateParticle(ParticlesManager.BloodHeadSmall, pos, 2);
+                effect.transform.rotation = Quaternion.Euler(new Vector3(0, 0, angle));
             }
             else
             {
-                c = ParticlesManager.Instance.CreateParticle(ParticlesManager.BloodSmall, pos, 2);
-                c.transform.rotation = Quaternion.Euler(new Vector3(0, 0, angle));
+                effect = ParticlesManager.Instance.CreateParticle(ParticlesManager.BloodSmall, pos, 2);
+                effect.transform.rotation = Quaternion.Euler(new Vector3(0, 0, angle));
             }
         }
         else if (size == 4)
@@ -1540,8 +1540,8 @@ public class EnemyBase : ObjectBase
             }
             else
             {
-                c = ParticlesManager.Instance.CreateParticle(ParticlesManager.BloodSmall, pos, 2);
-                c.transform.rotation = Quaternion.Euler(new Vector3(0, 0, angle));
+                effect = ParticlesManager.Instance.CreateParticle(ParticlesManager.BloodSmall, pos, 2);
+                effect.transform.rotation = Quaternion.Euler(new Vector3(0, 0, angle));
             }
         }
     }
