@@ -213,7 +213,7 @@ public class GameManager : UnityAllScenesSingleton<GameManager>
 
     private void Start()
     {
-        Random.seed = (int)GameDataManager.Instance.GetRandomSeed();
+        Random.seed = GameDataManager.Instance.GetRandomSeed();
         Screen.sleepTimeout = SleepTimeout.NeverSleep;
         MyAudioManager myAudioManager = MyAudioManager.Instance;
 
