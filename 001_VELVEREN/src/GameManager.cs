@@ -64,7 +64,7 @@ public class GameManager : UnityAllScenesSingleton<GameManager>
         int nowCount = 0;
 
         int audioCount = 3;
-        string b = string.Empty;
+        string timeLog = string.Empty;
 
         float startTime = Time.realtimeSinceStartup;
         MyAudioManager.Instance.Init();
@@ -72,7 +72,7 @@ public class GameManager : UnityAllScenesSingleton<GameManager>
         nowCount++;
         totalCount += count / audioCount + 1;
         float endTime = Time.realtimeSinceStartup;
-        b += "MyAudioManager Init use : " + (endTime - startTime) + "\n";
+        timeLog += "MyAudioManager Init use : " + (endTime - startTime) + "\n";
         UIManager.Instance.ResourceLoadingMenu.SetSliderImage(nowCount, totalCount);
         yield return null;
 
@@ -80,7 +80,7 @@ public class GameManager : UnityAllScenesSingleton<GameManager>
         MyPoolManager.Instance.Init();
         nowCount++;
         endTime = Time.realtimeSinceStartup;
-        b += "MyPoolManager Init use : " + (endTime - startTime) + "\n";
+        timeLog += "MyPoolManager Init use : " + (endTime - startTime) + "\n";
         UIManager.Instance.ResourceLoadingMenu.SetSliderImage(nowCount, totalCount);
         yield return null;
 
@@ -88,7 +88,7 @@ public class GameManager : UnityAllScenesSingleton<GameManager>
         GameDataManager.Instance.InitGameData();
         nowCount++;
         endTime = Time.realtimeSinceStartup;
-        b += "GameDataManager InitGameData use : " + (endTime - startTime) + "\n";
+        timeLog += "GameDataManager InitGameData use : " + (endTime - startTime) + "\n";
         UIManager.Instance.ResourceLoadingMenu.SetSliderImage(nowCount, totalCount);
         yield return null;
 
@@ -96,7 +96,7 @@ public class GameManager : UnityAllScenesSingleton<GameManager>
         GameDataManager.Instance.InitPlayerData();
         nowCount++;
         endTime = Time.realtimeSinceStartup;
-        b += "GameDataManager InitPlayerData use : " + (endTime - startTime) + "\n";
+        timeLog += "GameDataManager InitPlayerData use : " + (endTime - startTime) + "\n";
         UIManager.Instance.ResourceLoadingMenu.SetSliderImage(nowCount, totalCount);
         yield return null;
 
@@ -104,7 +104,7 @@ public class GameManager : UnityAllScenesSingleton<GameManager>
         GameDataManager.Instance.InitLevelData();
         nowCount++;
         endTime = Time.realtimeSinceStartup;
-        b += "GameDataManager InitLevelData use : " + (endTime - startTime) + "\n";
+        timeLog += "GameDataManager InitLevelData use : " + (endTime - startTime) + "\n";
         UIManager.Instance.ResourceLoadingMenu.SetSliderImage(nowCount, totalCount);
         yield return null;
 
@@ -112,7 +112,7 @@ public class GameManager : UnityAllScenesSingleton<GameManager>
         GameDataManager.Instance.InitWeaponData();
         nowCount++;
         endTime = Time.realtimeSinceStartup;
-        b += "GameDataManager InitWeaponData use : " + (endTime - startTime) + "\n";
+        timeLog += "GameDataManager InitWeaponData use : " + (endTime - startTime) + "\n";
         UIManager.Instance.ResourceLoadingMenu.SetSliderImage(nowCount, totalCount);
         yield return null;
 
@@ -120,7 +120,7 @@ public class GameManager : UnityAllScenesSingleton<GameManager>
         GameDataManager.Instance.InitEnemyData();
         nowCount++;
         endTime = Time.realtimeSinceStartup;
-        b += "GameDataManager InitEnemyData use : " + (endTime - startTime) + "\n";
+        timeLog += "GameDataManager InitEnemyData use : " + (endTime - startTime) + "\n";
         UIManager.Instance.ResourceLoadingMenu.SetSliderImage(nowCount, totalCount);
         yield return null;
 
@@ -128,7 +128,7 @@ public class GameManager : UnityAllScenesSingleton<GameManager>
         GameDataManager.Instance.Init();
         nowCount++;
         endTime = Time.realtimeSinceStartup;
-        b += "GameDataManager Init use : " + (endTime - startTime) + "\n";
+        timeLog += "GameDataManager Init use : " + (endTime - startTime) + "\n";
         UIManager.Instance.ResourceLoadingMenu.SetSliderImage(nowCount, totalCount);
         yield return null;
 
@@ -142,16 +142,16 @@ public class GameManager : UnityAllScenesSingleton<GameManager>
         }
         nowCount++;
         endTime = Time.realtimeSinceStartup;
-        b += "MyAudioManager LoadAudioClipsAt use : " + (endTime - startTime) + "\n";
+        timeLog += "MyAudioManager LoadAudioClipsAt use : " + (endTime - startTime) + "\n";
 
         startTime = Time.realtimeSinceStartup;
         InitFSM();
         nowCount++;
         endTime = Time.realtimeSinceStartup;
-        b += "InitFSM use : " + (endTime - startTime) + "\n";
+        timeLog += "InitFSM use : " + (endTime - startTime) + "\n";
         UIManager.Instance.ResourceLoadingMenu.SetSliderImage(nowCount, totalCount);
 
-        UIManager.Instance.ResourceLoadingMenu.SetSliderText(b);
+        UIManager.Instance.ResourceLoadingMenu.SetSliderText(timeLog);
 
         GameManager.Instance.ResourceLoadEnd();
     }
@@ -535,42 +535,42 @@ public class GameManager : UnityAllScenesSingleton<GameManager>
             }
 
             List<string> events = GameDataManager.Instance.GetLevelData(-1).LevelEvent;
-            Dictionary<string, string> tt;
+            Dictionary<string, string> eventDic;
             for (int i = 0; i < events.Count; i++)
             {
-                tt = GameDataManager.LevelEventAnalysis(events[i]);
-                switch ((LevelEvent)int.Parse(tt["事件类型"]))
+                eventDic = GameDataManager.LevelEventAnalysis(events[i]);
+                switch ((LevelEvent)int.Parse(eventDic["事件类型"]))
                 {
                     case LevelEvent.Survivor_Move_Event:
                         {
                             SurvivorMoveEvent t = new SurvivorMoveEvent();
-                            t.index = int.Parse(tt["幸存者标号"]);
-                            t.startAt = int.Parse(tt["在第几个敌人刷新后触发"]);
-                            t.wayPoint = int.Parse(tt["移动到的点"]);
+                            t.index = int.Parse(eventDic["幸存者标号"]);
+                            t.startAt = int.Parse(eventDic["在第几个敌人刷新后触发"]);
+                            t.wayPoint = int.Parse(eventDic["移动到的点"]);
                             target._survivorMoveEvent.Add(t);
                             break;
                         }
                     case LevelEvent.Camera_Move_Event:
                         {
                             CameraMoveEvent t = new CameraMoveEvent();
-                            t.moveType = int.Parse(tt["移动类型"]);
-                            t.index = int.Parse(tt["跟随目标标号"]);
-                            t.time = int.Parse(tt["持续时间"]);
-                            t.triggerTime = int.Parse(tt["触发时机"]);
-                            t.offsetX = int.Parse(tt["offsetX"]);
-                            t.offsetY = int.Parse(tt["offsetY"]);
-                            t.delayedTime = int.Parse(tt["延时时间"]);
+                            t.moveType = int.Parse(eventDic["移动类型"]);
+                            t.index = int.Parse(eventDic["跟随目标标号"]);
+                            t.time = int.Parse(eventDic["持续时间"]);
+                            t.triggerTime = int.Parse(eventDic["触发时机"]);
+                            t.offsetX = int.Parse(eventDic["offsetX"]);
+                            t.offsetY = int.Parse(eventDic["offsetY"]);
+                            t.delayedTime = int.Parse(eventDic["延时时间"]);
                             target._cameraMoveEvent.Add(t);
                             break;
                         }
                     case LevelEvent.Scene_Trigger_Event:
                         {
                             SceneTriggerEvent t = new SceneTriggerEvent();
-                            t.type = int.Parse(tt["事件名称"]);
-                            t.value = tt["参数"];
-                            t.value2 = tt["参数222"];
-                            t.triggerTime = int.Parse(tt["触发时机"]);
-                            t.delayedTime = float.Parse(tt["延时时间"]);
+                            t.type = int.Parse(eventDic["事件名称"]);
+                            t.value = eventDic["参数"];
+                            t.value2 = eventDic["参数222"];
+                            t.triggerTime = int.Parse(eventDic["触发时机"]);
+                            t.delayedTime = float.Parse(eventDic["延时时间"]);
                             target._sceneTriggerEvent.Add(t);
                             break;
                         }
@@ -759,8 +759,8 @@ public class GameManager : UnityAllScenesSingleton<GameManager>
                     SurvivorMoveEvent t = target._survivorMoveEvent[i];
                     if (EnemyManager.Instance.TotalDeathEnemyCount >= t.startAt)
                     {
-                        SurvivorBase sb1 = SurvivorMananger.Instance.GetSurvivorByIndex(t.index - 1);
-                        sb1.MoveTo(t.wayPoint);
+                        SurvivorBase survivor = SurvivorMananger.Instance.GetSurvivorByIndex(t.index - 1);
+                        survivor.MoveTo(t.wayPoint);
                         target._survivorMoveEvent.Remove(t);
                         i--;
                     }
