@@ -271,8 +271,8 @@ public class GameUIManager : MenuBase
         if (UnityAllScenesSingleton<GlobalManager>.Instance.IsReplay)
         {
             View.ReplayUIRoot.SetActive(true);
-            var temp = UnityAllScenesSingleton<GameDataManager>.Instance.TempWeaponLevelList;
-            View.ReplayLevelStatusText.text = (UnityAllScenesSingleton<GameDataManager>.Instance.TempLevelStatus ? "成功" : "失败") + "," + temp[0] + "," + temp[1] + "," + temp[2] + "," + temp[3];
+            var weaponLevels = UnityAllScenesSingleton<GameDataManager>.Instance.TempWeaponLevelList;
+            View.ReplayLevelStatusText.text = (UnityAllScenesSingleton<GameDataManager>.Instance.TempLevelStatus ? "成功" : "失败") + "," + weaponLevels[0] + "," + weaponLevels[1] + "," + weaponLevels[2] + "," + weaponLevels[3];
         }
         #endregion
 
@@ -451,13 +451,13 @@ public class GameUIManager : MenuBase
         {
             View.DamageQueue.Dequeue();
         }
-        var temp = View.DamageQueue.ToArray();
-        string tempStr = temp[0].ToString();
-        for (int i = 1; i < temp.Length; i++)
+        var damages = View.DamageQueue.ToArray();
+        string damageText = damages[0].ToString();
+        for (int i = 1; i < damages.Length; i++)
         {
-            tempStr += ("  " + temp[i]);
+            damageText += ("  " + damages[i]);
         }
-        View.HitDamageText.text = tempStr;
+        View.HitDamageText.text = damageText;
     }
     #region 键盘响应
     public void OnClick(GameObject sender)
