@@ -910,83 +910,83 @@ public class GameUIManager : MenuBase
         int chapterCount = 10;
 
         #region 60
-        int waveCount = UnityAllScenesSingleton<GameDataManager>.Instance.currChooseLevel;
+        int level = UnityAllScenesSingleton<GameDataManager>.Instance.currChooseLevel;
 
-        if (waveCount > 285)
+        if (level > 285)
         {
             chapterCount = 60;
-            if ((waveCount - 285) % chapterCount == 0)
+            if ((level - 285) % chapterCount == 0)
             {
-                View.LevelTipsText.text = "Level " + ((waveCount - 285) / chapterCount + 11) + "-" + chapterCount;
+                View.LevelTipsText.text = "Level " + ((level - 285) / chapterCount + 11) + "-" + chapterCount;
             }
             else
             {
-                View.LevelTipsText.text = "Level " + (((waveCount - 285) / chapterCount) + 11 + 1) + "-" + ((waveCount - 285) % chapterCount);
+                View.LevelTipsText.text = "Level " + (((level - 285) / chapterCount) + 11 + 1) + "-" + ((level - 285) % chapterCount);
                 Debug.Log(View.LevelTipsText.text);
             }
         }
-        else if (waveCount > 105)
+        else if (level > 105)
         {
             chapterCount = 45;
-            if ((waveCount - 105) % chapterCount == 0)
+            if ((level - 105) % chapterCount == 0)
             {
-                View.LevelTipsText.text = "Level " + ((waveCount - 105) / chapterCount + 7) + "-" + chapterCount;
+                View.LevelTipsText.text = "Level " + ((level - 105) / chapterCount + 7) + "-" + chapterCount;
             }
             else
             {
-                View.LevelTipsText.text = "Level " + (((waveCount - 105) / chapterCount) + 7 + 1) + "-" + ((waveCount - 105) % chapterCount);
+                View.LevelTipsText.text = "Level " + (((level - 105) / chapterCount) + 7 + 1) + "-" + ((level - 105) % chapterCount);
                 Debug.Log(View.LevelTipsText.text);
             }
         }
-        else if (waveCount > 80)
+        else if (level > 80)
         {
             chapterCount = 25;
 
-            if ((waveCount - 80) % chapterCount == 0)
+            if ((level - 80) % chapterCount == 0)
             {
-                View.LevelTipsText.text = "Level " + ((waveCount - 80) / chapterCount + 6) + "-" + chapterCount;
+                View.LevelTipsText.text = "Level " + ((level - 80) / chapterCount + 6) + "-" + chapterCount;
             }
             else
             {
-                View.LevelTipsText.text = "Level " + (((waveCount - 80) / chapterCount) + 6 + 1) + "-" + ((waveCount - 80) % chapterCount);
+                View.LevelTipsText.text = "Level " + (((level - 80) / chapterCount) + 6 + 1) + "-" + ((level - 80) % chapterCount);
             }
         }
-        else if (waveCount > 60)
+        else if (level > 60)
         {
             chapterCount = 20;
 
-            if ((waveCount - 60) % chapterCount == 0)
+            if ((level - 60) % chapterCount == 0)
             {
-                View.LevelTipsText.text = "Level " + ((waveCount - 60) / chapterCount + 5) + "-" + chapterCount;
+                View.LevelTipsText.text = "Level " + ((level - 60) / chapterCount + 5) + "-" + chapterCount;
             }
             else
             {
-                View.LevelTipsText.text = "Level " + (((waveCount - 60) / chapterCount) + 5 + 1) + "-" + ((waveCount - 60) % chapterCount);
+                View.LevelTipsText.text = "Level " + (((level - 60) / chapterCount) + 5 + 1) + "-" + ((level - 60) % chapterCount);
             }
         }
-        else if (waveCount > 30)
+        else if (level > 30)
         {
             chapterCount = 15;
 
-            if ((waveCount - 30) % chapterCount == 0)
+            if ((level - 30) % chapterCount == 0)
             {
-                View.LevelTipsText.text = "Level " + ((waveCount - 30) / chapterCount + 3) + "-" + chapterCount;
+                View.LevelTipsText.text = "Level " + ((level - 30) / chapterCount + 3) + "-" + chapterCount;
             }
             else
             {
-                View.LevelTipsText.text = "Level " + (((waveCount - 30) / chapterCount) + 3 + 1)
-                + "-" + ((waveCount - 30) % chapterCount);
+                View.LevelTipsText.text = "Level " + (((level - 30) / chapterCount) + 3 + 1)
+                + "-" + ((level - 30) % chapterCount);
             }
         }
-        else if (waveCount % chapterCount == 0)
+        else if (level % chapterCount == 0)
         {
-            View.LevelTipsText.text = "Level " + waveCount / chapterCount + "-" + chapterCount;
+            View.LevelTipsText.text = "Level " + level / chapterCount + "-" + chapterCount;
             ;
         }
         else
         {
-            View.LevelTipsText.text = "Level " + (waveCount / chapterCount + 1) + "-"
-                 + waveCount % chapterCount;
+            View.LevelTipsText.text = "Level " + (level / chapterCount + 1) + "-"
+                 + level % chapterCount;
         }
         View.GameWaveSliderGrip.cellSize = new Vector2(View.GameWaveSliderGripStartCellSizeX * 3 / totalWaveCount, View.GameWaveSliderGrip.cellSize.y);
         #endregion
