@@ -157,8 +157,7 @@ public class GameUIManager : MenuBase
     public void Init()
     {
         View = GetComponent<GameSceneUIView>();
-        var obj = View.BossWarning;
-        BossWarningListener listener = obj.AddComponent<BossWarningListener>();
+        BossWarningListener listener = View.BossWarning.AddComponent<BossWarningListener>();
         listener.SetOwner(this);
         View.NoviceGuidanceMenuUIRoot.GetComponent<NoviceGuidance>().Init();
         View.Init();
@@ -1068,17 +1067,16 @@ public class GameUIManager : MenuBase
     }
     public void SetGameWaveSliderCombo(int wave)
     {
-        int tempWave = wave;
         if (wave > 1)
         {
-            GameWaveSliderItem comboTempItem = View.GameWaveSliderItemItems[totalWaveCount - tempWave + 1];
+            GameWaveSliderItem comboTempItem = View.GameWaveSliderItemItems[totalWaveCount - wave + 1];
             View.WaveTips.SetActive(true);
             View.WaveTipsText.text = zengYuanChuXian;
             View.WaveTips.GetComponent<Animator>().SetTrigger("Play");
             MyAudioManager.Instance.Play(AudioName.GetAudioByIndex(AudioName.UIClick, 1), Camera.main.transform, 1f, 2f, true, false);
             comboTempItem.AddCombo();
-            View.GameWaveSliderItemItems[totalWaveCount - tempWave].gameObject.SetActive(false);
-            View.GameWaveSliderItemItems[totalWaveCount - tempWave] = comboTempItem;
+            View.GameWaveSliderItemItems[totalWaveCount - wave].gameObject.SetActive(false);
+            View.GameWaveSliderItemItems[totalWaveCount - wave] = comboTempItem;
         }
     }
 
