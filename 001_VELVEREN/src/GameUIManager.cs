@@ -980,7 +980,6 @@ public class GameUIManager : MenuBase
         else if (level % chapterCount == 0)
         {
             View.LevelTipsText.text = "Level " + level / chapterCount + "-" + chapterCount;
-            ;
         }
         else
         {
