@@ -501,8 +501,8 @@ public class FloaterZombie :EnemyBase
         {
             if (e.Data.Name == target.AttackEventName)
             {
-                GameObject obj = Instantiate(target.Bullet);
-                obj.transform.position = target.ShootPoint.position;
+                GameObject bullet = Instantiate(target.Bullet);
+                bullet.transform.position = target.ShootPoint.position;
             }
         }
         // 当动画执行完后切换到移动状态           
@@ -544,8 +544,8 @@ public class FloaterZombie :EnemyBase
         private bool isBurning;
         private Vector3 speed;
         private Vector3 ac;
-        private Vector3 speed2;
-        private Vector3 ac2;
+        private Vector3 balloonSpeed;
+        private Vector3 balloonAc;
         private bool startMove;
         public DeathState(FloaterZombie target)
         {
@@ -577,8 +577,8 @@ public class FloaterZombie :EnemyBase
                     target.Ballon.SetActive(true);
                     target.Ballon.transform.SetParent(target.transform.parent);
 
-                    speed2 = target.transform.position - target.b_prevPos;
-                    ac2 = new Vector2(0, target.b_fF);
+                    balloonSpeed = target.transform.position - target.b_prevPos;
+                    balloonAc = new Vector2(0, target.b_fF);
                     target.collider.enabled = true;
                     break;
                 case EnemyHitType.Balloon:
@@ -610,8 +610,8 @@ public class FloaterZombie :EnemyBase
                 speed += (ac * Time.deltaTime);
             }
 
-            speed2 += (ac2 * Time.deltaTime);
-            target.Ballon.transform.position += speed2;
+            balloonSpeed += (balloonAc * Time.deltaTime);
+            target.Ballon.transform.position += balloonSpeed;
         }
         public void ChangeAnim()
         {
