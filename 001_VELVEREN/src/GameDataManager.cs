@@ -910,7 +910,7 @@ public class GameDataManager : UnityAllScenesSingleton<GameDataManager>
     /// <param name="level"></param>
     /// <param name="wave"></param>
     /// <returns></returns>
-    public int GetItemData(int level, int wave)
+    public int GetItemCount(int level, int wave)
     {
         if (level > levelsData.Levels.Count)
         {
