@@ -510,26 +510,26 @@ public class GameDataManager : UnityAllScenesSingleton<GameDataManager>
 
     int randomSeed;
     string levelDataPathBuffer = string.Empty;
-    public void SetCurrChooseLevel(int i)
+    public void SetCurrChooseLevel(int level)
     {
-        if (i < 0)
+        if (level < 0)
         {
-            currChooseLevel = -i;
+            currChooseLevel = -level;
             isChoosingSpecialLevel = true;
         }
-        else if(i>0)
+        else if(level>0)
         {
-            currChooseLevel = i;
+            currChooseLevel = level;
             isChoosingSpecialLevel = false;
         }
         else
         {
-            Debug.LogError("set choosing level with wrong number " + i);
+            Debug.LogError("set choosing level with wrong number " + level);
             return;
         }
 
         //设置关卡时，也切换武器，一个关卡一把枪
-        if (i == -1)
+        if (level == -1)
         {
             SetPlayerChooseWeapon(11);
         }
