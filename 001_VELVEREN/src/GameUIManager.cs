@@ -157,8 +157,7 @@ public class GameUIManager : MenuBase
     public void Init()
     {
         View = GetComponent<GameSceneUIView>();
-        var obj = View.BossWarning;
-        BossWarningListener listener = obj.AddComponent<BossWarningListener>();
+        BossWarningListener listener = View.BossWarning.AddComponent<BossWarningListener>();
         listener.SetOwner(this);
         View.NoviceGuidanceMenuUIRoot.GetComponent<NoviceGuidance>().Init();
         View.Init();
@@ -271,8 +270,8 @@ public class GameUIManager : MenuBase
         if (UnityAllScenesSingleton<GlobalManager>.Instance.IsReplay)
         {
             View.ReplayUIRoot.SetActive(true);
-            var temp = UnityAllScenesSingleton<GameDataManager>.Instance.TempWeaponLevelList;
-            View.ReplayLevelStatusText.text = (UnityAllScenesSingleton<GameDataManager>.Instance.TempLevelStatus ? "成功" : "失败") + "," + temp[0] + "," + temp[1] + "," + temp[2] + "," + temp[3];
+            var weaponLevels = UnityAllScenesSingleton<GameDataManager>.Instance.TempWeaponLevelList;
+            View.ReplayLevelStatusText.text = (UnityAllScenesSingleton<GameDataManager>.Instance.TempLevelStatus ? "成功" : "失败") + "," + weaponLevels[0] + "," + weaponLevels[1] + "," + weaponLevels[2] + "," + weaponLevels[3];
         }
         #endregion
 
@@ -451,13 +450,13 @@ public class GameUIManager : MenuBase
         {
             View.DamageQueue.Dequeue();
         }
-        var temp = View.DamageQueue.ToArray();
-        string tempStr = temp[0].ToString();
-        for (int i = 1; i < temp.Length; i++)
+        var damages = View.DamageQueue.ToArray();
+        string damageText = damages[0].ToString();
+        for (int i = 1; i < damages.Length; i++)
         {
-            tempStr += ("  " + temp[i]);
+            damageText += ("  " + damages[i]);
         }
-        View.HitDamageText.text = tempStr;
+        View.HitDamageText.text = damageText;
     }
     #region 键盘响应
     public void OnClick(GameObject sender)
@@ -910,83 +909,82 @@ public class GameUIManager : MenuBase
         int chapterCount = 10;
 
         #region 60
-        int waveCount = UnityAllScenesSingleton<GameDataManager>.Instance.currChooseLevel;
+        int level = UnityAllScenesSingleton<GameDataManager>.Instance.currChooseLevel;
 
-        if (waveCount > 285)
+        if (level > 285)
         {
             chapterCount = 60;
-            if ((waveCount - 285) % chapterCount == 0)
+            if ((level - 285) % chapterCount == 0)
             {
-                View.LevelTipsText.text = "Level " + ((waveCount - 285) / chapterCount + 11) + "-" + chapterCount;
+                View.LevelTipsText.text = "Level " + ((level - 285) / chapterCount + 11) + "-" + chapterCount;
             }
             else
             {
-                View.LevelTipsText.text = "Level " + (((waveCount - 285) / chapterCount) + 11 + 1) + "-" + ((waveCount - 285) % chapterCount);
+                View.LevelTipsText.text = "Level " + (((level - 285) / chapterCount) + 11 + 1) + "-" + ((level - 285) % chapterCount);
                 Debug.Log(View.LevelTipsText.text);
             }
         }
-        else if (waveCount > 105)
+        else if (level > 105)
         {
             chapterCount = 45;
-            if ((waveCount - 105) % chapterCount == 0)
+            if ((level - 105) % chapterCount == 0)
             {
-                View.LevelTipsText.text = "Level " + ((waveCount - 105) / chapterCount + 7) + "-" + chapterCount;
+                View.LevelTipsText.text = "Level " + ((level - 105) / chapterCount + 7) + "-" + chapterCount;
             }
             else
             {
-                View.LevelTipsText.text = "Level " + (((waveCount - 105) / chapterCount) + 7 + 1) + "-" + ((waveCount - 105) % chapterCount);
+                View.LevelTipsText.text = "Level " + (((level - 105) / chapterCount) + 7 + 1) + "-" + ((level - 105) % chapterCount);
                 Debug.Log(View.LevelTipsText.text);
             }
         }
-        else if (waveCount > 80)
+        else if (level > 80)
         {
             chapterCount = 25;
 
-            if ((waveCount - 80) % chapterCount == 0)
+            if ((level - 80) % chapterCount == 0)
             {
-                View.LevelTipsText.text = "Level " + ((waveCount - 80) / chapterCount + 6) + "-" + chapterCount;
+                View.LevelTipsText.text = "Level " + ((level - 80) / chapterCount + 6) + "-" + chapterCount;
             }
             else
             {
-                View.LevelTipsText.text = "Level " + (((waveCount - 80) / chapterCount) + 6 + 1) + "-" + ((waveCount - 80) % chapterCount);
+                View.LevelTipsText.text = "Level " + (((level - 80) / chapterCount) + 6 + 1) + "-" + ((level - 80) % chapterCount);
             }
         }
-        else if (waveCount > 60)
+        else if (level > 60)
         {
             chapterCount = 20;
 
-            if ((waveCount - 60) % chapterCount == 0)
+            if ((level - 60) % chapterCount == 0)
             {
-                View.LevelTipsText.text = "Level " + ((waveCount - 60) / chapterCount + 5) + "-" + chapterCount;
+                View.LevelTipsText.text = "Level " + ((level - 60) / chapterCount + 5) + "-" + chapterCount;
             }
             else
             {
-                View.LevelTipsText.text = "Level " + (((waveCount - 60) / chapterCount) + 5 + 1) + "-" + ((waveCount - 60) % chapterCount);
+                View.LevelTipsText.text = "Level " + (((level - 60) / chapterCount) + 5 + 1) + "-" + ((level - 60) % chapterCount);
             }
         }
-        else if (waveCount > 30)
+        else if (level > 30)
         {
             chapterCount = 15;
 
-            if ((waveCount - 30) % chapterCount == 0)
+            if ((level - 30) % chapterCount == 0)
             {
-                View.LevelTipsText.text = "Level " + ((waveCount - 30) / chapterCount + 3) + "-" + chapterCount;
+                View.LevelTipsText.text = "Level " + ((level - 30) / chapterCount + 3) + "-" + chapterCount;
             }
             else
             {
-                View.LevelTipsText.text = "Level " + (((waveCount - 30) / chapterCount) + 3 + 1)
-                + "-" + ((waveCount - 30) % chapterCount);
+                View.LevelTipsText.text = "Level " + (((level - 30) / chapterCount) + 3 + 1)
+                + "-" + ((level - 30) % chapterCount);
             }
         }
-        else if (waveCount % chapterCount == 0)
+        else if (level % chapterCount == 0)
         {
-            View.LevelTipsText.text = "Level " + waveCount / chapterCount + "-" + chapterCount;
-            ;
+            View.LevelTipsText.text = "Level " + level / chapterCount + "-" + chapterCount;
         }
         else
         {
-            View.LevelTipsText.text = "Level " + (waveCount / chapterCount + 1) + "-"
-                 + waveCount % chapterCount;
+            View.LevelTipsText.text = "Level " + (level / chapterCount + 1) + "-"
+                 + level % chapterCount;
         }
         View.GameWaveSliderGrip.cellSize = new Vector2(View.GameWaveSliderGripStartCellSizeX * 3 / totalWaveCount, View.GameWaveSliderGrip.cellSize.y);
         #endregion
@@ -1068,17 +1066,16 @@ public class GameUIManager : MenuBase
     }
     public void SetGameWaveSliderCombo(int wave)
     {
-        int tempWave = wave;
         if (wave > 1)
         {
-            GameWaveSliderItem comboTempItem = View.GameWaveSliderItemItems[totalWaveCount - tempWave + 1];
+            GameWaveSliderItem comboTempItem = View.GameWaveSliderItemItems[totalWaveCount - wave + 1];
             View.WaveTips.SetActive(true);
             View.WaveTipsText.text = zengYuanChuXian;
             View.WaveTips.GetComponent<Animator>().SetTrigger("Play");
             MyAudioManager.Instance.Play(AudioName.GetAudioByIndex(AudioName.UIClick, 1), Camera.main.transform, 1f, 2f, true, false);
             comboTempItem.AddCombo();
-            View.GameWaveSliderItemItems[totalWaveCount - tempWave].gameObject.SetActive(false);
-            View.GameWaveSliderItemItems[totalWaveCount - tempWave] = comboTempItem;
+            View.GameWaveSliderItemItems[totalWaveCount - wave].gameObject.SetActive(false);
+            View.GameWaveSliderItemItems[totalWaveCount - wave] = comboTempItem;
         }
     }
 
