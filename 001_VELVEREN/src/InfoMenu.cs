@@ -1,6 +1,4 @@
-using OBTETIA.Util;
 using UnityEngine;
-using UnityEngine.UI;
 
 public class InfoMenu : MonoBehaviour {
     // Use this for initialization

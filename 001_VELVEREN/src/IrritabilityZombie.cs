@@ -1,7 +1,3 @@
-using AW.Protobuf;
-
-using UnityEngine;
-
 public class IrritabilityZombie : EnemyBase
 {
     public IrritabilityZombie() { }

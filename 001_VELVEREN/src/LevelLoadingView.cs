@@ -1,6 +1,3 @@
-using UnityEngine;
-using UnityEngine.UI;
-
 public class LevelLoadingView : MenuViewBase
 {
     public LoadingBLoodPar SliderItem;

@@ -1,6 +1,4 @@
-using OBTETIA.Util;
 using UnityEngine;
-using UnityEngine.UI;
 public class MainMenu : MenuBase
 {
     private MainMenuView view;

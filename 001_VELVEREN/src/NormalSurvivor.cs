@@ -1,4 +1,3 @@
-using Spine;
 using Spine.Unity;
 using OBTETIA.Util;
 using System.Collections.Generic;
