@@ -78,11 +78,7 @@ public class NoviceGuidance : MenuBase
             }
             Time.timeScale *= 0.983f;
         }
-        if (GameManager.Instance.isSlowing)
-        {
-
-        }
-        else
+        if (!GameManager.Instance.isSlowing)
         {
             Time.timeScale = 0;
         }
@@ -158,19 +154,7 @@ public class NoviceGuidance : MenuBase
             }
         }
 
-        if (currState == NoviceGuidanceState.BUY_GUN)
-        {
-            if (view.BugButton != null)
-            {
-            }
-        }
-        else if (currState == NoviceGuidanceState.LEVEL_UP)
-        {
-            if (view.LevelUpButton != null)
-            {
-            }
-        }
-        else if (currState == NoviceGuidanceState.START_GAME)
+        if (currState == NoviceGuidanceState.START_GAME)
         {
             if (view.StartGameButton != null)
             {
