@@ -38,8 +38,7 @@ public class JumpFallPoint : RoutePointBase
         }
         else
         {
-            Vector2 result = new Vector2(JumpPower.x + GetRandom(0.0f, OffsetX), JumpPower.y + GetRandom(0.0f, OffsetY));
-            return result;
+            return new Vector2(JumpPower.x + GetRandom(0.0f, OffsetX), JumpPower.y + GetRandom(0.0f, OffsetY));
         }
     }
 
