@@ -136,14 +136,14 @@ public class LevelSelect : MenuBase
     {
         int levelIndex = int.Parse(sender.name) + 1;
         UnityAllScenesSingleton<GameDataManager>.Instance.InitLevelData();
-        int tempCurrLevelIndex = (levelIndex) + (UnityAllScenesSingleton<GameDataManager>.Instance.currPage - 1) * view.PerPageItemCount;
-        OBTETIA_Debug.Log("OnLevelSelect " + tempCurrLevelIndex);
+        int chooseLevelIndex = (levelIndex) + (UnityAllScenesSingleton<GameDataManager>.Instance.currPage - 1) * view.PerPageItemCount;
+        OBTETIA_Debug.Log("OnLevelSelect " + chooseLevelIndex);
         //已开通关卡
-        int hasUnlock = UnityAllScenesSingleton<GameDataManager>.Instance.SelfData.MaxLevelCount + 1;
-        if (tempCurrLevelIndex <= hasUnlock)
+        int maxUnlockLevel = UnityAllScenesSingleton<GameDataManager>.Instance.SelfData.MaxLevelCount + 1;
+        if (chooseLevelIndex <= maxUnlockLevel)
         {
             MyAudioManager.Instance.Play(AudioName.GetAudioByIndex(AudioName.UIClick, 1), transform.parent, true);
-            UnityAllScenesSingleton<GameDataManager>.Instance.SetCurrChooseLevel(tempCurrLevelIndex);
+            UnityAllScenesSingleton<GameDataManager>.Instance.SetCurrChooseLevel(chooseLevelIndex);
             UnityAllScenesSingleton<GameManager>.Instance.ChangeScene(SceneIndex.LoadingScene);
         }
         else
