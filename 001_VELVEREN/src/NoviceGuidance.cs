@@ -212,9 +212,9 @@ public class NoviceGuidance : MenuBase
                 }
                 Vector3 tar = targetZombie.HeadPoint.position;
                 view.TargetImageTransform.position = tar;
-                Vector3 dir2 = (targetZombie.HeadPoint.position - GameUIManager.Instance.player.GetShootStartPoint()).normalized;
+                Vector3 shootDir = (targetZombie.HeadPoint.position - GameUIManager.Instance.player.GetShootStartPoint()).normalized;
                 Vector3 xPos = RoutePointManager.Instance.GetPoint(RoutePointType.NGPoint,0).transform.position;
-                view.TouchImage.transform.position = new Vector3(xPos.x, dir2.y * (xPos.x - tar.x) / dir2.x + tar.y, tar.z);
+                view.TouchImage.transform.position = new Vector3(xPos.x, shootDir.y * (xPos.x - tar.x) / shootDir.x + tar.y, tar.z);
                 if (targetZombie.IsDeath)
                 {
                     NoviceGuidanceManager.Instance.FastShootEnd();
