@@ -1,7 +1,5 @@
 using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 public class NoviceGuidance : MenuBase
@@ -80,11 +78,7 @@ public class NoviceGuidance : MenuBase
             }
             Time.timeScale *= 0.983f;
         }
-        if (GameManager.Instance.isSlowing)
-        {
-
-        }
-        else
+        if (!GameManager.Instance.isSlowing)
         {
             Time.timeScale = 0;
         }
@@ -160,19 +154,7 @@ public class NoviceGuidance : MenuBase
             }
         }
 
-        if (currState == NoviceGuidanceState.BUY_GUN)
-        {
-            if (view.BugButton != null)
-            {
-            }
-        }
-        else if (currState == NoviceGuidanceState.LEVEL_UP)
-        {
-            if (view.LevelUpButton != null)
-            {
-            }
-        }
-        else if (currState == NoviceGuidanceState.START_GAME)
+        if (currState == NoviceGuidanceState.START_GAME)
         {
             if (view.StartGameButton != null)
             {
@@ -230,9 +212,9 @@ public class NoviceGuidance : MenuBase
                 }
                 Vector3 tar = targetZombie.HeadPoint.position;
                 view.TargetImageTransform.position = tar;
-                Vector3 dir2 = (targetZombie.HeadPoint.position - GameUIManager.Instance.player.GetShootStartPoint()).normalized;
+                Vector3 shootDir = (targetZombie.HeadPoint.position - GameUIManager.Instance.player.GetShootStartPoint()).normalized;
                 Vector3 xPos = RoutePointManager.Instance.GetPoint(RoutePointType.NGPoint,0).transform.position;
-                view.TouchImage.transform.position = new Vector3(xPos.x, dir2.y * (xPos.x - tar.x) / dir2.x + tar.y, tar.z);
+                view.TouchImage.transform.position = new Vector3(xPos.x, shootDir.y * (xPos.x - tar.x) / shootDir.x + tar.y, tar.z);
                 if (targetZombie.IsDeath)
                 {
                     NoviceGuidanceManager.Instance.FastShootEnd();
