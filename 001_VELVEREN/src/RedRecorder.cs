@@ -1,4 +1,4 @@
-// Stand-in for the analytics service (not rebuilt): each level event is logged instead of sent.
+// Stand-in for the analytics service: each level event is logged instead of sent.
 using AW.Protobuf;
 using UnityEngine;
 
