@@ -1071,11 +1071,7 @@ public class Player : SurvivorBase
     }
     private void UnFire()
     {
-        if (InputHelper.touchCount > 0 && (EventSystem.current.currentSelectedGameObject == null || !EventSystem.current.currentSelectedGameObject.name.Contains("Btn")))
-        {
-
-        }
-        else
+        if (!(InputHelper.touchCount > 0 && (EventSystem.current.currentSelectedGameObject == null || !EventSystem.current.currentSelectedGameObject.name.Contains("Btn"))))
         {
             if (shootTimer >= shootInvoke)
             {

@@ -395,9 +395,7 @@ public class ReplayManager : UnityAllScenesSingleton<ReplayManager> {
 
     public List<string> GetRandomList(ObjectType type, int id) {
         List<string> ret = new List<string>();
-        if (allRandomList[(int)type].TryGetValue(id, out ret)) {
-
-        } else {
+        if (!allRandomList[(int)type].TryGetValue(id, out ret)) {
             ret = new List<string>();
             Debug.LogError("get random list fault");
         }
