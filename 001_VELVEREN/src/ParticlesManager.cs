@@ -107,13 +107,13 @@ public class ParticlesManager : MonoBehaviour
         switch (name)
         {
             case "BloodPar":
-                particle = Instantiate(BloodPar) as GameObject;
+                particle = Instantiate(BloodPar);
                 break;
             case "BGBlood":
-                particle = Instantiate(BGBlood) as GameObject;
+                particle = Instantiate(BGBlood);
                 break;
             case "DustPar":
-                particle = Instantiate(DustPar) as GameObject;
+                particle = Instantiate(DustPar);
                 break;
             default:
                 OBTETIA.Util.OBTETIA_Debug.LogWarning("cant find particle named :" + name);

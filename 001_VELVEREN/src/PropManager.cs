@@ -60,7 +60,7 @@ public class PropManager : MonoBehaviour
         {
             needSetParent = false;
         }
-        GameObject prop = Instantiate(Props[(int)type]) as GameObject;
+        GameObject prop = Instantiate(Props[(int)type]);
         Vector3 scale = prop.transform.localScale;
         prop.transform.position = pos;
         prop.transform.localScale = scale;
