@@ -72,8 +72,7 @@ public class PropManager : MonoBehaviour
         {
             prop.transform.parent = tr;
         }
-        PropBase tmpPropBase = prop.GetComponentInParent<PropBase>();
-        return tmpPropBase;
+        return prop.GetComponentInParent<PropBase>();
     }
 
     public void Add(PropBase target)
@@ -118,7 +117,6 @@ public class PropManager : MonoBehaviour
 
     public PropBase FindPropByID(int ID)
     {
-        PropBase result = null;
         foreach (PropBase prop in _prop)
         {
             if (prop.ID == ID)
@@ -126,7 +124,7 @@ public class PropManager : MonoBehaviour
                 return prop;
             }
         }
-        return result;
+        return null;
     }
 
     public static string woodPathNameStart = "destructables/Wood/WoodPiece";
