@@ -366,7 +366,7 @@ public class Player : SurvivorBase
             {
                 if (currBalletCount <= 0)
                 {
-                    if (weaponIndex + 1 != 16)              //K98
+                    if (weaponIndex + 1 != (int)WeaponType.K98)
                     {
                         _animator.SetBool(AttName, false);
                     }
@@ -384,7 +384,7 @@ public class Player : SurvivorBase
             {
                 if (currBalletCount <= 0)
                 {
-                    if (weaponIndex + 1 != 16)
+                    if (weaponIndex + 1 != (int)WeaponType.K98)
                     {
                         _animator.SetBool(AttName, false);
                     }
@@ -681,7 +681,7 @@ public class Player : SurvivorBase
             }
             #endregion
             unFlashTimer += Time.deltaTime;
-            if (weaponIndex + 1 != 16 && needReload && currBalletCount <= 0)
+            if (weaponIndex + 1 != (int)WeaponType.K98 && needReload && currBalletCount <= 0)
             {
                 Reload();
             }
@@ -759,7 +759,7 @@ public class Player : SurvivorBase
         _animator.SetBool(AttName, false);
         canShot = false;
 
-        if (secondWeaponIndex + 1 == 2)
+        if (secondWeaponIndex + 1 == (int)WeaponType.Pistol45s)
             weapons[0].SetActive(false);
         _animator.SetBool(weapongName, false);
         weapons[secondWeaponIndex].SetActive(false);
@@ -1102,7 +1102,7 @@ public class Player : SurvivorBase
     }
     private void ReloadEvent()
     {
-        if (weaponIndex + 1 == 16 && needReload && currBalletCount <= 0)
+        if (weaponIndex + 1 == (int)WeaponType.K98 && needReload && currBalletCount <= 0)
         {
             Reload();
         }
@@ -1121,14 +1121,14 @@ public class Player : SurvivorBase
     }
     private void BulletCasting()
     {
-        if (weaponIndex + 1 == 4 || weaponIndex + 1 == 12)
+        if (weaponIndex + 1 == (int)WeaponType.Spas || weaponIndex + 1 == (int)WeaponType.Spas_Special_Only)
         {
             CreateShell();
         }
     }
     private void MonitorBeforeDecouple()
     {
-        if (weaponIndex + 1 == 1)
+        if (weaponIndex + 1 == (int)WeaponType.Pistol45)
         {
             CreateCartridge(null, 0, 0.3f);
         }
@@ -1142,32 +1142,32 @@ public class Player : SurvivorBase
     }
     private void DecouplePrimary()
     {
-        if (weaponIndex + 1 == 2)
+        if (weaponIndex + 1 == (int)WeaponType.Pistol45s)
         {
             CreateCartridge(Tools.FindHideChildGameObject(weapons[0], "ammoclip").transform, 1, 0);
             CreateCartridge(Tools.FindHideChildGameObject(weapons[weaponIndex], "ammoclipBack").transform, 1, 0);
         }
-        else if (weaponIndex + 1 == 3)
+        else if (weaponIndex + 1 == (int)WeaponType.Mauser)
         {
             CreateCartridge(Tools.FindHideChildGameObject(weapons[weaponIndex], "MauserAmmoClip").transform, 0.75f, 0);
         }
-        else if (weaponIndex + 1 == 10 || weaponIndex + 1 == 13 || weaponIndex + 1 == 14)
+        else if (weaponIndex + 1 == (int)WeaponType.AK47 || weaponIndex + 1 == (int)WeaponType.M4A1 || weaponIndex + 1 == (int)WeaponType.Scarl)
         {
             CreateCartridge(Tools.FindHideChildGameObject(weapons[weaponIndex], "Ak47AmmoClip").transform, 0.75f, 0);
         }
-        else if (weaponIndex + 1 == 5)
+        else if (weaponIndex + 1 == (int)WeaponType.RocketLauncher)
         {
             CreateCartridge(null, 0, 0);
         }
-        else if (weaponIndex + 1 == 9)
+        else if (weaponIndex + 1 == (int)WeaponType.Schmeisser)
         {
             CreateCartridge(Tools.FindHideChildGameObject(weapons[weaponIndex], "SchmeisserAmmoClip").transform, 0.75f, 0);
         }
-        else if (weaponIndex + 1 == 15)
+        else if (weaponIndex + 1 == (int)WeaponType.AUG)
         {
             CreateCartridge(null, 0.75f, 0);
         }
-        else if (weaponIndex + 1 == 16)
+        else if (weaponIndex + 1 == (int)WeaponType.K98)
         {
             CreateCartridge(null, 0.75f, 0);
         }
@@ -1231,7 +1231,7 @@ public class Player : SurvivorBase
             VibrationDemo.Instance.ShakeOneOneTime(vibrationValue);
         if (special == 1)
         {
-            if (weaponIndex + 1 == 2)
+            if (weaponIndex + 1 == (int)WeaponType.Pistol45s)
             {
                 FlashFireImagePlay(Tools.FindHideChildGameObject(weapons[0], "flashImage").transform);
                 Transform tempShootPoint = Tools.FindHideChildGameObject(weapons[0], "shootPoint").transform;
@@ -1278,7 +1278,7 @@ public class Player : SurvivorBase
             float getRat = Mathf.Acos(tempcrossXAsixAndtempA) * Mathf.Rad2Deg;   //angle between two vectors
             Quaternion aimRotation = Quaternion.AngleAxis(getRat, pointB);
             Quaternion aimReal = aimRotation * rotation;
-            if (weaponIndex + 1 == 4 || weaponIndex + 1 == 12)
+            if (weaponIndex + 1 == (int)WeaponType.Spas || weaponIndex + 1 == (int)WeaponType.Spas_Special_Only)
             {
                 int bullet12Count = 8 + weaponLevel[0];
 
@@ -1294,7 +1294,7 @@ public class Player : SurvivorBase
                     tempBullet.GetComponent<K98Bullet>().SetPenetrateCount(9);
                 }
             }
-            else if (weaponIndex + 1 == 3)
+            else if (weaponIndex + 1 == (int)WeaponType.Mauser)
             {
                 Vector3 tempFinalTarget = AimPointer.position;
                 tempFinalTarget.z = shootPoint.position.z;
@@ -1314,7 +1314,7 @@ public class Player : SurvivorBase
                 tempBullet.GetComponent<MauserBullet>().Init(bulletSpeed, _damage, bulletType, headShotRate);
                 Destroy(tempBullet, 5);
             }
-            else if (weaponIndex + 1 == 11)
+            else if (weaponIndex + 1 == (int)WeaponType.MG42)
             {
                 float aim = 0;
                 int numBulltet = UnityEngine.Random.Range(1, 5);
@@ -1345,7 +1345,7 @@ public class Player : SurvivorBase
                     aim += 4.5f;
                 }
             }
-            else if (weaponIndex + 1 == 14)
+            else if (weaponIndex + 1 == (int)WeaponType.Scarl)
             {
                 GameObject tempBullet = Instantiate(bullet[weaponIndex]);
                 tempBullet.transform.position = shootPoint.position;
@@ -1358,7 +1358,7 @@ public class Player : SurvivorBase
                 GameObject tempBullet = Instantiate(bullet[weaponIndex]);
                 tempBullet.transform.position = shootPoint.position;
                 tempBullet.transform.rotation = aimReal;
-                if (weaponIndex + 1 == 16)
+                if (weaponIndex + 1 == (int)WeaponType.K98)
                 {
                     tempBullet.GetComponent<K98Bullet>().Init(bulletSpeed, _damage, bulletType, headShotRate);
                 }
@@ -1368,7 +1368,7 @@ public class Player : SurvivorBase
                 }
                 Destroy(tempBullet, 5);
             }
-            if (weaponIndex + 1 != 4 && weaponIndex + 1 != 12)
+            if (weaponIndex + 1 != (int)WeaponType.Spas && weaponIndex + 1 != (int)WeaponType.Spas_Special_Only)
             {
                 CreateShell();
             }
@@ -1481,7 +1481,7 @@ public class Player : SurvivorBase
     }
     private void UnFlashSecond()
     {
-        if (weaponIndex + 1 == 2)
+        if (weaponIndex + 1 == (int)WeaponType.Pistol45s)
             if (currFlashPoint != null)
                 currFlashPoint.GetComponent<BulletFlash>().Stop();
     }
