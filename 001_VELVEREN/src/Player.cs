@@ -302,22 +302,22 @@ public class Player : SurvivorBase
     {
         if (rat - 90 > maxRotate)
         {
-            float x = (180 - maxRotate);
+            float angle = (180 - maxRotate);
             float lengthY = mousePoint.y - shootWeightPoint.position.y;
 
-            float tempY = (Mathf.Tan((float)x.ConvertDegreesToRadians()) * lengthY);
+            float offsetX = (Mathf.Tan((float)angle.ConvertDegreesToRadians()) * lengthY);
 
-            mousePoint = new Vector3(tempY + shootWeightPoint.position.x, mousePoint.y, mousePoint.z);
+            mousePoint = new Vector3(offsetX + shootWeightPoint.position.x, mousePoint.y, mousePoint.z);
             rat = OBTETIA.Util.Tools.Angle_360_2(shootWeightPoint.position, mousePoint);
         }
         else if ((rat - 90) < minRotate)
         {
-            float x = (minRotate);
+            float angle = (minRotate);
             float lengthY = shootWeightPoint.position.y - mousePoint.y;
 
-            float tempY = (Mathf.Tan((float)x.ConvertDegreesToRadians()) * lengthY);
+            float offsetX = (Mathf.Tan((float)angle.ConvertDegreesToRadians()) * lengthY);
 
-            mousePoint = new Vector3(tempY + shootWeightPoint.position.x, mousePoint.y, mousePoint.z);
+            mousePoint = new Vector3(offsetX + shootWeightPoint.position.x, mousePoint.y, mousePoint.z);
             rat = OBTETIA.Util.Tools.Angle_360_2(shootWeightPoint.position, mousePoint);
         }
         prevRat = rat;
@@ -700,20 +700,20 @@ public class Player : SurvivorBase
     {
         if (currWeaponData.ID == secondWeaponData.ID)
             return;
-        int a = secondWeaponIndex;
+        int tempIndex = secondWeaponIndex;
         secondWeaponIndex = weaponIndex;
-        weaponIndex = a;
-        int b = currBalletCount;
+        weaponIndex = tempIndex;
+        int tempBalletCount = currBalletCount;
         currBalletCount = currSecondWeaonBalletCount;
-        currSecondWeaonBalletCount = b;
+        currSecondWeaonBalletCount = tempBalletCount;
 
         WeaponData temp = currWeaponData.Clone() as WeaponData;
         currWeaponData = secondWeaponData.Clone() as WeaponData;
         secondWeaponData = temp.Clone() as WeaponData;
 
-        int abc = currWeaponAllButtle;
+        int tempAllButtle = currWeaponAllButtle;
         currWeaponAllButtle = secondWeaponAllButtle;
-        secondWeaponAllButtle = abc;
+        secondWeaponAllButtle = tempAllButtle;
 
         SetWeapon();
 
