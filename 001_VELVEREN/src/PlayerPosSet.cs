@@ -23,19 +23,19 @@ public class PlayerPosSet : MonoBehaviour {
                 owner = GameUIManager.Instance.player.transform;
             }
             Vector2 touchStartPos;
-            Vector2 _temp = Vector2.zero;
+            Vector2 screenPos = Vector2.zero;
             if (InputHelper.touchCount > 0) {
                 if (EventSystem.current.currentSelectedGameObject == null || (EventSystem.current.currentSelectedGameObject != null && !EventSystem.current.currentSelectedGameObject.name.Contains("Btn"))) {
                     if (hasSet) {
-                        _temp = new Vector2(InputHelper.MousePos01.x * Screen.width, InputHelper.MousePos01.y * Screen.height);
-                        touchStartPos = Camera.main.ScreenToWorldPoint(new Vector3(_temp.x, _temp.y, 10f));
+                        screenPos = new Vector2(InputHelper.MousePos01.x * Screen.width, InputHelper.MousePos01.y * Screen.height);
+                        touchStartPos = Camera.main.ScreenToWorldPoint(new Vector3(screenPos.x, screenPos.y, 10f));
                         owner.position = touchStartPos - touchStartPosOffset;
                     } else {
                         Collider2D[] allCols = Physics2D.OverlapPointAll(Camera.main.ScreenToWorldPoint(Input.mousePosition));
                         foreach (var item in allCols) {
                             if (item == collider) {
-                                _temp = new Vector2(InputHelper.MousePos01.x * Screen.width, InputHelper.MousePos01.y * Screen.height);
-                                touchStartPos = Camera.main.ScreenToWorldPoint(new Vector3(_temp.x, _temp.y, 10f));
+                                screenPos = new Vector2(InputHelper.MousePos01.x * Screen.width, InputHelper.MousePos01.y * Screen.height);
+                                touchStartPos = Camera.main.ScreenToWorldPoint(new Vector3(screenPos.x, screenPos.y, 10f));
                                 touchStartPosOffset = touchStartPos - Tools.Vector3ToVector2(transform.position);
                                 Debug.Log("pos is :" + transform.position + ",offset set as :" + touchStartPosOffset);
                                 hasSet = true;
