@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using OBTETIA.Util;
-using System;
 
 public class Player : SurvivorBase
 {

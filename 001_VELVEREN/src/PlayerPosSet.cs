@@ -1,8 +1,5 @@
-using System;
-using System.Linq;
 using UnityEngine;
 using OBTETIA.Util;
-using UnityEngine.UI;
 using UnityEngine.EventSystems;
 
 public class PlayerPosSet : MonoBehaviour {

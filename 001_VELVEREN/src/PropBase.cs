@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using UnityEngine;
 
 /// <summary>
 /// base of the level props: registered with PropManager, shown when the level's PropActive set allows it
