@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using OBTETIA.Util;
-using System;
 
 public class Player : SurvivorBase
 {
@@ -302,22 +301,22 @@ public class Player : SurvivorBase
     {
         if (rat - 90 > maxRotate)
         {
-            float x = (180 - maxRotate);
+            float angle = (180 - maxRotate);
             float lengthY = mousePoint.y - shootWeightPoint.position.y;
 
-            float tempY = (Mathf.Tan((float)x.ConvertDegreesToRadians()) * lengthY);
+            float offsetX = (Mathf.Tan((float)angle.ConvertDegreesToRadians()) * lengthY);
 
-            mousePoint = new Vector3(tempY + shootWeightPoint.position.x, mousePoint.y, mousePoint.z);
+            mousePoint = new Vector3(offsetX + shootWeightPoint.position.x, mousePoint.y, mousePoint.z);
             rat = OBTETIA.Util.Tools.Angle_360_2(shootWeightPoint.position, mousePoint);
         }
         else if ((rat - 90) < minRotate)
         {
-            float x = (minRotate);
+            float angle = (minRotate);
             float lengthY = shootWeightPoint.position.y - mousePoint.y;
 
-            float tempY = (Mathf.Tan((float)x.ConvertDegreesToRadians()) * lengthY);
+            float offsetX = (Mathf.Tan((float)angle.ConvertDegreesToRadians()) * lengthY);
 
-            mousePoint = new Vector3(tempY + shootWeightPoint.position.x, mousePoint.y, mousePoint.z);
+            mousePoint = new Vector3(offsetX + shootWeightPoint.position.x, mousePoint.y, mousePoint.z);
             rat = OBTETIA.Util.Tools.Angle_360_2(shootWeightPoint.position, mousePoint);
         }
         prevRat = rat;
@@ -366,7 +365,7 @@ public class Player : SurvivorBase
             {
                 if (currBalletCount <= 0)
                 {
-                    if (weaponIndex + 1 != 16)              //K98
+                    if (weaponIndex + 1 != (int)WeaponType.K98)
                     {
                         _animator.SetBool(AttName, false);
                     }
@@ -384,7 +383,7 @@ public class Player : SurvivorBase
             {
                 if (currBalletCount <= 0)
                 {
-                    if (weaponIndex + 1 != 16)
+                    if (weaponIndex + 1 != (int)WeaponType.K98)
                     {
                         _animator.SetBool(AttName, false);
                     }
@@ -681,7 +680,7 @@ public class Player : SurvivorBase
             }
             #endregion
             unFlashTimer += Time.deltaTime;
-            if (weaponIndex + 1 != 16 && needReload && currBalletCount <= 0)
+            if (weaponIndex + 1 != (int)WeaponType.K98 && needReload && currBalletCount <= 0)
             {
                 Reload();
             }
@@ -700,20 +699,20 @@ public class Player : SurvivorBase
     {
         if (currWeaponData.ID == secondWeaponData.ID)
             return;
-        int a = secondWeaponIndex;
+        int tempIndex = secondWeaponIndex;
         secondWeaponIndex = weaponIndex;
-        weaponIndex = a;
-        int b = currBalletCount;
+        weaponIndex = tempIndex;
+        int tempBalletCount = currBalletCount;
         currBalletCount = currSecondWeaonBalletCount;
-        currSecondWeaonBalletCount = b;
+        currSecondWeaonBalletCount = tempBalletCount;
 
         WeaponData temp = currWeaponData.Clone() as WeaponData;
         currWeaponData = secondWeaponData.Clone() as WeaponData;
         secondWeaponData = temp.Clone() as WeaponData;
 
-        int abc = currWeaponAllButtle;
+        int tempAllButtle = currWeaponAllButtle;
         currWeaponAllButtle = secondWeaponAllButtle;
-        secondWeaponAllButtle = abc;
+        secondWeaponAllButtle = tempAllButtle;
 
         SetWeapon();
 
@@ -759,7 +758,7 @@ public class Player : SurvivorBase
         _animator.SetBool(AttName, false);
         canShot = false;
 
-        if (secondWeaponIndex + 1 == 2)
+        if (secondWeaponIndex + 1 == (int)WeaponType.Pistol45s)
             weapons[0].SetActive(false);
         _animator.SetBool(weapongName, false);
         weapons[secondWeaponIndex].SetActive(false);
@@ -1071,11 +1070,7 @@ public class Player : SurvivorBase
     }
     private void UnFire()
     {
-        if (InputHelper.touchCount > 0 && (EventSystem.current.currentSelectedGameObject == null || !EventSystem.current.currentSelectedGameObject.name.Contains("Btn")))
-        {
-
-        }
-        else
+        if (!(InputHelper.touchCount > 0 && (EventSystem.current.currentSelectedGameObject == null || !EventSystem.current.currentSelectedGameObject.name.Contains("Btn"))))
         {
             if (shootTimer >= shootInvoke)
             {
@@ -1106,7 +1101,7 @@ public class Player : SurvivorBase
     }
     private void ReloadEvent()
     {
-        if (weaponIndex + 1 == 16 && needReload && currBalletCount <= 0)
+        if (weaponIndex + 1 == (int)WeaponType.K98 && needReload && currBalletCount <= 0)
         {
             Reload();
         }
@@ -1125,14 +1120,14 @@ public class Player : SurvivorBase
     }
     private void BulletCasting()
     {
-        if (weaponIndex + 1 == 4 || weaponIndex + 1 == 12)
+        if (weaponIndex + 1 == (int)WeaponType.Spas || weaponIndex + 1 == (int)WeaponType.Spas_Special_Only)
         {
             CreateShell();
         }
     }
     private void MonitorBeforeDecouple()
     {
-        if (weaponIndex + 1 == 1)
+        if (weaponIndex + 1 == (int)WeaponType.Pistol45)
         {
             CreateCartridge(null, 0, 0.3f);
         }
@@ -1146,32 +1141,32 @@ public class Player : SurvivorBase
     }
     private void DecouplePrimary()
     {
-        if (weaponIndex + 1 == 2)
+        if (weaponIndex + 1 == (int)WeaponType.Pistol45s)
         {
             CreateCartridge(Tools.FindHideChildGameObject(weapons[0], "ammoclip").transform, 1, 0);
             CreateCartridge(Tools.FindHideChildGameObject(weapons[weaponIndex], "ammoclipBack").transform, 1, 0);
         }
-        else if (weaponIndex + 1 == 3)
+        else if (weaponIndex + 1 == (int)WeaponType.Mauser)
         {
             CreateCartridge(Tools.FindHideChildGameObject(weapons[weaponIndex], "MauserAmmoClip").transform, 0.75f, 0);
         }
-        else if (weaponIndex + 1 == 10 || weaponIndex + 1 == 13 || weaponIndex + 1 == 14)
+        else if (weaponIndex + 1 == (int)WeaponType.AK47 || weaponIndex + 1 == (int)WeaponType.M4A1 || weaponIndex + 1 == (int)WeaponType.Scarl)
         {
             CreateCartridge(Tools.FindHideChildGameObject(weapons[weaponIndex], "Ak47AmmoClip").transform, 0.75f, 0);
         }
-        else if (weaponIndex + 1 == 5)
+        else if (weaponIndex + 1 == (int)WeaponType.RocketLauncher)
         {
             CreateCartridge(null, 0, 0);
         }
-        else if (weaponIndex + 1 == 9)
+        else if (weaponIndex + 1 == (int)WeaponType.Schmeisser)
         {
             CreateCartridge(Tools.FindHideChildGameObject(weapons[weaponIndex], "SchmeisserAmmoClip").transform, 0.75f, 0);
         }
-        else if (weaponIndex + 1 == 15)
+        else if (weaponIndex + 1 == (int)WeaponType.AUG)
         {
             CreateCartridge(null, 0.75f, 0);
         }
-        else if (weaponIndex + 1 == 16)
+        else if (weaponIndex + 1 == (int)WeaponType.K98)
         {
             CreateCartridge(null, 0.75f, 0);
         }
@@ -1235,7 +1230,7 @@ public class Player : SurvivorBase
             VibrationDemo.Instance.ShakeOneOneTime(vibrationValue);
         if (special == 1)
         {
-            if (weaponIndex + 1 == 2)
+            if (weaponIndex + 1 == (int)WeaponType.Pistol45s)
             {
                 FlashFireImagePlay(Tools.FindHideChildGameObject(weapons[0], "flashImage").transform);
                 Transform tempShootPoint = Tools.FindHideChildGameObject(weapons[0], "shootPoint").transform;
@@ -1282,7 +1277,7 @@ public class Player : SurvivorBase
             float getRat = Mathf.Acos(tempcrossXAsixAndtempA) * Mathf.Rad2Deg;   //angle between two vectors
             Quaternion aimRotation = Quaternion.AngleAxis(getRat, pointB);
             Quaternion aimReal = aimRotation * rotation;
-            if (weaponIndex + 1 == 4 || weaponIndex + 1 == 12)
+            if (weaponIndex + 1 == (int)WeaponType.Spas || weaponIndex + 1 == (int)WeaponType.Spas_Special_Only)
             {
                 int bullet12Count = 8 + weaponLevel[0];
 
@@ -1298,7 +1293,7 @@ public class Player : SurvivorBase
                     tempBullet.GetComponent<K98Bullet>().SetPenetrateCount(9);
                 }
             }
-            else if (weaponIndex + 1 == 3)
+            else if (weaponIndex + 1 == (int)WeaponType.Mauser)
             {
                 Vector3 tempFinalTarget = AimPointer.position;
                 tempFinalTarget.z = shootPoint.position.z;
@@ -1318,7 +1313,7 @@ public class Player : SurvivorBase
                 tempBullet.GetComponent<MauserBullet>().Init(bulletSpeed, _damage, bulletType, headShotRate);
                 Destroy(tempBullet, 5);
             }
-            else if (weaponIndex + 1 == 11)
+            else if (weaponIndex + 1 == (int)WeaponType.MG42)
             {
                 float aim = 0;
                 int numBulltet = UnityEngine.Random.Range(1, 5);
@@ -1349,7 +1344,7 @@ public class Player : SurvivorBase
                     aim += 4.5f;
                 }
             }
-            else if (weaponIndex + 1 == 14)
+            else if (weaponIndex + 1 == (int)WeaponType.Scarl)
             {
                 GameObject tempBullet = Instantiate(bullet[weaponIndex]);
                 tempBullet.transform.position = shootPoint.position;
@@ -1362,7 +1357,7 @@ public class Player : SurvivorBase
                 GameObject tempBullet = Instantiate(bullet[weaponIndex]);
                 tempBullet.transform.position = shootPoint.position;
                 tempBullet.transform.rotation = aimReal;
-                if (weaponIndex + 1 == 16)
+                if (weaponIndex + 1 == (int)WeaponType.K98)
                 {
                     tempBullet.GetComponent<K98Bullet>().Init(bulletSpeed, _damage, bulletType, headShotRate);
                 }
@@ -1372,7 +1367,7 @@ public class Player : SurvivorBase
                 }
                 Destroy(tempBullet, 5);
             }
-            if (weaponIndex + 1 != 4 && weaponIndex + 1 != 12)
+            if (weaponIndex + 1 != (int)WeaponType.Spas && weaponIndex + 1 != (int)WeaponType.Spas_Special_Only)
             {
                 CreateShell();
             }
@@ -1485,7 +1480,7 @@ public class Player : SurvivorBase
     }
     private void UnFlashSecond()
     {
-        if (weaponIndex + 1 == 2)
+        if (weaponIndex + 1 == (int)WeaponType.Pistol45s)
             if (currFlashPoint != null)
                 currFlashPoint.GetComponent<BulletFlash>().Stop();
     }
