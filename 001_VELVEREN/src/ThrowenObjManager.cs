@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using OBTETIA.Util;
-using AW.Protobuf;
 
 public class ThrowenObjManager : MonoBehaviour
 {

@@ -1,4 +1,3 @@
-using OBTETIA.Util;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 public class UserInfoMenu : MenuBase
 {
     private UserInfoView view;

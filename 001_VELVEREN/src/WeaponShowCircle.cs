@@ -1,6 +1,4 @@
-using OBTETIA.Util;
 using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
 

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 public class WorldTag
 {
     public static string Tag_Glass = "Glass";

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using ICSharpCode.SharpZipLib.BZip2;
 using UnityEngine;
-using VELVEREN.Util;
 
 namespace VELVEREN.Util
 {

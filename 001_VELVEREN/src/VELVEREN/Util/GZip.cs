@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using ICSharpCode.SharpZipLib.GZip;
 using UnityEngine;
 
