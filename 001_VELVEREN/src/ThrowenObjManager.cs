@@ -96,7 +96,6 @@ public class ThrowenObjManager : MonoBehaviour
 
     public ThrowenObj FindThrowenByID(int ID)
     {
-        ThrowenObj obj = null;
         foreach (ThrowenObj throwen in _throwens)
         {
             if (throwen.ID == ID)
@@ -105,6 +104,6 @@ public class ThrowenObjManager : MonoBehaviour
             }
         }
 
-        return obj;
+        return null;
     }
 }

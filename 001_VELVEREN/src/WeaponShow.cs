@@ -206,14 +206,12 @@ public class WeaponShow : MenuBase
         UnityEngine.Quaternion directionUpRotation = angleAxis * toDirectionRotation;
         
 
-        var rotation = directionUpRotation;
-
         //创建
         GameObject bullet = Instantiate(view.Bullet);
         bullet.transform.parent = view.Bullet.transform.parent;
         bullet.SetActive(true);
         bullet.transform.position = btllteStattWorldPos;
-        bullet.transform.rotation = rotation;
+        bullet.transform.rotation = directionUpRotation;
 
         //移动
         bullet.AddComponent<WeaponShowBullet>().StartMove(3000f);
