@@ -186,7 +186,7 @@ public class WeaponShow : MenuBase
     private void CreateBullet(int index)
     {
         
-        var btllteStattWorldPos = view.BulletStartPoint[index].position;
+        var bulletStartWorldPos = view.BulletStartPoint[index].position;
 
         //旋转
         
@@ -196,8 +196,8 @@ public class WeaponShow : MenuBase
         //旋转方向
         UnityEngine.Vector3 originalHitUpDir = toDirectionRotation * UnityEngine.Vector3.forward;
         UnityEngine.Vector3 worldUp = UnityEngine.Vector3.up;
-        float temp = UnityEngine.Vector3.Dot(originalHitUpDir, worldUp);
-        UnityEngine.Vector3 noX = worldUp - originalHitUpDir * temp;
+        float upProjection = UnityEngine.Vector3.Dot(originalHitUpDir, worldUp);
+        UnityEngine.Vector3 noX = worldUp - originalHitUpDir * upProjection;
         
         noX.Normalize();
         float dotValue = UnityEngine.Vector3.Dot(noX, worldUp);
@@ -210,7 +210,7 @@ public class WeaponShow : MenuBase
         GameObject bullet = Instantiate(view.Bullet);
         bullet.transform.parent = view.Bullet.transform.parent;
         bullet.SetActive(true);
-        bullet.transform.position = btllteStattWorldPos;
+        bullet.transform.position = bulletStartWorldPos;
         bullet.transform.rotation = directionUpRotation;
 
         //移动

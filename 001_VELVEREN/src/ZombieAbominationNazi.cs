@@ -57,9 +57,9 @@ public class ZombieAbominationNazi : WalkingZombie
         }
         else if (InRange(MaxAttackRange))
         {
-            GameObject obj = Instantiate(ThrowObj);
-            obj.transform.position = ThrowPos.position;
-            obj.GetComponent<ThrowenArmClub>().Init(ThrowPos.position, _hitTargetAgent.WeightPoint.position, _damage);
+            GameObject club = Instantiate(ThrowObj);
+            club.transform.position = ThrowPos.position;
+            club.GetComponent<ThrowenArmClub>().Init(ThrowPos.position, _hitTargetAgent.WeightPoint.position, _damage);
         }
     }
 

@@ -86,13 +86,13 @@ public class ZombieFloater : EnemyBase
         float fx = GetRandom(0.3f, 1);
         float fy = GetRandom(0f, 0.5f);
 
-        Vector3[] v = CameraView.GetCorners();
-        Vector3 Cp = Camera.main.transform.position;
+        Vector3[] corners = CameraView.GetCorners();
+        Vector3 cameraPos = Camera.main.transform.position;
 
-        float x1 = v[0].x;
-        float x2 = v[1].x;
-        float y1 = v[0].y;
-        float y2 = v[2].y;
+        float x1 = corners[0].x;
+        float x2 = corners[1].x;
+        float y1 = corners[0].y;
+        float y2 = corners[2].y;
 
         float dx = x2 - x1;
         float dy = y1 - y2;
@@ -102,19 +102,19 @@ public class ZombieFloater : EnemyBase
 
         if (dir == 1)
         {
-            b_thirdPoint = new Vector3(x1 - 0.5f, Cp.y + fy, startPos.position.z);
+            b_thirdPoint = new Vector3(x1 - 0.5f, cameraPos.y + fy, startPos.position.z);
         }
         else if (dir == 2)
         {
-            b_thirdPoint = new Vector3(Cp.x - fx / 2, y1 + 0.3f, startPos.position.z);
+            b_thirdPoint = new Vector3(cameraPos.x - fx / 2, y1 + 0.3f, startPos.position.z);
         }
         else if (dir == 3)
         {
-            b_thirdPoint = new Vector3(Cp.x + fx / 2, y1 + 0.3f, startPos.position.z);
+            b_thirdPoint = new Vector3(cameraPos.x + fx / 2, y1 + 0.3f, startPos.position.z);
         }
         else if (dir == 4)
         {
-            b_thirdPoint = new Vector3(x2 + 0.5f, Cp.y + fy, startPos.position.z);
+            b_thirdPoint = new Vector3(x2 + 0.5f, cameraPos.y + fy, startPos.position.z);
         }
         else
         {
@@ -607,11 +607,11 @@ public class ZombieFloater : EnemyBase
                 return;
             }
 
-            GameObject g = Object.Instantiate(target.ThrowObj);
-            g.transform.position = target.ThrowPos.position;
-            g.transform.rotation = target.ThrowPos.rotation;
-            g.GetComponent<ThrowenBottle>().Init(g.transform.position,
-                target._hitTargetAgent.transform.position + (target._hitTargetAgent.transform.position - g.transform.position) * Random.Range(0.05f, 0.8f)
+            GameObject bottle = Object.Instantiate(target.ThrowObj);
+            bottle.transform.position = target.ThrowPos.position;
+            bottle.transform.rotation = target.ThrowPos.rotation;
+            bottle.GetComponent<ThrowenBottle>().Init(bottle.transform.position,
+                target._hitTargetAgent.transform.position + (target._hitTargetAgent.transform.position - bottle.transform.position) * Random.Range(0.05f, 0.8f)
                 , target._damage);
 
             CheckTransitionToWalk();

@@ -25,11 +25,11 @@ public class ZombieSolder : WalkingZombie
     {
         if (InRange(MaxAttackRange))
         {
-            GameObject obj = Instantiate(BulletPrefab);
-            obj.transform.position = ShootPoint.position;
-            obj.transform.rotation = Quaternion.FromToRotation(Vector3.right, _hitTargetAgent.WeightPoint.position - ShootPoint.position);
-            obj.GetComponent<EnemyAk47Bullet>().Init(45, _damage, BulletType.AK47);
-            Destroy(obj, 5f);
+            GameObject bullet = Instantiate(BulletPrefab);
+            bullet.transform.position = ShootPoint.position;
+            bullet.transform.rotation = Quaternion.FromToRotation(Vector3.right, _hitTargetAgent.WeightPoint.position - ShootPoint.position);
+            bullet.GetComponent<EnemyAk47Bullet>().Init(45, _damage, BulletType.AK47);
+            Destroy(bullet, 5f);
         }
     }
 
@@ -40,10 +40,10 @@ public class ZombieSolder : WalkingZombie
 
     public void MonitorWeapon()
     {
-        GameObject obj = Instantiate(ShellPrefab);
-        obj.transform.position = ShootPoint.position;
-        obj.GetComponent<Shell>().Init(0, "");
-        Destroy(obj, 5f);
+        GameObject shell = Instantiate(ShellPrefab);
+        shell.transform.position = ShootPoint.position;
+        shell.GetComponent<Shell>().Init(0, "");
+        Destroy(shell, 5f);
     }
 
     public void DropWeapon()
