@@ -326,7 +326,7 @@ public class ZombieFloater : EnemyBase
         }
     }
 
-    private void EnableBallonAndRope()
+    private void DisableBallonAndRope()
     {
         Rope.GetComponent<Renderer>().enabled = false;
         Balloon.GetComponent<Renderer>().enabled = false;
@@ -707,7 +707,7 @@ public class ZombieFloater : EnemyBase
                     ParticlesManager.Instance.CreateParticleAtPosOffset(ParticlesManager.BloodHeadshot, target.transform.position + new Vector3(0, 1f, 0), target.transform,4, false, -0.0001f);
                     break;
                 case EnemyHitType.Balloon:
-                    target.EnableBallonAndRope();
+                    target.DisableBallonAndRope();
 
                     target.animator.SetBool(target.FallName, true);
 
