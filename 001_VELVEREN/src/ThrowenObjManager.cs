@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using OBTETIA.Util;
-using AW.Protobuf;
 
 public class ThrowenObjManager : MonoBehaviour
 {
@@ -98,7 +96,6 @@ public class ThrowenObjManager : MonoBehaviour
 
     public ThrowenObj FindThrowenByID(int ID)
     {
-        ThrowenObj obj = null;
         foreach (ThrowenObj throwen in _throwens)
         {
             if (throwen.ID == ID)
@@ -107,6 +104,6 @@ public class ThrowenObjManager : MonoBehaviour
             }
         }
 
-        return obj;
+        return null;
     }
 }
