@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using OBTETIA.Util;
-using AW.Protobuf;
 
 public class RoutePointManager : MonoBehaviour {
 

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 public class SortingLayers
 {
     public static string BackgroundDistant = "BackgroundDistant";//远景

@@ -3,8 +3,6 @@ using UnityEngine;
 using OBTETIA.Util;
 using AW.Protobuf;
 
-using System;
-
 public class SperryBallTurretBoss : EnemyBase
 {
     internal class MoveState : FSMState
