@@ -205,7 +205,7 @@ public class ThrowenMissile : ThrowenObj
     {
         Vector3[] points = new Vector3[7];
         Vector2 point1, point2, point3, point4, point5;
-        float ObsvUp = (Camera.main.GetComponentInChildren<CameraObsView>() as CameraObsView).Up.position.y;
+        float ObsvUp = Camera.main.GetComponentInChildren<CameraObsView>().Up.position.y;
         Vector2 head = new Vector2(startPoint.x, ObsvUp);
         if (missileIndex % 2 == 1)
         {
@@ -273,7 +273,7 @@ public class ThrowenMissile : ThrowenObj
     {
         Vector3[] points = new Vector3[9];
         Vector2 point1, point2, point3, point4, point5, point6, point7;
-        float ObsvUp = (Camera.main.GetComponentInChildren<CameraObsView>() as CameraObsView).Up.position.y;
+        float ObsvUp = Camera.main.GetComponentInChildren<CameraObsView>().Up.position.y;
         Vector2 head = new Vector2(startPoint.x + 15, ObsvUp+10f);
         if (missileIndex % 2 == 1)
         {
