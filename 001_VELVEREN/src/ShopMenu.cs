@@ -411,9 +411,9 @@ public class ShopMenu : MenuBase {
             view.MapButton.SetActive(false);
             forceMapButton = false;
         }
-        int foo;
+        int bestWeaponIndex;
         //修改关卡
-        UnityAllScenesSingleton<GameDataManager>.Instance.GetWeaponDatazByID(UnityAllScenesSingleton<GameDataManager>.Instance.GetBestWeaponID(),out foo);
+        UnityAllScenesSingleton<GameDataManager>.Instance.GetWeaponDatazByID(UnityAllScenesSingleton<GameDataManager>.Instance.GetBestWeaponID(),out bestWeaponIndex);
         currWeaponID = (int)view.WeaponShow.GetWeaponType;
         weaponData = UnityAllScenesSingleton<GameDataManager>.Instance.GetWeaponDatazByID(currWeaponID, out currWeaponIndex);
         currWeaponIndex++;
