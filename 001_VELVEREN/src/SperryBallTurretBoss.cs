@@ -548,14 +548,14 @@ public class SperryBallTurretBoss : EnemyBase
         Vector3 relativePos = FireFlash1.transform.position - ShootPoint1.position;
         Quaternion rotation = Quaternion.FromToRotation(Vector3.right, relativePos);
 
-        Vector3 v2 = rotation * Vector3.forward;
-        Vector3 v22 = Vector3.up;
-        float dot = Vector3.Dot(v2, v22);
-        Vector3 v23 = v22 - v2 * dot;
-        v23.Normalize();
-        float cos = Vector3.Dot(v23, v22);
+        Vector3 axis = rotation * Vector3.forward;
+        Vector3 up = Vector3.up;
+        float dot = Vector3.Dot(axis, up);
+        Vector3 projectedUp = up - axis * dot;
+        projectedUp.Normalize();
+        float cos = Vector3.Dot(projectedUp, up);
         float angle = Mathf.Acos(cos) * Mathf.Rad2Deg;
-        Quaternion q = Quaternion.AngleAxis(angle, v2);
+        Quaternion q = Quaternion.AngleAxis(angle, axis);
         Quaternion ret = q * rotation;
 
         GameObject obj = GameObject.Instantiate(BulletPrefab);
@@ -570,14 +570,14 @@ public class SperryBallTurretBoss : EnemyBase
         relativePos = FireFlash2.transform.position - ShootPoint2.position;
         rotation = Quaternion.FromToRotation(Vector3.right, relativePos);
 
-        v2 = rotation * Vector3.forward;
-        v22 = Vector3.up;
-        dot = Vector3.Dot(v2, v22);
-        v23 = v22 - v2 * dot;
-        v23.Normalize();
-        cos = Vector3.Dot(v23, v22);
+        axis = rotation * Vector3.forward;
+        up = Vector3.up;
+        dot = Vector3.Dot(axis, up);
+        projectedUp = up - axis * dot;
+        projectedUp.Normalize();
+        cos = Vector3.Dot(projectedUp, up);
         angle = Mathf.Acos(cos) * Mathf.Rad2Deg;
-        q = Quaternion.AngleAxis(angle, v2);
+        q = Quaternion.AngleAxis(angle, axis);
         ret = q * rotation;
 
         obj = GameObject.Instantiate(BulletPrefab);
