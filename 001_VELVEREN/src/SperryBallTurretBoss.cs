@@ -426,19 +426,19 @@ public class SperryBallTurretBoss : EnemyBase
 
         for (int i = 0; i < Parts.Length; i++)
         {
-            GameObject obj = GameObject.Instantiate(Parts[i]);
+            GameObject part = GameObject.Instantiate(Parts[i]);
             Vector3 scale = Parts[i].transform.lossyScale;
-            obj.transform.parent = transform.parent;
-            obj.transform.localScale = scale;
-            obj.transform.position = Parts[i].transform.position;
+            part.transform.parent = transform.parent;
+            part.transform.localScale = scale;
+            part.transform.position = Parts[i].transform.position;
 
 
-            obj.GetComponent<Collider2D>().enabled = true;
-            obj.AddComponent<Rigidbody2D>().gravityScale = DataManager.GScale;
-            Physics2D.IgnoreCollision(obj.GetComponent<Collider2D>(), BodyCollider);
-            Physics2D.IgnoreCollision(obj.GetComponent<Collider2D>(), MissileCollider);
+            part.GetComponent<Collider2D>().enabled = true;
+            part.AddComponent<Rigidbody2D>().gravityScale = DataManager.GScale;
+            Physics2D.IgnoreCollision(part.GetComponent<Collider2D>(), BodyCollider);
+            Physics2D.IgnoreCollision(part.GetComponent<Collider2D>(), MissileCollider);
             Vector2 dirct = (Parts[i].transform.position - (BodyCollider.transform.position + new Vector3(-1.5f, -2f, 0))).normalized;
-            obj.GetComponent<Rigidbody2D>().AddForce(dirct * 12, ForceMode2D.Impulse);
+            part.GetComponent<Rigidbody2D>().AddForce(dirct * 12, ForceMode2D.Impulse);
 
             Parts[i].SetActive(false);
         }
@@ -558,12 +558,12 @@ public class SperryBallTurretBoss : EnemyBase
         Quaternion q = Quaternion.AngleAxis(angle, axis);
         Quaternion ret = q * rotation;
 
-        GameObject obj = GameObject.Instantiate(BulletPrefab);
+        GameObject bullet = GameObject.Instantiate(BulletPrefab);
 
-        obj.transform.position = ShootPoint1.position;
-        obj.transform.rotation = ret;
-        obj.GetComponent<EnemyAk47Bullet>().Init(45, _damage * ShootDamageRate, BulletType.MG42);
-        GameObject.Destroy(obj, 5f);
+        bullet.transform.position = ShootPoint1.position;
+        bullet.transform.rotation = ret;
+        bullet.GetComponent<EnemyAk47Bullet>().Init(45, _damage * ShootDamageRate, BulletType.MG42);
+        GameObject.Destroy(bullet, 5f);
 
         CreateShell(2);
         FlashFireImagePlay(2);
@@ -580,40 +580,40 @@ public class SperryBallTurretBoss : EnemyBase
         q = Quaternion.AngleAxis(angle, axis);
         ret = q * rotation;
 
-        obj = GameObject.Instantiate(BulletPrefab);
-        obj.transform.position = ShootPoint2.position;
-        obj.transform.rotation = ret;
-        obj.GetComponent<EnemyAk47Bullet>().Init(45, _damage * ShootDamageRate, BulletType.MG42);
-        GameObject.Destroy(obj, 5f);
+        bullet = GameObject.Instantiate(BulletPrefab);
+        bullet.transform.position = ShootPoint2.position;
+        bullet.transform.rotation = ret;
+        bullet.GetComponent<EnemyAk47Bullet>().Init(45, _damage * ShootDamageRate, BulletType.MG42);
+        GameObject.Destroy(bullet, 5f);
     }
 
     public void CreateShell(int index)
     {
         if (index == 1)
         {
-            GameObject obj = GameObject.Instantiate<GameObject>(ShellPrefab);
+            GameObject shell = GameObject.Instantiate<GameObject>(ShellPrefab);
 
-            obj.transform.position = FireShell1.transform.position;
-            obj.transform.rotation = FireShell1.transform.rotation;
+            shell.transform.position = FireShell1.transform.position;
+            shell.transform.rotation = FireShell1.transform.rotation;
             float rotZ = UnityEngine.Random.Range(-50, 50f);
-            obj.transform.rotation = obj.transform.rotation * Quaternion.Euler(new Vector3(0, 0, rotZ));
+            shell.transform.rotation = shell.transform.rotation * Quaternion.Euler(new Vector3(0, 0, rotZ));
 
-            obj.GetComponent<Rigidbody2D>().AddForce((FireShell1.transform.position - FireShellTarget1.position) * -600 + new Vector3(UnityEngine.Random.Range(-100, 100f), 0, 0));
-            obj.GetComponent<Shell>().Init(rotZ, "");
-            GameObject.Destroy(obj, 5f);
+            shell.GetComponent<Rigidbody2D>().AddForce((FireShell1.transform.position - FireShellTarget1.position) * -600 + new Vector3(UnityEngine.Random.Range(-100, 100f), 0, 0));
+            shell.GetComponent<Shell>().Init(rotZ, "");
+            GameObject.Destroy(shell, 5f);
         }
         else
         {
-            GameObject obj = GameObject.Instantiate<GameObject>(ShellPrefab);
+            GameObject shell = GameObject.Instantiate<GameObject>(ShellPrefab);
 
-            obj.transform.position = FireShell2.transform.position;
-            obj.transform.rotation = FireShell2.transform.rotation;
+            shell.transform.position = FireShell2.transform.position;
+            shell.transform.rotation = FireShell2.transform.rotation;
             float rotZ = UnityEngine.Random.Range(-50, 50f);
-            obj.transform.rotation = obj.transform.rotation * Quaternion.Euler(new Vector3(0, 0, rotZ));
+            shell.transform.rotation = shell.transform.rotation * Quaternion.Euler(new Vector3(0, 0, rotZ));
 
-            obj.GetComponent<Rigidbody2D>().AddForce((FireShell2.transform.position - FireShellTarget2.position) * -600 + new Vector3(UnityEngine.Random.Range(-100, 100f), 0, 0));
-            obj.GetComponent<Shell>().Init(rotZ, "");
-            GameObject.Destroy(obj, 5f);
+            shell.GetComponent<Rigidbody2D>().AddForce((FireShell2.transform.position - FireShellTarget2.position) * -600 + new Vector3(UnityEngine.Random.Range(-100, 100f), 0, 0));
+            shell.GetComponent<Shell>().Init(rotZ, "");
+            GameObject.Destroy(shell, 5f);
         }
     }
 
@@ -684,16 +684,16 @@ public class SperryBallTurretBoss : EnemyBase
 
     private void Missile()
     {
-        GameObject obj = GameObject.Instantiate(MissilePrefab);
-        Transform t = MissileShootPoint[GetRandom(0, MissileShootPoint.Length)];
-        obj.transform.position = t.position;
-        obj.transform.rotation = t.rotation;
+        GameObject missile = GameObject.Instantiate(MissilePrefab);
+        Transform shootPoint = MissileShootPoint[GetRandom(0, MissileShootPoint.Length)];
+        missile.transform.position = shootPoint.position;
+        missile.transform.rotation = shootPoint.rotation;
 
         MyAudioManager.Instance.Play(AudioName.MissileLaunchName, transform, 0.7f, 1.3f, false, false);
-        obj.GetComponent<ThrowenMissile>().InitMissile(
-            obj.transform.position,
+        missile.GetComponent<ThrowenMissile>().InitMissile(
+            missile.transform.position,
             _hitTargetAgent.CarPoint.position +
-            (_hitTargetAgent.CarPoint.position - obj.transform.position) * GetRandom(-0.15f, 0.25f) +
+            (_hitTargetAgent.CarPoint.position - missile.transform.position) * GetRandom(-0.15f, 0.25f) +
             new Vector3(0, 1f, 0) * GetRandom(-1.5f, 2.5f),
             _damage * MissileDamageRate,
             ThrowenMissileType.Elegant,
@@ -702,11 +702,11 @@ public class SperryBallTurretBoss : EnemyBase
 
     private void DropBomb()
     {
-        GameObject obj = GameObject.Instantiate(BombPrefab);
-        obj.transform.position = DropBombPoint.position;
-        obj.GetComponent<ThrowenBomb>().Init(
-            obj.transform.position,
-            _hitTargetAgent.CarPoint.position + (_hitTargetAgent.CarPoint.position - obj.transform.position) * UnityEngine.Random.Range(0.05f, 0.15f),
+        GameObject bomb = GameObject.Instantiate(BombPrefab);
+        bomb.transform.position = DropBombPoint.position;
+        bomb.GetComponent<ThrowenBomb>().Init(
+            bomb.transform.position,
+            _hitTargetAgent.CarPoint.position + (_hitTargetAgent.CarPoint.position - bomb.transform.position) * UnityEngine.Random.Range(0.05f, 0.15f),
             _damage * BombDamageRate);
     }
 
