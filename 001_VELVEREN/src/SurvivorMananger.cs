@@ -126,13 +126,13 @@ public class SurvivorMananger : MonoBehaviour {
 
     public void ProductSurvivor(SurvivorData data)
     {
-        GameObject obj = Instantiate(SurvivorPrefabs[0]);
-        obj.transform.parent = transform;
-        SurvivorBase survivorBase = obj.GetComponent<SurvivorBase>();
+        GameObject survivor = Instantiate(SurvivorPrefabs[0]);
+        survivor.transform.parent = transform;
+        SurvivorBase survivorBase = survivor.GetComponent<SurvivorBase>();
         survivorBase.Init(data);
         if (Survivors[UnityAllScenesSingleton<GameDataManager>.Instance.GetLevelData(-1).Survivors[0].type].GetComponent<SurvivorCar>().HasAnima)
         {
-            obj.SetActive(false);
+            survivor.SetActive(false);
         }
 
     }
@@ -141,10 +141,10 @@ public class SurvivorMananger : MonoBehaviour {
     {
         EnemyAttackPoint enAP = RoutePointManager.Instance.GetPoint(RoutePointType.EnemyAttackPoint, 1).GetComponent<EnemyAttackPoint>();
         int type = (int)enAP.Type;
-        GameObject obj = null;
-        obj = Instantiate(Survivors[UnityAllScenesSingleton<GameDataManager>.Instance.GetLevelData(-1).Survivors[0].type]);
-        obj.transform.parent = transform;
-        obj.transform.position = enAP.CarPoint.position;
+        GameObject car = null;
+        car = Instantiate(Survivors[UnityAllScenesSingleton<GameDataManager>.Instance.GetLevelData(-1).Survivors[0].type]);
+        car.transform.parent = transform;
+        car.transform.position = enAP.CarPoint.position;
 
     }
 
