@@ -328,21 +328,21 @@ public UnitySerialize() {}
 								instance = new global::AW.Protobuf.AllLevelData();
 								ProtoReader.NoteObject(instance, reader);
 							}
-							List<global::AW.Protobuf.LevelData> levels_1 = instance.Levels, __pbn__Levels = levels_1;
-							if (levels_1 == null)
+							List<global::AW.Protobuf.LevelData> levels = instance.Levels, __pbn__Levels = levels;
+							if (levels == null)
 							{
-								levels_1 = new List<global::AW.Protobuf.LevelData>();
+								levels = new List<global::AW.Protobuf.LevelData>();
 							}
 							num = reader.FieldNumber;
 							do
 							{
 								SubItemToken token = ProtoReader.StartSubItem(reader);
-								levels_1.Add(Read(default(global::AW.Protobuf.LevelData), reader));
+								levels.Add(Read(default(global::AW.Protobuf.LevelData), reader));
 								ProtoReader.EndSubItem(token, reader);
 							}
 							while(reader.TryReadFieldHeader(num));
 							
-							__pbn__Levels = ReferenceEquals(__pbn__Levels, levels_1) ? null : levels_1;
+							__pbn__Levels = ReferenceEquals(__pbn__Levels, levels) ? null : levels;
 							if (__pbn__Levels != null) {
 								  instance.Levels = __pbn__Levels;
 							}
@@ -353,21 +353,21 @@ public UnitySerialize() {}
 								instance = new global::AW.Protobuf.AllLevelData();
 								ProtoReader.NoteObject(instance, reader);
 							}
-							List<global::AW.Protobuf.LevelData> levels_2 = instance.SpecialLevels, __pbn__SpecialLevels = levels_2;
-							if (levels_2 == null)
+							List<global::AW.Protobuf.LevelData> specialLevels = instance.SpecialLevels, __pbn__SpecialLevels = specialLevels;
+							if (specialLevels == null)
 							{
-								levels_2 = new List<global::AW.Protobuf.LevelData>();
+								specialLevels = new List<global::AW.Protobuf.LevelData>();
 							}
 							num = reader.FieldNumber;
 							do
 							{
 								SubItemToken token = ProtoReader.StartSubItem(reader);
-								levels_2.Add(Read(default(global::AW.Protobuf.LevelData), reader));
+								specialLevels.Add(Read(default(global::AW.Protobuf.LevelData), reader));
 								ProtoReader.EndSubItem(token, reader);
 							}
 							while(reader.TryReadFieldHeader(num));
 							
-							__pbn__SpecialLevels = ReferenceEquals(__pbn__SpecialLevels, levels_2) ? null : levels_2;
+							__pbn__SpecialLevels = ReferenceEquals(__pbn__SpecialLevels, specialLevels) ? null : specialLevels;
 							if (__pbn__SpecialLevels != null) {
 								  instance.SpecialLevels = __pbn__SpecialLevels;
 							}
