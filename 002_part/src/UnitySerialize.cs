@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using ProtoBuf;
 using ProtoBuf.Meta;
-using AW.Protobuf;
 
 public sealed class UnitySerialize: ProtoBuf.Meta.TypeModel {
 public UnitySerialize() {}
