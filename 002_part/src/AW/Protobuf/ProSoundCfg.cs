@@ -1,5 +1,3 @@
-using System;
-
 namespace AW.Protobuf
 {
     // Sound messages read and written by UnitySerialize (fields and numbers as it uses them).
