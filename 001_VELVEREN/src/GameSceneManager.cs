@@ -10,7 +10,7 @@ public class SceneTriggerEventArgs : EventArgs
 public class GameSceneManager : MonoBehaviour {
     private static GameSceneManager _Instance;
     private bool isInit = false;
-    private LevelVIew _view;
+    private LevelView _view;
 
     public static GameSceneManager Instance
     {
@@ -46,7 +46,7 @@ public class GameSceneManager : MonoBehaviour {
             var scene = Instantiate(level);
             scene.transform.SetParent(transform);
             scene.transform.position = Vector3.zero;
-            _view = GetComponentInChildren<LevelVIew>();
+            _view = GetComponentInChildren<LevelView>();
             foreach (var item in _view.FollowPart)
             {
                 item.target = Camera.main.transform;

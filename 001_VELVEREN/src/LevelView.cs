@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class LevelVIew : MonoBehaviour {
+public class LevelView : MonoBehaviour {
 
     public MoveWith[] FollowPart;
 

@@ -181,7 +181,7 @@ public class EnemyTests
         SurvivorBase survivor = StartLevel();
         survivor._headPoint = Game.Child("Head", survivor.gameObject).transform;
         survivor._headPoint.position = new Vector3(0, 1, 0);
-        LevelVIew view = new GameObject("Level").AddComponent<LevelVIew>();
+        LevelView view = new GameObject("Level").AddComponent<LevelView>();
         view.SpawnArea = Game.Child("SpawnArea", view.gameObject).AddComponent<SpwanPoint>();
         view.SpawnArea.transform.position = new Vector3(0, 5, 0);
         view.SpawnArea.Width = view.SpawnArea.Height = 10;
