@@ -161,7 +161,7 @@ public class NoviceGuidance : MenuBase
                 view.MaskImage.SetActive(false);
                 view.BugImage.gameObject.SetActive(false);
                 view.BugButton.gameObject.SetActive(false);
-                HidelEVELUp();
+                HideLevelUp();
                 view.StartGameImage.gameObject.SetActive(true);
                 view.StartGameButton.gameObject.SetActive(true);
             }
@@ -173,7 +173,7 @@ public class NoviceGuidance : MenuBase
                 view.MaskImage.SetActive(false);
                 view.BugImage.gameObject.SetActive(false);
                 view.BugButton.gameObject.SetActive(false);
-                HidelEVELUp();
+                HideLevelUp();
                 view.StartGameImage.gameObject.SetActive(false);
                 view.StartGameButton.gameObject.SetActive(false);
                 view.ChangeRightButton.SetActive(true);
@@ -301,7 +301,7 @@ public class NoviceGuidance : MenuBase
                 view.MaskImage.SetActive(true);
                 view.BugImage.gameObject.SetActive(true);
                 view.BugButton.gameObject.SetActive(true);
-                HidelEVELUp();
+                HideLevelUp();
                 view.StartGameImage.gameObject.SetActive(false);
                 view.StartGameButton.gameObject.SetActive(false);
                 SetButtonClick(view.BugButton);
@@ -314,7 +314,7 @@ public class NoviceGuidance : MenuBase
                 view.MaskImage.SetActive(false);
                 view.BugImage.gameObject.SetActive(false);
                 view.BugButton.gameObject.SetActive(false);
-                HidelEVELUp();
+                HideLevelUp();
                 view.LevelUpImage[levelUpIndex].gameObject.SetActive(true);
                 view.LevelUpButton[levelUpIndex].gameObject.SetActive(true);
                 view.StartGameImage.gameObject.SetActive(false);
@@ -339,7 +339,7 @@ public class NoviceGuidance : MenuBase
         {
             if (view.BugButton != null)
             {
-                HidelEVELUp();
+                HideLevelUp();
                 SetButtonUnclick(view.BugButton);
             }
         }
@@ -347,7 +347,7 @@ public class NoviceGuidance : MenuBase
         {
             if (view.LevelUpButton != null)
             {
-                HidelEVELUp();
+                HideLevelUp();
                 SetButtonUnclick(view.LevelUpButton[levelUpIndex]);
             }
         }
@@ -355,13 +355,13 @@ public class NoviceGuidance : MenuBase
         {
             if (view.StartGameButton != null)
             {
-                HidelEVELUp();
+                HideLevelUp();
                 SetButtonUnclick(view.StartGameButton);
             }
         }
     }
 
-    public void HidelEVELUp()
+    public void HideLevelUp()
     {
         if (view != null && view.LevelUpButton != null)
         {

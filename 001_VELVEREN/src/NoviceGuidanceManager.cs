@@ -70,7 +70,7 @@ public class NoviceGuidanceManager : UnityAllScenesSingleton<NoviceGuidanceManag
     {
         if (End(NoviceGuidanceState.LEVEL_UP))
         {
-            UIManager.Instance.HidelEVELUp();
+            UIManager.Instance.HideLevelUp();
         }
     }
 

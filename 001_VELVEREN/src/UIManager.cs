@@ -239,9 +239,9 @@ public class UIManager : MonoBehaviour
         return ShopMenu.GetStartButtonActive();
     }
 
-    public void HidelEVELUp()
+    public void HideLevelUp()
     {
-        NoviceGuidanceMenu.HidelEVELUp();
+        NoviceGuidanceMenu.HideLevelUp();
     }
 
     public void ShowNoviceGuidance(NoviceGuidanceState state,int index = 1)
