@@ -310,7 +310,7 @@ public class GameUIManager : MenuBase
 
         View.NoviceGuidanceMenuUIRoot.SetActive(true);
         View.FastTouchNG.SetActive(true);
-        View.NoviceGuidanceMenu.SetcCurrState(NGState);
+        View.NoviceGuidanceMenu.SetCurrState(NGState);
         View.NoviceGuidanceMenu.SetPos(1);
         View.NoviceGuidanceMenu.PlayAnima(NoviceGuidance.HandTouchFastName);
     }
@@ -334,7 +334,7 @@ public class GameUIManager : MenuBase
 
                 View.NoviceGuidanceMenuUIRoot.SetActive(true);
                 View.TapPropNG.SetActive(true);
-                View.NoviceGuidanceMenu.SetcCurrState(NGState);
+                View.NoviceGuidanceMenu.SetCurrState(NGState);
                 View.NoviceGuidanceMenu.SetPos(tapPropNGStartStep);
                 View.NoviceGuidanceMenu.PlayAnima(NoviceGuidance.HandTapName);
             }
@@ -350,7 +350,7 @@ public class GameUIManager : MenuBase
             View.NoviceGuidanceMenuUIRoot.SetActive(true);
             View.TapPropNG.SetActive(true);
 
-            View.NoviceGuidanceMenu.SetcCurrState(NGState);
+            View.NoviceGuidanceMenu.SetCurrState(NGState);
             View.NoviceGuidanceMenu.SetSlow(true, true, 0.3f, 2f);
             View.NoviceGuidanceMenu.SetPos(tapPropNGStartStep);
             View.NoviceGuidanceMenu.PlayAnima(NoviceGuidance.HandTapName);
@@ -366,7 +366,7 @@ public class GameUIManager : MenuBase
         View.NoviceGuidanceMenuUIRoot.SetActive(true);
         View.TapPropNG.SetActive(true);
 
-        View.NoviceGuidanceMenu.SetcCurrState(NGState);
+        View.NoviceGuidanceMenu.SetCurrState(NGState);
         View.NoviceGuidanceMenu.SetPos(1);
         View.NoviceGuidanceMenu.PlayAnima(NoviceGuidance.HandTapName);
     }

@@ -44,7 +44,7 @@ public class NoviceGuidance : MenuBase
 
     private NoviceGuidanceState currState;
 
-    public void SetcCurrState(NoviceGuidanceState currState)
+    public void SetCurrState(NoviceGuidanceState currState)
     {
         this.currState = currState;
     }

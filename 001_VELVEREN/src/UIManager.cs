@@ -250,7 +250,7 @@ public class UIManager : MonoBehaviour
         {
             ShopMenu.HideBack();
             NoviceGuidanceMenu.gameObject.SetActive(true);
-            NoviceGuidanceMenu.SetcCurrState(NoviceGuidanceState.BUY_GUN);
+            NoviceGuidanceMenu.SetCurrState(NoviceGuidanceState.BUY_GUN);
             NoviceGuidanceMenu.Init();
             NoviceGuidanceMenu.SetPos(1);
             NoviceGuidanceMenu.PlayAnima(NoviceGuidance.HandTouchName);
@@ -259,7 +259,7 @@ public class UIManager : MonoBehaviour
         {
             ShopMenu.HideBack();
             NoviceGuidanceMenu.gameObject.SetActive(true);
-            NoviceGuidanceMenu.SetcCurrState(NoviceGuidanceState.LEVEL_UP);
+            NoviceGuidanceMenu.SetCurrState(NoviceGuidanceState.LEVEL_UP);
             NoviceGuidanceMenu.SetLevelUpIndex(index);
             NoviceGuidanceMenu.Init();
             NoviceGuidanceMenu.SetPos(1);
@@ -269,7 +269,7 @@ public class UIManager : MonoBehaviour
         {
             SetStartButtonUnactive();
             NoviceGuidanceMenu.gameObject.SetActive(true);
-            NoviceGuidanceMenu.SetcCurrState(NoviceGuidanceState.START_GAME);
+            NoviceGuidanceMenu.SetCurrState(NoviceGuidanceState.START_GAME);
             NoviceGuidanceMenu.Init();
             NoviceGuidanceMenu.SetPos(1);
             NoviceGuidanceMenu.PlayAnima(NoviceGuidance.HandTouchName);
@@ -277,7 +277,7 @@ public class UIManager : MonoBehaviour
         else if (state == NoviceGuidanceState.CHANGE_LEFT)
         {
             NoviceGuidanceMenu.gameObject.SetActive(true);
-            NoviceGuidanceMenu.SetcCurrState(NoviceGuidanceState.CHANGE_LEFT);
+            NoviceGuidanceMenu.SetCurrState(NoviceGuidanceState.CHANGE_LEFT);
             NoviceGuidanceMenu.Init();
             NoviceGuidanceMenu.SetPos(1);
             NoviceGuidanceMenu.PlayAnima(NoviceGuidance.HandTouchName);
