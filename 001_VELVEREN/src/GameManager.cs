@@ -339,8 +339,8 @@ public class GameManager : UnityAllScenesSingleton<GameManager>
     IEnumerator Slow()
     {
         float targetTimeScale = 0.3f;
-        float startTImeScale = 1;
-        float currTimeScale = startTImeScale;
+        float startTimeScale = 1;
+        float currTimeScale = startTimeScale;
 
         while (Mathf.Abs(currTimeScale - targetTimeScale) > 0.05f)
         {
@@ -354,13 +354,13 @@ public class GameManager : UnityAllScenesSingleton<GameManager>
 
         yield return new WaitForSecondsRealtime(2f);
 
-        while (Mathf.Abs(currTimeScale - startTImeScale) > 0.05f)
+        while (Mathf.Abs(currTimeScale - startTimeScale) > 0.05f)
         {
-            currTimeScale = Mathf.Lerp(currTimeScale, startTImeScale, 0.45f);
+            currTimeScale = Mathf.Lerp(currTimeScale, startTimeScale, 0.45f);
             Time.timeScale = currTimeScale;
             yield return new WaitForSecondsRealtime(0.02f);
         }
-        Time.timeScale = startTImeScale;
+        Time.timeScale = startTimeScale;
         isSlowing = false;
     }
 
